@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// Loads the HUD prefab whose resolution matches the screen.
+/// </summary>
+public class HudResolution : MonoBehaviour {
+	[System.Serializable]
+	public class ResolutionMainView {
+		public Vector2 resolution;
+		public string hudName;
+	}
+	
+	public ResolutionMainView[] huds;
+	
+	private MainView currentHUD;
+	
+	/// <summary>
+	/// Matches the desktop resolution, not the window size. On several matches, each prefab is
+	/// loaded and the last becomes currentHUD.
+	/// </summary>
+	private void Awake() {
+		bool flag = false;
+		foreach(ResolutionMainView hud in huds) {
+			if(Screen.currentResolution.width == hud.resolution.x) {
+				if(Screen.currentResolution.height == hud.resolution.y) {
+					currentHUD = (MainView)Instantiate(Resources.Load(hud.hudName, typeof(MainView)));
+					if(currentHUD) {
+						currentHUD.hide();	
+						currentHUD.transform.parent = transform;
+						flag = true;
+					}
+				}
+			}
+		}
+		
+		// Falls back to the first entry, so huds needs at least one entry.
+		if(!flag) {
+			currentHUD = (MainView)Instantiate(Resources.Load(huds[0].hudName, typeof(MainView)));
+			if(currentHUD) {
+				currentHUD.hide();	
+				currentHUD.transform.parent = transform;
+			}
+		}
+	}
+	
+	public MainView getCurrentHUD() {
+		return currentHUD;
+	}
+}

@@ -1,0 +1,100 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Reads the active control scheme each frame and drives the ship's throttle, brake and steering.
+/// </summary>
+public class MovementAttribute : IAttribute {
+
+    protected float vertical = 1.0f;
+    protected float horizontal = 0.0f;
+    protected Dictionary<string, IControl> controls = new Dictionary<string, IControl>();
+    protected IControl current;
+    public Joystick joystick;
+
+    /// <summary>
+    /// The new control is left inactive until setEnabled(true); an unknown name leaves current null
+    /// and Update would then fail.
+    /// </summary>
+    public void setControlType(string name, float sensitivity) {
+        if(current != null) {
+            current.activate(false);
+        }
+        if(controls.TryGetValue(name, out current)) {
+            current.Sensitivity = sensitivity;
+            current.activate(false);
+        }
+    }
+
+    public override void setEnabled(bool enable) {
+        isEnable = enable;
+        if(current != null) {
+            current.activate(enable);
+        }
+    }
+
+    private void Start() {
+        ship.MoveAttr = this;
+        joystick = Instantiate(Resources.Load("Joystick", typeof(Joystick))) as Joystick;
+
+        // Takes the AI multiplier only when WeaponAttr is null, in which case dereferencing it
+        // throws.
+        if (ship.WeaponAttr == null)
+            ship.WeaponAttr.aimingPrecision *= ship.WeaponAttr.aimingAiMultiplier;
+        else
+            ship.WeaponAttr.aimingPrecision *= ship.WeaponAttr.aimingPlayerMultiplier;
+
+        controls.Add("keyboard", new Keyboard());
+        controls.Add("gamepad", new Pad()); 
+        ControllType ct = MenuModel.Instance.properties.controls[MenuModel.Instance.properties.ControlsIndex];
+        // Example: sensitivity 0.5 with a minimum of 0.1 and a factor of 2 gives 1.2.
+        setControlType(ct.name, (ct.Sensitivity + MenuModel.Instance.properties.minSensitivityValue) * MenuModel.Instance.properties.controllerSensitivity());
+    }
+
+    void Update() {
+
+        if(isEnabled()) {
+
+            IShip.STATE currentState = ship.getState();
+            bool speedUpPressed = ship.getEngineParticles().SpeedUpTrailsOn();
+            bool nitroPressed = ship.NitroAttr.isRunning() && !ship.NitroAttr.isEnabled();
+
+            // Braking is ignored while jumping, on a speed-up pad, with speed-up trails lit, or
+            // while nitro runs.
+            if(current.breaking() && !currentState.Equals(IShip.STATE.Jump) && !currentState.Equals(IShip.STATE.SpeedUp) && !speedUpPressed && !nitroPressed) {
+                ship.moveForward(-1.0f);
+            }
+            else {
+                float accVal = 0.0f;
+                // Those same states force full throttle even without the accelerate input.
+                if(current.accelerating() || currentState.Equals(IShip.STATE.SpeedUp) || speedUpPressed || nitroPressed) {
+                    accVal = vertical;
+                }
+                ship.moveForward(accVal);
+            }
+
+            horizontal = current.turning();
+            ship.turn(horizontal);
+
+            ship.autoCorrectPosition();
+        }
+    }
+
+    public virtual float getHorizontal() {
+        return horizontal;
+    }
+
+    public virtual float getVertical() {
+        return vertical;
+    }
+
+    public IControl Current {
+        get { return current; }
+        set { current = value; }
+    }
+
+    void OnDestroy() {
+        Destroy(joystick);
+        joystick = null;
+    }
+}

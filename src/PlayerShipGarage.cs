@@ -1,0 +1,364 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PlayerShipGarage : MonoBehaviour, IExecution
+{
+	[Serializable]
+	public class TweenGroup
+	{
+		public string shipName;
+		public TripleTween tween;
+		public UIPanelAlpha shipInfos;
+	}
+	
+	public PopupDialog popup;
+	public PopupDialog popup2;
+	
+	public GameObject selected;
+	public UIButtonTween check;
+	
+	/// <summary>
+	/// Tracks whether the check tween was last played forward, so shipStatus only reverses it when
+	/// shown.
+	/// </summary>
+	bool prev;
+	
+	public UISprite buy;
+	public UISprite locked;
+	
+	public TweenGroup[] tweenGroups;
+	public List<GarageItem> items;
+	private ShipModel currentShip;
+	private GarageItem currentUpgrade;
+	
+	private int index;
+	
+	public PopupDialog Popup
+	{
+		get{return popup;}
+		set{popup = value;}
+	}
+	
+	public void tweenShips(string inT, string outT, bool fromRight)
+	{
+		// The same name on both sides would play in and out on one group, so nothing happens.
+		if(inT == outT)
+		{
+			return;
+		}
+		foreach(TweenGroup group in tweenGroups)
+		{
+			// Every info panel is hidden first so only the incoming ship's panel stays visible.
+			group.shipInfos.alpha = 0;
+			if(group.shipName == inT)
+			{
+				if(fromRight)
+				{
+					group.tween.tweenRightToCenter();
+				}
+				else
+				{
+					group.tween.tweenLeftToCenter();
+				}
+				group.shipInfos.alpha = 1;
+			}
+			
+			if(group.shipName == outT)
+			{
+				if(fromRight)
+				{
+					group.tween.tweenCenterToLeft();
+				}
+				else
+				{
+					group.tween.tweenCenterToRight();
+				}
+			}
+		}
+		shipStatus();
+		checkShipsUpdates();
+	}
+
+	public void checkLeftButton()
+	{
+		int temp = MenuModel.Instance.ships.ShipIndex;
+		int currentIndex = temp;
+		
+		// Wraps to the last ship; with three ships, index 0 goes to 2.
+		temp--;
+		if(temp < 0)
+		{
+			temp = MenuModel.Instance.ships.ships.Count-1;
+		}
+		MenuModel.Instance.ships.ShipIndex = temp;
+		
+		currentShip = MenuModel.Instance.ships.getCurrentShip();
+		// Arguments are incoming then outgoing; moving left brings the new ship in from the right.
+		tweenShips(currentShip.shipName, MenuModel.Instance.ships.ships[currentIndex].shipName, true);
+	}
+	
+	public void checkRightButton()
+	{
+		int temp = MenuModel.Instance.ships.ShipIndex;
+		int currentIndex = temp;
+		
+		// Wraps to the first ship past the end; with three ships, index 2 goes to 0.
+		temp++;
+		if(temp >= MenuModel.Instance.ships.ships.Count)
+		{
+			temp = 0;
+		}
+		MenuModel.Instance.ships.ShipIndex = temp;
+		
+		currentShip = MenuModel.Instance.ships.getCurrentShip();
+		tweenShips(currentShip.shipName, MenuModel.Instance.ships.ships[currentIndex].shipName, false);
+	}
+	
+	public void checkBuy()
+	{
+		showPopup2();
+	}
+	
+	public void selectShip()
+	{
+		MenuModel.Instance.ships.selectShip();
+		prev = true;
+	}
+	
+	public void shipStatus()
+	{
+		if(!currentShip.Unlocked)
+		{
+			locked.gameObject.SetActiveRecursively(true);
+			buy.gameObject.SetActiveRecursively(false);
+			selected.SetActiveRecursively(false);
+			if(prev)
+			{
+				check.Play(false);
+				prev = false;
+			}
+		}
+		else
+		{
+			locked.gameObject.SetActiveRecursively(false);
+			if(!currentShip.Bought)
+			{
+				buy.gameObject.SetActiveRecursively(true);
+				selected.SetActiveRecursively(false);
+				if(prev)
+				{
+					check.Play(false);
+					prev = false;
+				}
+			}
+			else
+			{
+				buy.gameObject.SetActiveRecursively(false);
+				selected.SetActiveRecursively(true);
+				// Only the ship that is both bought and selected shows the check.
+				if(currentShip == MenuModel.Instance.ships.getSelectedShip())
+				{
+					if(!prev)
+					{
+						check.Play(true);
+						prev = true;
+					}
+					else
+					{
+						check.Play(true);
+						prev = true;
+					}
+				}
+				else
+				{
+					if(prev)
+					{
+						check.Play(false);
+						prev = false;
+					}
+				}
+			}
+		}
+	}
+	
+	public void showSelected()
+	{
+		currentShip = MenuModel.Instance.ships.getSelectedShip();
+		
+		// The outgoing name is fixed, so when the selected ship is "Blitz" tweenShips returns
+		// without updating status or upgrades.
+		tweenShips(MenuModel.Instance.ships.getSelectedShip().shipName, "Blitz", false);
+		MenuModel.Instance.ships.makeSelectedCurrentShip();
+	}
+	
+	public void checkGarage()
+	{
+		if(MenuModel.Instance.ships.getSelectedShip() != MenuModel.Instance.ships.getCurrentShip())
+		{
+			ShipModel toTween = MenuModel.Instance.ships.getCurrentShip();
+			MenuModel.Instance.ships.makeSelectedCurrentShip();
+			currentShip = MenuModel.Instance.ships.getCurrentShip();
+			tweenShips(currentShip.shipName, toTween.shipName, false);
+		}
+		else
+		{
+			currentShip = MenuModel.Instance.ships.getCurrentShip();
+			shipStatus();
+			foreach(TweenGroup group in tweenGroups)
+			{
+				group.shipInfos.alpha = 0;
+				if(group.shipName == currentShip.shipName)
+				{
+					group.shipInfos.alpha = 1;
+				}
+			}
+		}
+
+		checkShipsUpdates();
+	}
+	
+	public void checkShipsUpdates()
+	{
+		foreach(GarageItem item in items)
+		{
+			if(currentShip.Unlocked)
+			{
+				// Needs a matching upgrade for every item name, or upg.Bought throws.
+				ShipModel.Upgrade upg = currentShip.getUpgradeByName(item.name);
+				if(upg.Bought)
+				{
+					item.bought();
+				}
+				else
+				{
+					item.readyToBuy(upg.price);
+				}
+			}
+			else
+			{
+				item.locked();
+			}
+		}
+		
+		// Re-sends hover to the focused button so its highlight follows the refreshed item states.
+		GamepadNavigation_Garage garageNav = gameObject.GetComponentInChildren<GamepadNavigation_Garage>();
+		if(garageNav != null && garageNav.FocusedSubsection != null)
+		{
+			garageNav.FocusedSubsection.OnFocusedButtonHover(true, false);
+		}
+	}
+	
+	public void buyUpgrade(GarageItem item)
+	{
+		if((currentShip.Bought)&&(!currentShip.getUpgradeByName(item.name).Bought))
+		{
+			currentUpgrade = item;
+			showPopup();
+		}
+	}
+	
+	/// <summary>
+	/// Polls every 0.1 s until no popup is open, then shows this one; index tells confirm which
+	/// purchase is pending.
+	/// </summary>
+	IEnumerator showing(PopupDialog p, string text)
+	{
+		bool showed = false; 
+		while(!showed)
+		{
+			if(!PopupDialog.isPopup)
+			{
+				if(p == popup)
+				{
+					// The pending action is chosen by comparing the exact ship-buy text, so that
+					// string must match showPopup2.
+					if(text == "ARE YOU SURE YOU WANT TO BUY THIS SHIP?")
+					{
+						index = 1;
+					}
+					else
+					{
+						index = 0;
+					}
+				}
+				else
+				{
+					// Index -1 marks an information popup whose confirm does nothing.
+					index = -1;
+				}
+				showed = true;
+				p.text.text = text;
+				p.Executive = this;
+				p.gameObject.SetActiveRecursively(true);
+				GamepadNavigationManager.Instance.IsPopupActive = true;
+			}
+			yield return new WaitForSeconds(0.1f); 
+		}
+	}
+	
+	public void showPopup2()
+	{
+		string text = "ARE YOU SURE YOU WANT TO BUY THIS SHIP?";
+		StartCoroutine(showing(popup, text));
+	}
+	
+	public void showPopup3()
+	{
+		string text = "NEW SHIP ACQUIRED";
+
+		// The ship is selected at once; the coroutine only delays showing the message.
+		StartCoroutine(showing(popup2, text));
+		
+		selectShip();
+		shipStatus();
+	}
+	
+	public void showPopup4()
+	{
+		string text = "YOU DON'T HAVE ENOUGH FUNDS.";
+		
+		StartCoroutine(showing(popup2, text));
+	}
+	
+	public void showPopup()
+	{
+		string text = "DO YOU WANT TO BUY THE " + currentUpgrade.name + " FOR $" + currentUpgrade.price.text;
+		StartCoroutine(showing(popup, text));
+	}
+	
+	public void confirm()
+	{
+		// Index 0 buys currentUpgrade, 1 buys the current ship; a false result means too little
+		// money.
+		if(index == 0)
+		{
+			bool money = currentShip.buyUpgradeByName(currentUpgrade.name);
+			if(money)
+				currentUpgrade.bought();
+			else
+				showPopup4();
+		}
+		else if(index == 1)
+		{
+			if(MenuModel.Instance.ships.buyShip())
+			{
+				showPopup3();
+			}
+			else
+			{
+				showPopup4();
+			}
+		}
+		else
+		{
+			
+		}
+	}
+	
+	public void deny()
+	{
+		
+	}
+}
