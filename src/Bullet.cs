@@ -55,7 +55,7 @@ public class Bullet : MonoBehaviour
     protected void performHit()
     {
         // Damage is skipped for ships only when the owner has no HUD.
-        if (!(aim.getType() == WorldObject.SHIP && owner.HUD == null))
+        if (!(aim.getType() == DestructableType.Ship && owner.HUD == null))
             aim.changeEnergy(-energyDamage, 0.4f, 0f, false);
 
         // Kill rewards go only when energy reaches 0, the owner moves, and the target is an

@@ -175,7 +175,7 @@ public class GamepadNavigation : MonoBehaviour
 		}
 	}
 	
-	protected void PlaySounds(GameObject focusedButton, bool withoutOnClick = false)
+	protected void PlaySounds(GameObject focusedButton, bool withoutOnClick = false, bool playAcceptPress = true)
 	{
 		UIButtonSound[] sounds = GetButtonSounds(focusedButton);
 		foreach(UIButtonSound b in sounds)
@@ -186,7 +186,8 @@ public class GamepadNavigation : MonoBehaviour
 				{
 					case UIButtonSound.Trigger.OnPress:
 					{
-						b.OnPressPublic(true);
+						if (playAcceptPress)
+							b.OnPressPublic(true);
 						break;
 					}
 					case UIButtonSound.Trigger.OnRelease:

@@ -366,7 +366,7 @@ public class GamepadNavigation_IngameSettings : MonoBehaviour
                     // hidden and no garage purchase type is set.
                     if (param == null || (param.ChildReferenceObject != null
                                                 && !param.ChildReferenceObject.activeInHierarchy
-                                                && param.GarageBackType == GamepadNavigationParams.GarageBackPurchase.NONE))
+                                                && param.GarageBackType == GamepadNavigationParams.GarageBackButton.NONE))
                     {
                         checkbox.OnClickPublic();
                     }

@@ -111,7 +111,7 @@ public class GamepadNavigation_Settings : GamepadNavigation_Popup
                     GamepadNavigationParams param = checkbox.GetComponent<GamepadNavigationParams>();
                     if (param == null || (param.ChildReferenceObject != null
                                                 && !param.ChildReferenceObject.activeInHierarchy 
-                                                && param.GarageBackType == GamepadNavigationParams.GarageBackPurchase.NONE))
+                                                && param.GarageBackType == GamepadNavigationParams.GarageBackButton.NONE))
                     {
                         checkbox.OnClickPublic();
                     }

@@ -5,6 +5,9 @@ using System.Collections.Generic;
 
 public class MenuModel : MonoBehaviour, IExecution
 {
+	public const int CAREER_MODE = 0;
+	public const int SINGLE_MODE = 1;
+	public const int TIME_MODE = 2;
 	private static MenuModel _instance;
 	private PopupDialog popupAchievements;
 	private UITweener gcTween;

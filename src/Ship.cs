@@ -494,7 +494,7 @@ public class Ship : IShip
 		// Damage is a fixed fraction of maximum energy, truncated to an int. For example, 0.05 *
 		// 100 = 5.
 		int shield = (int)(EnergyAttr.maxEnergy * decreaseEnergyOnCollision);
-		EnergyAttr.changeEnergy(-shield);
+		EnergyAttr.changeEnergy(-shield, 0);
 		if (EnergyAttr.getCurrentEnergy() <= 0 && EnergyAttr is EnergyAttribute && HUD != null)
 		{
 			HUD.showTake(3);

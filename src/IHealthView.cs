@@ -1,0 +1,5 @@
+/// <summary>
+/// A view of a ship's health.
+/// </summary>
+public interface IHealthView {
+}

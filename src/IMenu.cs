@@ -1,0 +1,7 @@
+/// <summary>
+/// A screen that can be shown and hidden.
+/// </summary>
+public interface IMenu {
+	void show();
+	void hide();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The pause menu, as its confirm popup sees it.
+/// </summary>
+public interface IQuickMenu {
+	void backToMenu();
+}

@@ -1,0 +1,55 @@
+// Test helper: starts the game as the host does (fresh engine, PlayerPrefs in memory, the real
+// scenes) and steps frames with a fixed deltaTime.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class GameRun
+{
+	public const float Dt = 1f / 60f;
+
+	/// <summary>Fresh world; prefs set by the caller before Start stand for an earlier run.</summary>
+	public static void Reset() {
+		Engine.Reset();
+		PlayerPrefs.UseFile(null);
+		Application.OpenedURLs.Clear();
+		Scenes.Register();
+	}
+
+	public static void Start(string scene = Scenes.First) {
+		Engine.LoadScene(scene);
+	}
+
+	public static void Step(int frames = 1) {
+		for (int i = 0; i < frames; i++) Engine.Step(Dt);
+	}
+
+	public static void Seconds(float s) { Step((int)Math.Ceiling(s / Dt)); }
+
+	/// <summary>Steps until the condition holds; fails after the given game seconds.</summary>
+	public static void Until(Func<bool> done, float maxSeconds = 30) {
+		for (int i = 0; i < maxSeconds / Dt; i++) {
+			if (done()) return;
+			Engine.Step(Dt);
+		}
+		Assert.True(done(), "condition not reached in " + maxSeconds + " s");
+	}
+
+	/// <summary>From the first scene to the menu, as a player starting the game.</summary>
+	public static void ToMenu() {
+		Start();
+		Until(() => Application.loadedLevelName == Scenes.Menu);
+		Step(2);
+	}
+
+	public static T Find<T>(string name) where T : Component {
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, "no active object " + name);
+		return go.GetComponent<T>();
+	}
+
+	public static void NoErrors() { Assert.Empty(Engine.Errors); }
+}
