@@ -51,5 +51,17 @@ public static class GameRun
 		return go.GetComponent<T>();
 	}
 
+	/// <summary>A click on the named active widget, as NGUI sends it, then a few frames.</summary>
+	public static void Tap(string name, int frames = 30) {
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, "no active object " + name);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Step(frames);
+	}
+
+	public static bool Active(string name) { return GameObject.Find(name) != null; }
+
+	public static string Text(string name) { return Find<UILabel>(name).text; }
+
 	public static void NoErrors() { Assert.Empty(Engine.Errors); }
 }
