@@ -48,6 +48,7 @@ public static partial class Scenes
 			g.single = Opener(main, "SingleButton", single.gameObject);
 			g.time = Opener(main, "TimeButton", time.gameObject);
 		});
+		MainMenuExtras(main, ui, popup);
 		Opener(main, "GarageButton", garage.gameObject, garage, "checkGarage");
 		Opener(main, "PlaylistButton", playlist.gameObject, playlist, "checkCurrentPlaying");
 		GameObject settingsButton = Opener(ui, "SettingsButton", settings.gameObject, settings, "checkSettings").gameObject;
@@ -59,6 +60,28 @@ public static partial class Scenes
 		Set(nav, "mainMenu", main.gameObject);
 		Set(nav, "settingsButton", settingsButton);
 		Set(nav, "sections", new List<GamepadNavigation> { mainSection });
+	}
+
+	/// <summary>Links, quit, the prompts that pop up over the menu, news, credits and achievements.</summary>
+	static void MainMenuExtras(Transform main, Transform ui, PopupDialog popup) {
+		MainGarage mainGarage = main.GetComponent<MainGarage>();
+		MessageButton(main, "FacebookButton", mainGarage, "openFacebookUrl");
+		MessageButton(main, "StoreButton", mainGarage, "openF3SteamUrl");
+		MessageButton(main, "MoreGamesButton", mainGarage, "openMoreGamesUrl");
+		Add<QuitGame>(Button(main, "QuitButton"));
+		Transform howToPlay = Panel(ui, "HowToPlayPanel");
+		Add<HowToPlay>(howToPlay.gameObject);
+		Transform prompts = Go("Prompts", main).transform;
+		Child<FacebookPush>(prompts, "FacebookPush", f => { f.popup = popup; f.pushEverySeconds = 60; f.text = "LIKE US ON FACEBOOK AND GET $1,000?"; });
+		Child<RateMePush>(prompts, "RateMePush", r => { r.popup = popup; r.pushEverySeconds = 900; r.text = "DO YOU LIKE THE GAME? PLEASE RATE IT!"; });
+		Child<HowToPlayPush>(prompts, "HowToPlayPush", h => { h.popup = popup; h.howtoplayGO = howToPlay.gameObject; h.text = "WOULD YOU LIKE TO SEE HOW TO PLAY?"; });
+		var indicator = Sprite(main, "NewsIndicator");
+		var news = Child<NewsChecker>(main, "News", n => n.tween = Add<TweenAlpha>(indicator.gameObject, t => { t.enabled = false; t.from = 0; t.to = 1; t.style = UITweener.Style.PingPong; }));
+		MessageButton(main, "NewsButton", news, "openJujuNews");
+		var credits = Child<CreditsHelper>(main, "Credits", c => { c.scale1 = Vector3.one; c.scale2 = new Vector3(1.2f, 1.2f, 1); });
+		MessageButton(main, "CreditsButton", credits, "onClickReciever");
+		// The model outlives the scene, so the button is pointed at it as the scene loads.
+		if (MenuModel.Instance) MessageButton(main, "AchievementsButton", MenuModel.Instance, "achievementPopupShow");
 	}
 
 	/// <summary>A panel, hidden until a button opens it; it fades in, and its back button fades it out.</summary>

@@ -186,10 +186,12 @@ public class UIButtonTween : MonoBehaviour
 	}
 }
 
-/// <summary>A tween: plays forward or back over its duration, applying its value each frame, then
-/// turns itself off and tells its event receiver.</summary>
+/// <summary>A tween: plays forward or back over its duration, applying its value each frame; played
+/// once it then turns itself off and tells its event receiver, looped it goes on.</summary>
 public abstract class UITweener : MonoBehaviour
 {
+	public enum Style { Once, Loop, PingPong }
+	public Style style = Style.Once;
 	public float duration = 1;
 	public float delay;
 	public int tweenGroup;
@@ -216,6 +218,12 @@ public abstract class UITweener : MonoBehaviour
 		if (delayLeft > 0) { delayLeft -= Time.deltaTime; return; }
 		factor += direction * (duration > 0 ? Time.deltaTime / duration : 1);
 		bool finished = factor >= 1 || factor <= 0;
+		if (finished && style != Style.Once) {
+			if (style == Style.Loop) factor = Mathf.Repeat(factor, 1);
+			else { direction = -direction; factor = Mathf.Clamp01(factor); }
+			Sample(factor);
+			return;
+		}
 		factor = Mathf.Clamp01(factor);
 		Sample(factor);
 		if (!finished) return;

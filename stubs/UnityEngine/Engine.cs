@@ -186,6 +186,9 @@ namespace UnityEngine
 			return co;
 		}
 
+		/// <summary>Whether a script still has a coroutine running (one waiting on a download, say).</summary>
+		public static bool HasCoroutines(MonoBehaviour owner) { return coroutines.Any(c => c.owner == (object)owner && !c.done); }
+
 		internal static void StopCoroutines(MonoBehaviour owner, string name) {
 			foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner && (name == null || c.methodName == name)).ToList()) {
 				co.done = true;

@@ -38,11 +38,13 @@ public static class GameRun
 		Assert.True(done(), "condition not reached in " + maxSeconds + " s");
 	}
 
-	/// <summary>From the first scene to the menu, as a player starting the game.</summary>
+	/// <summary>From the first scene to the menu, as a player starting the game; on a first
+	/// launch the how-to-play prompt is answered no.</summary>
 	public static void ToMenu() {
 		Start();
 		Until(() => Application.loadedLevelName == Scenes.Menu);
 		Step(2);
+		if (Active("Popup")) Tap("No");
 	}
 
 	public static T Find<T>(string name) where T : Component {
