@@ -5,6 +5,7 @@
 //   axis NAME VALUE      a virtual axis, held until changed
 //   click CAPTION [#N]   the GUI button with that caption (the N-th, from 0, where several share it)
 //   tap OBJECT           an NGUI click on the named widget object
+//   hover OBJECT         the mouse moves onto the named widget object
 //   screen               prints every label shown (the plain stand-in for a renderer)
 using System;
 using System.Collections.Concurrent;
@@ -66,6 +67,10 @@ public static class Program
 			GameObject go = GameObject.Find(line.Substring(4));
 			if (go != null) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			else Debug.Log("Nothing to tap: " + line.Substring(4));
+		} else if (line.StartsWith("hover ")) {
+			GameObject go = GameObject.Find(line.Substring(6));
+			if (go != null) { go.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver); }
+			else Debug.Log("Nothing to hover: " + line.Substring(6));
 		} else Input.Press(line);
 		return false;
 	}

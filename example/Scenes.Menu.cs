@@ -49,17 +49,13 @@ public static partial class Scenes
 			g.time = Opener(main, "TimeButton", time.gameObject);
 		});
 		MainMenuExtras(main, ui, popup);
-		Opener(main, "GarageButton", garage.gameObject, garage, "checkGarage");
+		Opener(single.transform, "SingleGarageButton", garage.gameObject, garage, "checkGarage");
+		Opener(time.transform, "TimeGarageButton", garage.gameObject, garage, "checkGarage");
+		Opener(careerPanel.transform, "CareerGarageButton", garage.gameObject, garage, "checkGarage");
 		Opener(main, "PlaylistButton", playlist.gameObject, playlist, "checkCurrentPlaying");
-		GameObject settingsButton = Opener(ui, "SettingsButton", settings.gameObject, settings, "checkSettings").gameObject;
-
-		var mainSection = Add<GamepadNavigation_Main>(Go("MainSection", main));
-		var mainButtons = Add<GamepadNavigationSubsection>(Go("MainButtons", mainSection.transform));
-		Set(mainButtons, "buttons", new List<GameObject> { main.Find("CareerButton").gameObject, main.Find("SingleButton").gameObject, main.Find("TimeButton").gameObject });
-		Set(mainSection, "subsections", new List<GamepadNavigationSubsection> { mainButtons });
-		Set(nav, "mainMenu", main.gameObject);
-		Set(nav, "settingsButton", settingsButton);
-		Set(nav, "sections", new List<GamepadNavigation> { mainSection });
+		Opener(main, "HowToPlayButton", ui.Find("HowToPlayPanel").gameObject);
+		Opener(ui, "SettingsButton", settings.gameObject, settings, "checkSettings");
+		Navigation(ui, nav);
 	}
 
 	/// <summary>Links, quit, the prompts that pop up over the menu, news, credits and achievements.</summary>
@@ -87,7 +83,7 @@ public static partial class Scenes
 	/// <summary>A panel, hidden until a button opens it; it fades in, and its back button fades it out.</summary>
 	static Transform Panel(Transform ui, string name) {
 		var panel = Go(name, ui);
-		Add<UIPanelAlpha>(panel, p => p.alpha = 0);
+		Add<UIPanelAlpha>(panel);
 		Add<TweenAlpha>(panel, t => { t.enabled = false; t.from = 0; t.to = 1; t.duration = 0.3f; });
 		Add<UIButtonTween>(Button(panel.transform, "Back"), t => {
 			t.tweenTarget = panel;
@@ -104,6 +100,7 @@ public static partial class Scenes
 		Add<UISprite>(go);
 		Add<BoxCollider>(go);
 		Add<UIButton>(go);
+		Add<UIButtonSound>(go, b => b.audioClip = ClickSound);
 		return go;
 	}
 
@@ -140,8 +137,8 @@ public static partial class Scenes
 		var go = Go(name, parent);
 		var popup = Add<PopupDialog>(go, p => {
 			p.text = Label(go.transform, "Text");
-			p.yes = Child<MyButtonNGUI>(go.transform, "Yes");
-			p.no = Child<MyButtonNGUI>(go.transform, "No");
+			p.yes = Add<MyButtonNGUI>(Button(go.transform, "Yes"));
+			p.no = Add<MyButtonNGUI>(Button(go.transform, "No"));
 		});
 		go.SetActive(false);
 		return popup;
@@ -242,10 +239,16 @@ public static partial class Scenes
 			}
 		});
 		MessageButton(root, "LapsButton", single, "changeLapNumber");
-		MessageButton(root, "VeryEasy", single, "setVeryEasy");
-		MessageButton(root, "Easy", single, "setEasy");
-		MessageButton(root, "Medium", single, "setMedium");
-		MessageButton(root, "Hard", single, "setHard");
+		// One difficulty button shows at a time; a click moves to the next level and its button.
+		string[] levels = { "VeryEasy", "Easy", "Medium", "Hard" };
+		GameObject[] diff = levels.Select((l, i) => MessageButton(root, l, single, "set" + levels[(i + 1) % 4])).ToArray();
+		for (int i = 0; i < 4; i++) {
+			GameObject self = diff[i], next = diff[(i + 1) % 4];
+			Add<TweenAlpha>(self, t => { t.enabled = false; t.tweenGroup = 1; t.from = 1; t.to = 0; t.duration = 0.1f; });
+			Add<TweenAlpha>(self, t => { t.enabled = false; t.from = 0; t.to = 1; t.duration = 0.1f; });
+			Add<UIButtonTween>(self, t => { t.tweenTarget = self; t.tweenGroup = 1; t.disableWhenFinished = UIButtonTween.DisableCondition.DisableAfterForward; });
+			Add<UIButtonTween>(self, t => { t.tweenTarget = next; t.ifDisabledOnPlay = UIButtonTween.EnableCondition.EnableThenPlay; });
+		}
 		MessageButton(root, "EnemiesButton", enemies, "show");
 		MessageButton(root, "StartSingle", single, "startSingleRace");
 		return single;

@@ -143,6 +143,8 @@ public class GamepadNavigation : MonoBehaviour
 						bm.OnClickPublic();
 					}
 				}
+
+				OpenSection(fB);
 			}
 		}
 	}
@@ -170,8 +172,22 @@ public class GamepadNavigation : MonoBehaviour
 				{
 					bt.OnClickPublic();
 				}
+
+				OpenSection(back);
 				
 			}
+		}
+	}
+	
+	/// <summary>
+	/// A button tagged with a section moves navigation there once it has been clicked.
+	/// </summary>
+	protected void OpenSection(GameObject button)
+	{
+		GamepadNavigationSection section = button.GetComponent<GamepadNavigationSection>();
+		if (section != null)
+		{
+			section.OnClick();
 		}
 	}
 	

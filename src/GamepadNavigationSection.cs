@@ -18,4 +18,18 @@ public class GamepadNavigationSection : MonoBehaviour
 	{
 		get { return careerSectionType; }
 	}
+
+	/// <summary>
+	/// Opening the tagged object moves navigation to its section: the current section and career
+	/// type become the previous ones, and the enabled sections are reloaded.
+	/// </summary>
+	public void OnClick()
+	{
+		GamepadNavigationManager manager = GamepadNavigationManager.Instance;
+		manager.PreviouslyActiveSectionType = manager.CurrentActiveSectionType;
+		manager.PreviouslyActiveCareerSectionType = manager.CurrentActiveCareerSectionType;
+		manager.CurrentActiveSectionType = sectionType;
+		manager.CurrentActiveCareerSectionType = careerSectionType;
+		manager.ReloadEnabledSections();
+	}
 }

@@ -88,6 +88,8 @@ public class GamepadNavigation_Popup : GamepadNavigation
                     tween.OnClickPublic();
                 }
             }
+
+            OpenSection(back);
         }
     }
 }

@@ -61,6 +61,12 @@ public static class GameRun
 		Step(frames);
 	}
 
+	/// <summary>A key (or virtual button) pressed for a frame, then a few more frames.</summary>
+	public static void Key(string name, int frames = 20) {
+		Input.Press(name);
+		Step(frames);
+	}
+
 	public static bool Active(string name) { return GameObject.Find(name) != null; }
 
 	public static string Text(string name) { return Find<UILabel>(name).text; }

@@ -125,7 +125,8 @@ public class AchievementTests
 		PlayerPrefs.SetInt("EdgeUNLOCKED", 1);
 		PlayerPrefs.SetInt("CAREERMONEY", 100000);
 		GameRun.ToMenu();
-		GameRun.Tap("GarageButton");
+		GameRun.Tap("SingleButton");
+		GameRun.Tap("SingleGarageButton");
 		GameRun.Tap("RightButton");
 		GameRun.Tap("RightButton");
 		GameRun.Tap("Buy");

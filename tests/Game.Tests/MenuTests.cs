@@ -8,7 +8,8 @@ public class ShipGarageTests
 		GameRun.Reset();
 		PlayerPrefs.SetInt("CAREERMONEY", money);
 		GameRun.ToMenu();
-		GameRun.Tap("GarageButton");
+		GameRun.Tap("SingleButton");
+		GameRun.Tap("SingleGarageButton");
 	}
 
 	[Fact]
@@ -158,8 +159,15 @@ public class SingleAndTimeMenuTests
 			GameRun.Tap("LapsButton");
 			Assert.Equal(laps, GameRun.Text("Laps"));
 		}
-		GameRun.Tap("Hard");
-		Assert.Equal(3, MenuModel.Instance.difficultModel.DifficultLevelIndex);
+		// One difficulty shows at a time; a click moves to the next.
+		Assert.False(GameRun.Active("Easy"));
+		GameRun.Tap("VeryEasy");
+		Assert.Equal(1, MenuModel.Instance.difficultModel.DifficultLevelIndex);
+		Assert.False(GameRun.Active("VeryEasy"));
+		GameRun.Tap("Easy");
+		GameRun.Tap("Medium");
+		Assert.Equal(3, MenuModel.Instance.single.diffIndex);
+		Assert.True(GameRun.Active("Hard"));
 
 		GameRun.Tap("EnemiesButton");
 		ShipModel blitz = MenuModel.Instance.ships.getShipByName("Blitz");
