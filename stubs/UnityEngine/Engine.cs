@@ -91,6 +91,7 @@ namespace UnityEngine
 			if (go.isPrefab || !go.live || go.destroyed || building > 0) return;
 			bool active = go.activeInHierarchy;
 			foreach (Component c in go.components.ToArray()) {
+				if (active && !c.engineAwoken && !(c is MonoBehaviour)) { c.engineAwoken = true; c.EngineAwake(); }
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.destroyed) continue;
 				if (active && !mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
@@ -160,6 +161,10 @@ namespace UnityEngine
 			}
 			StartPending();
 			foreach (MonoBehaviour mb in Running()) if (mb.started) Call(mb, "Update");
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed && go.activeInHierarchy)
+					foreach (Component c in go.components.ToArray())
+						if (c is Behaviour && !(c is MonoBehaviour) && ((Behaviour)c).enabled && !c.destroyed) ((Behaviour)c).EngineUpdate();
 			RunCoroutines(false);
 			StartPending();
 			foreach (MonoBehaviour mb in Running()) if (mb.started) Call(mb, "LateUpdate");

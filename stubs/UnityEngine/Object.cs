@@ -74,6 +74,9 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject owner;
+		internal bool engineAwoken;
+		/// <summary>What a built-in component does when it first comes alive (play on awake).</summary>
+		internal virtual void EngineAwake() { }
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public new string name { get { return owner.name; } set { owner.name = value; } }
@@ -117,6 +120,8 @@ namespace UnityEngine
 			get { return isEnabled; }
 			set { if (isEnabled == value) return; isEnabled = value; Engine.Refresh(this); }
 		}
+		/// <summary>The engine's own per-frame work of a built-in component (animation, audio).</summary>
+		internal virtual void EngineUpdate() { }
 	}
 
 	public class YieldInstruction { }

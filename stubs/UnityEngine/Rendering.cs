@@ -158,6 +158,7 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public AudioClip lastOneShot { get; private set; }
 		public void Play() { isPlaying = clip != null; time = 0; }
+		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
@@ -167,7 +168,7 @@ namespace UnityEngine
 		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) {
 			for (int i = 0; i < samples.Length; i++) samples[i] = isPlaying && !AudioListener.pause ? volume / (i + 1) : 0;
 		}
-		void Update() {
+		internal override void EngineUpdate() {
 			if (isPlaying && clip != null && !AudioListener.pause) {
 				time += Time.deltaTime * pitch;
 				if (time >= clip.length) { if (loop) time -= clip.length; else { isPlaying = false; time = 0; } }
@@ -246,8 +247,9 @@ namespace UnityEngine
 		public void Stop(string n) { var s = this[n]; if (s != null) s.enabled = false; }
 		public void Rewind() { foreach (var s in states) s.time = 0; }
 		public void Sample() { }
-		void Start() { if (playAutomatically && clip != null && !isPlaying) Play(); }
-		void Update() {
+		bool started;
+		internal override void EngineUpdate() {
+			if (!started) { started = true; if (playAutomatically && clip != null && !isPlaying) Play(); }
 			foreach (var s in states.Where(x => x.enabled).ToList()) {
 				s.time += Time.deltaTime * s.speed;
 				WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
@@ -258,9 +260,12 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Plays for its duration, or on and on when it loops.</summary>
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
+		bool playing;
+		float startedAt;
+		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
 		public bool isStopped { get { return !isPlaying; } }
 		public bool loop { get; set; } = true;
 		public float duration { get; set; } = 5;
@@ -272,11 +277,12 @@ namespace UnityEngine
 		public float startLifetime { get; set; } = 5;
 		public Color startColor { get; set; } = Color.white;
 		public int particleCount { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { playing = true; startedAt = Time.time; }
+		internal override void EngineAwake() { if (playOnAwake) Play(); }
 		public void Play(bool withChildren) { Play(); if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Play(false); }
-		public void Stop() { isPlaying = false; }
+		public void Stop() { playing = false; }
 		public void Stop(bool withChildren) { Stop(); if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Stop(false); }
-		public void Pause() { isPlaying = false; }
+		public void Pause() { playing = false; }
 		public void Clear() { particleCount = 0; }
 		public void Clear(bool withChildren) { Clear(); }
 		public void Emit(int count) { particleCount += count; }

@@ -193,7 +193,12 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		public static void Add(string path, Object asset) { assets[path] = asset; }
 		public static Object Load(string path) { Object o; return assets.TryGetValue(path, out o) ? o : null; }
-		public static Object Load(string path, Type type) { Object o = Load(path); return o != null && type.IsInstanceOfType(o) ? o : null; }
+		/// <summary>A component type finds that component on a prefab, as Unity does.</summary>
+		public static Object Load(string path, Type type) {
+			Object o = Load(path);
+			if (o is GameObject && typeof(Component).IsAssignableFrom(type)) return ((GameObject)o).GetComponent(type);
+			return o != null && type.IsInstanceOfType(o) ? o : null;
+		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static void UnloadUnusedAssets() { }
 	}

@@ -73,10 +73,11 @@ public class CareerMenuTests
 		Assert.Equal(Color.white, GameRun.Find<UISprite>("RaceSilesia").color);
 		Assert.Equal(Color.gray, GameRun.Find<UISprite>("RaceNewYork").color);
 
-		GameRun.Tap("StartCareer");
+		GameRun.Tap("StartCareer", 1);
 		Assert.Equal(MenuModel.CAREER_MODE, MenuModel.Instance.MenuMode);
 		Assert.Equal(2, MenuModel.Instance.career.laps);
-		Assert.Equal("Silesia", Object.FindObjectOfType<Preloader>().sceneName);
+		Assert.Equal("Preloader", Application.loadedLevelName);
+		GameRun.Until(() => Application.loadedLevelName == "Silesia");
 	}
 
 	[Fact]
@@ -179,10 +180,11 @@ public class SingleAndTimeMenuTests
 		Assert.False(MenuModel.Instance.ships.getShipByName("Cyclone").IsUsed);
 
 		GameRun.Tap("SingleSilesia");
-		GameRun.Tap("StartSingle");
+		GameRun.Tap("StartSingle", 1);
 		Assert.Equal("Preloader", Application.loadedLevelName);
 		Assert.Equal(MenuModel.SINGLE_MODE, MenuModel.Instance.MenuMode);
-		Assert.Equal("Silesia", Object.FindObjectOfType<Preloader>().sceneName);
+		Assert.Equal("Preloader", Application.loadedLevelName);
+		GameRun.Until(() => Application.loadedLevelName == "Silesia");
 	}
 
 	[Fact]
@@ -196,10 +198,11 @@ public class SingleAndTimeMenuTests
 		Assert.Equal("00:00:00", GameRun.Text("BestLap"));
 		Assert.Equal("3", GameRun.Text("TimeLaps"));
 
-		GameRun.Tap("StartTime");
+		GameRun.Tap("StartTime", 1);
 		Assert.Equal(MenuModel.TIME_MODE, MenuModel.Instance.MenuMode);
 		Assert.Equal(3, MenuModel.Instance.time.laps);
-		Assert.Equal("Silesia", Object.FindObjectOfType<Preloader>().sceneName);
+		Assert.Equal("Preloader", Application.loadedLevelName);
+		GameRun.Until(() => Application.loadedLevelName == "Silesia");
 	}
 }
 

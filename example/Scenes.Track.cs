@@ -1,0 +1,304 @@
+// The track scenes and the race prefabs (a ship per ship name, the joystick, the weapons): a flat
+// ground on layer 10, a closed loop of waypoints, a speed-up pad, the grid, the camera, the HUD and
+// the three results screens, as the editor would hold them.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public const int Waypoints = 16;
+	public const float TrackRadius = 100;
+	public const int GroundLayer = 10, ShipLayer = 4, IgnoreRaycastLayer = 2;
+	static AudioClip[] soundPool;
+	static Camera eyeCameraPrefab;
+	static Transform explosion, respawn;
+
+	/// <summary>A one-shot effect that removes itself once its particles have played.</summary>
+	static GameObject Effect(string name) {
+		var go = Go(name);
+		Add<ParticleSystem>(go, p => { p.loop = false; p.duration = 1.5f; });
+		Add<AnimationScript>(go);
+		return go;
+	}
+
+	static void RegisterRace() {
+		soundPool = Enumerable.Range(0, 17).Select(i => new AudioClip { name = "sound" + i, length = 1 }).ToArray();
+		eyeCameraPrefab = Engine.Prefab(() => Add<Camera>(Go("EyeCamera")).gameObject).GetComponent<Camera>();
+		int[] speeds = { 69, 72, 75, 70, 71 };
+		for (int i = 0; i < ShipNames.Length; i++) {
+			string name = ShipNames[i];
+			float speed = speeds[i];
+			Resources.Add(name, Engine.Prefab(() => ShipPrefab(name, speed)));
+		}
+		explosion = Engine.Prefab(() => Effect("Explosion")).transform;
+		respawn = Engine.Prefab(() => Effect("RespawnEffect")).transform;
+		Resources.Add("Joystick", Engine.Prefab(() => {
+			var go = Go("Joystick");
+			Add<GUITexture>(go, g => g.pixelInset = new Rect(0, 0, 128, 128));
+			Add<Joystick>(go);
+			return go;
+		}));
+		foreach (Track t in Tracks) Engine.RegisterScene(t.scene, TrackScene);
+	}
+
+	/// <summary>Where the loop passes at an angle (0 is the start line); ships run towards +angle.</summary>
+	public static Vector3 OnTrack(float angle, float offset = 0, float height = 1) {
+		float r = TrackRadius + offset;
+		return new Vector3(r * Mathf.Sin(angle), height, r * Mathf.Cos(angle));
+	}
+	public static Vector3 TrackDirection(float angle) { return new Vector3(Mathf.Cos(angle), 0, -Mathf.Sin(angle)); }
+
+	static void TrackScene() {
+		Add<MusicManager>(Go("MusicManager"), m => m.soundPool = soundPool.ToList());
+		Add<QualityManager>(Go("QualityManager"), q => { q.highQlPrefabNames = new string[0]; q.lowQlPrefabNames = new string[0]; });
+		Add<LodManager>(Go("LodManager"));
+		Add<AchievementsManager>(Go("AchievementsManager"));
+		Add<GalaxySocialDataManager>(Go("GalaxySocialDataManager"));
+		Add<ParticlesManager>(Go("ParticlesManager"));
+
+		var cam = Go("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = OnTrack(-0.3f, 0, 5);
+		Add<Camera>(cam);
+		Add<AudioSource>(cam, a => a.loop = true);
+		Child<AudioSource>(cam.transform, "Audio1");
+		Child<AudioSource>(cam.transform, "Audio2");
+		Add<CameraControl>(cam, c => c.cameraPrefab = eyeCameraPrefab);
+
+		var ground = Go("Ground");
+		ground.tag = "Ground";
+		ground.layer = GroundLayer;
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+		Add<BoxCollider>(ground, b => b.size = new Vector3(600, 1, 600));
+
+		Transform waypoints = Go("AI_main_waypoints").transform;
+		for (int i = 0; i < Waypoints; i++) {
+			float angle = 2 * Mathf.PI * i / Waypoints;
+			var wp = Go("Waypoint" + i, waypoints);
+			wp.layer = IgnoreRaycastLayer;
+			wp.transform.position = OnTrack(angle, 0, 2);
+			wp.transform.rotation = Quaternion.LookRotation(TrackDirection(angle));
+			Add<BoxCollider>(wp, b => { b.isTrigger = true; b.size = new Vector3(40, 10, 2); });
+			Add<WaypointTrigger>(wp);
+		}
+		var pad = Go("SpeedUpPad");
+		pad.layer = IgnoreRaycastLayer;
+		float padAngle = 2 * Mathf.PI * 4.5f / Waypoints;
+		pad.transform.position = OnTrack(padAngle, 0, 1);
+		pad.transform.rotation = Quaternion.LookRotation(TrackDirection(padAngle));
+		Add<BoxCollider>(pad, b => { b.isTrigger = true; b.size = new Vector3(40, 6, 4); });
+		Add<AccelerationTrigger>(pad);
+
+		Go("Ships");
+		HUDeX hud = Hud();
+		var race = Go("Race");
+		Add<AudioSource>(race);
+		// The grid: two columns behind the start line, the player's spot (the last one) at the back.
+		for (int i = 0; i < 5; i++) {
+			var spawn = Go("Spawn" + i, race.transform);
+			spawn.transform.position = OnTrack(-(0.06f + 0.05f * i), (i % 2 == 0 ? -6 : 6), 1.2f);
+			spawn.transform.rotation = Quaternion.LookRotation(TrackDirection(-(0.06f + 0.05f * i)));
+		}
+		var intro = RaceIntro(race);
+		Add<Race>(race, r => {
+			r.watermarks = intro;
+			r.HUD = hud;
+			r.singleRaceStats = SingleResults();
+			r.timeRaceStats = TimeResults();
+			r.careerRaceStats = CareerResults();
+		});
+	}
+
+	/// <summary>The race intro: the watermark plays on its own camera; when it ends or any key skips
+	/// it, the skip button clears the watermarks and the director starts the race.</summary>
+	static GameObject RaceIntro(GameObject race) {
+		var director = Go("StartCamera");
+		Add<Camera>(director, c => c.enabled = false);
+		Add<CameraControl>(director, c => c.cameraPrefab = eyeCameraPrefab);
+		Add<Animation>(director);
+		Add<DirectorTool>(director);
+		var watermarks = Go("Watermarks");
+		watermarks.transform.position = OnTrack(-0.5f, 0, 8);
+		Add<Camera>(watermarks, c => c.enabled = false);
+		Add<CameraControl>(watermarks, c => c.cameraPrefab = eyeCameraPrefab);
+		Add<Animation>(watermarks, a => { a.playAutomatically = false; a.AddClip(new AnimationClip { name = "watermark", length = 2 }, "watermark"); });
+		Label(watermarks.transform, "WatermarkLabel", "GET READY");
+		var skip = Go("SkipButton");
+		Add<UIButtonMessage>(skip, m => { m.target = race; m.functionName = "destoryWatermarks"; });
+		Add<UIButtonMessage>(skip, m => { m.target = director; m.functionName = "startRaceEvent"; });
+		Add<Watermark>(watermarks, w => { w.skipButton = skip; w.animations = new[] { "watermark" }; w.lastAnimations = new string[0]; });
+		return watermarks;
+	}
+
+	static GameObject ShipPrefab(string name, float maxSpeed) {
+		var root = Go(name);
+		root.tag = "Ship";
+		root.layer = ShipLayer;
+		Add<Rigidbody>(root);
+		Add<BoxCollider>(root, b => b.size = new Vector3(2, 1, 4));
+		Transform viewer = Go("Ship", root.transform).transform;
+		Add<AudioSource>(viewer.gameObject, a => a.loop = true);
+		Transform anim = Go("animation", Go("modificator", viewer).transform).transform;
+		Add<MeshRenderer>(Go("Model", anim));
+		Transform engine = Go("Engine", anim).transform;
+		var particles = Add<EngineParticles>(engine.gameObject, e => {
+			e.nitroContainer = "Nitro"; e.speedUpContainer = "SpeedUp"; e.normalContainer = "Normal"; e.addonRingContainer = "AddonRing";
+			e.ParticleSetup = new List<ParticleData> { new ParticleData(), new ParticleData { MinSize = 0.3f, MaxSize = 0.4f, LengthScale = 6 }, new ParticleData { MinSize = 0.5f, MaxSize = 0.6f, LengthScale = 8 } };
+		});
+		Child<ParticleSystem>(Go("Nitro", engine).transform, "NitroBurst", p => { p.playOnAwake = false; p.loop = false; });
+		Transform speedUp = Go("SpeedUp", engine).transform;
+		for (int i = 0; i < 2; i++) Child<TrailRenderer>(speedUp, "Trail" + i, t => t.enabled = false);
+		Transform normal = Go("Normal", engine).transform;
+		for (int i = 0; i < 2; i++) { var ex = Child<ParticleEmitter>(normal, "Exhaust" + i); Add<ParticleRenderer>(ex.gameObject); }
+		Child<ParticleSystem>(engine, "AddonRing", p => { p.playOnAwake = false; p.loop = false; });
+		Transform cannon = Go("Cannon", viewer).transform;
+		cannon.localPosition = new Vector3(0, 0, 2.5f);
+		var shot = Child<ShotEffect>(Go("Particles", viewer).transform, "mashinegun");
+		Child<ParticleSystem>(shot.transform, "Flash", p => p.playOnAwake = false);
+
+		var alpha = Child<AlphaTarget>(root.transform, "AlphaTarget");
+		alpha.target = Go("AlphaMark", alpha.transform);
+		Add<MeshRenderer>(alpha.target);
+		var mark = Child<MarkTarget>(root.transform, "MarkTarget");
+		mark.target = Go("TargetView", mark.transform);
+		mark.mark = Child<MeshRenderer>(mark.transform, "Mark");
+		mark.healthBar = Child<MeshRenderer>(mark.transform, "MarkHealth");
+		var healthBar = Child<AtlasHealthBar>(root.transform, "HealthBar", h => h.tiling = new Vector2(1, 0.1f));
+		Add<MeshRenderer>(healthBar.gameObject);
+		var flash = Child<HitFlash>(root.transform, "HitFlash");
+		Add<MeshRenderer>(flash.gameObject);
+		var shield = Child<MeshRenderer>(root.transform, "Shield");
+		Add<AudioSource>(shield.gameObject);
+
+		Add<Ship>(root, s => {
+			s.shipViewer = viewer;
+			s.cannon = cannon;
+			s.particles = particles;
+			s.shot = shot;
+			s.maxSpeed = maxSpeed;
+			s.acceleration = 2;
+			s.rotation = 90;
+			s.heightForceMultiplier = 20;
+		});
+		Add<LapAttribute>(root);
+		Add<EnergyAttribute>(root, e => { e.flash = flash; e.healthBar = healthBar; e.shieldModel = shield; e.explosionEffect = explosion; e.respawnEffect = respawn; });
+		Add<WeaponAttribute>(root, w => w.cannon = cannon);
+		Add<NitroAttribute>(root, n => { n.startSoundIndex = 5; n.loopSoundIndex = 6; n.stopSoundIndex = 7; });
+		Add<AutopilotAttribute>(root);
+		Add<AiMovementAttribute>(root, a => a.precisionAi = 10);
+		Add<BonusPointsAttribute>(root);
+		return root;
+	}
+
+	/// <summary>The race HUD: place, laps, times, bars, points, item buttons and their animations.</summary>
+	static HUDeX Hud() {
+		Transform root = Go("HUD").transform;
+		Transform alpha = Go("HudAlpha", root).transform;
+		TweenAlpha Fade(Transform parent, string name) { return Child<TweenAlpha>(parent, name, t => { t.enabled = false; t.from = 1; t.to = 0; }); }
+		UISlicedSprite ItemButton(string name) {
+			var b = Child<UISlicedSprite>(alpha, name, s => s.alpha = 0);
+			Add<BoxCollider>(b.gameObject, c => c.enabled = false);
+			return b;
+		}
+		return Add<HUDeX>(root.gameObject, h => {
+			h.hudAlpha = alpha.gameObject;
+			h.positionNode = Go("Position", alpha);
+			h.positionLabel = Label(h.positionNode.transform, "PlaceLabel");
+			h.timePositionNode = Go("TimePosition", alpha);
+			h.timePositionLabel = Label(h.timePositionNode.transform, "SplitLabel");
+			h.timeNode = Go("Time", alpha);
+			h.lapTimeLabel = Label(h.timeNode.transform, "LapTimeLabel");
+			h.raceTimeLabel = Label(h.timeNode.transform, "RaceTimeLabel");
+			h.lapsLabel = Label(alpha, "LapsLabel");
+			h.speedSlider = Child<UIFilledSprite>(alpha, "SpeedBar");
+			h.speedSliceCount = 20;
+			h.energySlider = Child<UIFilledSprite>(alpha, "EnergyBar");
+			h.energySliceCount = 20;
+			h.pointsLabel = Label(alpha, "PointsLabel");
+			h.takeAnimation = Fade(alpha, "TakeAnimation").gameObject;
+			h.takeIcon = Add<UISprite>(Fade(alpha, "TakeIcon").gameObject);
+			h.takeIconNames = new[] { "take_nitro", "take_autopilot", "take_weapon", "take_kill" };
+			h.ammoLabel = Label(alpha, "AmmoLabel");
+			h.gunButton = ItemButton("GUN_BUTTON");
+			h.rocketsButton = ItemButton("ROCKETS_BUTTON");
+			h.weaponAnimation = Fade(alpha, "WeaponAnimation").gameObject;
+			h.autopilotButton = ItemButton("AUTOPILOT_BUTTON");
+			h.autopilotAnimation = Fade(alpha, "AutopilotAnimation").gameObject;
+			h.nitroButton = ItemButton("NITRO_BUTTON");
+			h.nitroAnimation = Fade(alpha, "NitroAnimation").gameObject;
+			h.finalLap = Fade(alpha, "FinalLap");
+			Add<UIPanelAlpha>(h.finalLap.gameObject, p => p.alpha = 0);
+			Label(h.finalLap.transform, "FinalLapLabel", "FINAL LAP");
+		});
+	}
+
+	static LapView[] ResultRows(Transform parent) {
+		return Enumerable.Range(1, 5).Select(i => {
+			var row = Child<LapView>(parent, "Row" + i);
+			row.shipName = Label(row.transform, "RowName" + i);
+			row.time = Label(row.transform, "RowTime" + i);
+			row.icon = Sprite(row.transform, "RowIcon" + i);
+			return row;
+		}).ToArray();
+	}
+
+	static SingleRaceStats SingleResults() {
+		var go = Go("SingleResults");
+		Transform panel = Go("SinglePanel", go.transform).transform;
+		var stats = Add<SingleRaceStats>(go, s => {
+			s.alphaPanel = panel.gameObject;
+			s.views = ResultRows(panel);
+			s.money = Label(panel, "Money");
+			s.totalMoney = Label(panel, "TotalMoney");
+			s.stars = Enumerable.Range(1, 3).Select(i => Sprite(panel, "Star" + i)).ToArray();
+		});
+		panel.gameObject.SetActive(false);
+		return stats;
+	}
+
+	static TimeStats TimeResults() {
+		var go = Go("TimeResults");
+		return Add<TimeStats>(go, s => {
+			s.alphaPanel = Add<UIPanelAlpha>(go, p => p.alpha = 0);
+			s.totalTimeValue = Label(go.transform, "TotalTime");
+			s.bestTimeLabel = Label(go.transform, "BestTimeTitle");
+			s.bestTimeValue = Label(go.transform, "BestTime");
+			s.bestLapTimeLabel = Label(go.transform, "BestLapTitle");
+			s.bestLapTimeValue = Label(go.transform, "BestLap");
+			s.racePoints = Label(go.transform, "RacePoints");
+			s.totalPoints = Label(go.transform, "TotalPoints");
+			s.laps = Enumerable.Range(1, 5).Select(i => {
+				var lap = Child<TimeLapView>(go.transform, "Lap" + i);
+				lap.lapLabel = Label(lap.transform, "LapName" + i);
+				lap.bestLapValue = Label(lap.transform, "LapTime" + i);
+				return lap;
+			}).ToArray();
+		});
+	}
+
+	static CareerStats CareerResults() {
+		var go = Go("CareerResults");
+		Transform race = Go("RaceStandings", go.transform).transform, cup = Go("CupStandings", go.transform).transform;
+		var stats = Add<CareerStats>(go, s => {
+			s.alphaPanel = Add<UIPanelAlpha>(race.gameObject, p => p.alpha = 0);
+			s.cupAlphaPanel = Add<UIPanelAlpha>(cup.gameObject, p => p.alpha = 0);
+			s.points = Label(race, "RacePoints");
+			s.totalPoints = Label(race, "TotalMoney");
+			s.views = ResultRows(race);
+			s.table = Enumerable.Range(1, 5).Select(i => new CareerStats.TableView {
+				profileName = Label(cup, "CupName" + i),
+				points = Label(cup, "CupPoints" + i),
+				up = Child<TweenAlpha>(cup, "Up" + i, t => t.enabled = false),
+				down = Child<TweenAlpha>(cup, "Down" + i, t => t.enabled = false),
+				same = Child<TweenAlpha>(cup, "Same" + i, t => t.enabled = false),
+			}).ToList();
+			s.raceBar = Sprite(go.transform, "RaceBar");
+			s.cupBar = Sprite(go.transform, "CupBar");
+			s.finalBar = Sprite(go.transform, "FinalBar");
+		});
+		stats.continueToCupStandings = MessageButton(go.transform, "ToCupStandings", stats, "showCupStats");
+		stats.continueToMenu = MessageButton(go.transform, "ToMenu", stats, "backToMenu");
+		return stats;
+	}
+}
