@@ -13,6 +13,14 @@ public static partial class Scenes
 	static AudioClip[] soundPool;
 	static Camera eyeCameraPrefab;
 	static Transform explosion, respawn;
+	static GameObject defaultGun, hitParticle;
+
+	static GameObject Weapon<T>(string name, GameObject bullet, int ammo, float reload) where T : Weapon {
+		var go = Go(name);
+		Add<AudioSource>(go, a => { a.clip = soundPool[9]; a.playOnAwake = false; });
+		Add<T>(go, w => { w.bullet = bullet.GetComponent<Bullet>(); w.currentAmmoAmount = ammo; w.maxAmmoAmount = ammo; w.reloadTime = reload; w.bonusAmmo = 10; });
+		return go;
+	}
 
 	/// <summary>A one-shot effect that removes itself once its particles have played.</summary>
 	static GameObject Effect(string name) {
@@ -25,20 +33,32 @@ public static partial class Scenes
 	static void RegisterRace() {
 		soundPool = Enumerable.Range(0, 17).Select(i => new AudioClip { name = "sound" + i, length = 1 }).ToArray();
 		eyeCameraPrefab = Engine.Prefab(() => Add<Camera>(Go("EyeCamera")).gameObject).GetComponent<Camera>();
-		int[] speeds = { 69, 72, 75, 70, 71 };
-		for (int i = 0; i < ShipNames.Length; i++) {
-			string name = ShipNames[i];
-			float speed = speeds[i];
-			Resources.Add(name, Engine.Prefab(() => ShipPrefab(name, speed)));
-		}
 		explosion = Engine.Prefab(() => Effect("Explosion")).transform;
 		respawn = Engine.Prefab(() => Effect("RespawnEffect")).transform;
+		GameObject bullet = Engine.Prefab(() => Add<Bullet>(Go("Bullet"), b => { b.energyDamage = 25; b.killPoints = 100; b.takeIndexIcon = 3; }).gameObject);
+		GameObject rocket = Engine.Prefab(() => {
+			var go = Go("Rocket");
+			Add<Rigidbody>(go, r => { r.useGravity = false; r.drag = 1; });
+			Add<SphereCollider>(go, c => c.radius = 0.3f);
+			Add<AutoAimBullet>(go, b => { b.energyDamage = 50; b.killPoints = 200; b.takeIndexIcon = 3; b.speed = 90; b.aiSpeed = 70; b.lifeTime = 5; });
+			return go;
+		});
+		Resources.Add("Laser", Engine.Prefab(() => Weapon<Weapon>("Laser", bullet, 20, 0.2f)));
+		Resources.Add("RocketLauncher", Engine.Prefab(() => Weapon<ProjectileWeapon>("RocketLauncher", rocket, 4, 1f)));
+		defaultGun = bullet;
+		hitParticle = Engine.Prefab(() => { var go = Go("HitParticle"); Add<ParticleSystem>(go, p => p.loop = false); Add<AudioSource>(go, a => { a.clip = soundPool[13]; a.playOnAwake = false; }); return go; });
 		Resources.Add("Joystick", Engine.Prefab(() => {
 			var go = Go("Joystick");
 			Add<GUITexture>(go, g => g.pixelInset = new Rect(0, 0, 128, 128));
 			Add<Joystick>(go);
 			return go;
 		}));
+		int[] speeds = { 69, 72, 75, 70, 71 };
+		for (int i = 0; i < ShipNames.Length; i++) {
+			string name = ShipNames[i];
+			float speed = speeds[i];
+			Resources.Add(name, Engine.Prefab(() => ShipPrefab(name, speed)));
+		}
 		foreach (Track t in Tracks) Engine.RegisterScene(t.scene, TrackScene);
 	}
 
@@ -55,7 +75,7 @@ public static partial class Scenes
 		Add<LodManager>(Go("LodManager"));
 		Add<AchievementsManager>(Go("AchievementsManager"));
 		Add<GalaxySocialDataManager>(Go("GalaxySocialDataManager"));
-		Add<ParticlesManager>(Go("ParticlesManager"));
+		Add<ParticlesManager>(Go("ParticlesManager"), p => { p.machingunParticle = hitParticle; p.rocketParticle = hitParticle; p.rocketSmallParticle = hitParticle; });
 
 		var cam = Go("Main Camera");
 		cam.tag = "MainCamera";
@@ -183,7 +203,10 @@ public static partial class Scenes
 		});
 		Add<LapAttribute>(root);
 		Add<EnergyAttribute>(root, e => { e.flash = flash; e.healthBar = healthBar; e.shieldModel = shield; e.explosionEffect = explosion; e.respawnEffect = respawn; });
-		Add<WeaponAttribute>(root, w => w.cannon = cannon);
+		// Every ship carries a machine gun with a few rounds; the Gun and Rockets upgrades replace it.
+		var gun = Weapon<Weapon>("Gun", defaultGun, 5, 0.3f);
+		gun.transform.parent = root.transform;
+		Add<WeaponAttribute>(root, w => { w.cannon = cannon; w.currentWeapon = gun.GetComponent<Weapon>(); });
 		Add<NitroAttribute>(root, n => { n.startSoundIndex = 5; n.loopSoundIndex = 6; n.stopSoundIndex = 7; });
 		Add<AutopilotAttribute>(root);
 		Add<AiMovementAttribute>(root, a => a.precisionAi = 10);
@@ -196,9 +219,15 @@ public static partial class Scenes
 		Transform root = Go("HUD").transform;
 		Transform alpha = Go("HudAlpha", root).transform;
 		TweenAlpha Fade(Transform parent, string name) { return Child<TweenAlpha>(parent, name, t => { t.enabled = false; t.from = 1; t.to = 0; }); }
-		UISlicedSprite ItemButton(string name) {
+		UISlicedSprite ItemButton(string name, string key, params string[] functions) {
 			var b = Child<UISlicedSprite>(alpha, name, s => s.alpha = 0);
 			Add<BoxCollider>(b.gameObject, c => c.enabled = false);
+			// A held button fires on press and stops on release; the others act on a click.
+			if (functions.Length == 2) {
+				Add<UIButtonMessage>(b.gameObject, m => { m.target = root.gameObject; m.functionName = functions[0]; m.trigger = UIButtonMessage.Trigger.OnPress; });
+				Add<UIButtonMessage>(b.gameObject, m => { m.target = root.gameObject; m.functionName = functions[1]; m.trigger = UIButtonMessage.Trigger.OnRelease; });
+			} else Add<UIButtonMessage>(b.gameObject, m => { m.target = root.gameObject; m.functionName = functions[0]; });
+			Add<ButtonKey>(b.gameObject, k => { k.buttonName = key; k.twoStates = functions.Length == 2; });
 			return b;
 		}
 		return Add<HUDeX>(root.gameObject, h => {
@@ -220,12 +249,12 @@ public static partial class Scenes
 			h.takeIcon = Add<UISprite>(Fade(alpha, "TakeIcon").gameObject);
 			h.takeIconNames = new[] { "take_nitro", "take_autopilot", "take_weapon", "take_kill" };
 			h.ammoLabel = Label(alpha, "AmmoLabel");
-			h.gunButton = ItemButton("GUN_BUTTON");
-			h.rocketsButton = ItemButton("ROCKETS_BUTTON");
+			h.gunButton = ItemButton("GUN_BUTTON", "Fire", "shoot", "stopShoot");
+			h.rocketsButton = ItemButton("ROCKETS_BUTTON", "Fire", "shoot", "stopShoot");
 			h.weaponAnimation = Fade(alpha, "WeaponAnimation").gameObject;
-			h.autopilotButton = ItemButton("AUTOPILOT_BUTTON");
+			h.autopilotButton = ItemButton("AUTOPILOT_BUTTON", "Autopilot", "autopilot");
 			h.autopilotAnimation = Fade(alpha, "AutopilotAnimation").gameObject;
-			h.nitroButton = ItemButton("NITRO_BUTTON");
+			h.nitroButton = ItemButton("NITRO_BUTTON", "Nitro", "nitro");
 			h.nitroAnimation = Fade(alpha, "NitroAnimation").gameObject;
 			h.finalLap = Fade(alpha, "FinalLap");
 			Add<UIPanelAlpha>(h.finalLap.gameObject, p => p.alpha = 0);
