@@ -47,6 +47,7 @@ public static partial class Scenes
 		Resources.Add("RocketLauncher", Engine.Prefab(() => Weapon<ProjectileWeapon>("RocketLauncher", rocket, 4, 1f)));
 		defaultGun = bullet;
 		hitParticle = Engine.Prefab(() => { var go = Go("HitParticle"); Add<ParticleSystem>(go, p => p.loop = false); Add<AudioSource>(go, a => { a.clip = soundPool[13]; a.playOnAwake = false; }); return go; });
+		Resources.Add("QuickMenu", Engine.Prefab(QuickMenuPrefab));
 		Resources.Add("Joystick", Engine.Prefab(() => {
 			var go = Go("Joystick");
 			Add<GUITexture>(go, g => g.pixelInset = new Rect(0, 0, 128, 128));
@@ -112,6 +113,10 @@ public static partial class Scenes
 
 		Go("Ships");
 		HUDeX hud = Hud();
+		// The race keeps the menu's navigation manager for its popups, on the main section.
+		Set(Add<GamepadNavigationManager>(Go("GamepadNavigationManager")), "currentActiveSectionType", GamepadNavigation.Section.MAIN);
+		Add<QuickMenuResolution>(Go("QuickMenuResolution"), q => q.menuses = new[] { new QuickMenuResolution.ResolutionQuickMenu { resolution = new Vector2(1280, 720), menuName = "QuickMenu" } });
+		Add<Console>(Go("Console"));
 		var race = Go("Race");
 		Add<AudioSource>(race);
 		// The grid: two columns behind the start line, the player's spot (the last one) at the back.
@@ -211,6 +216,69 @@ public static partial class Scenes
 		Add<AutopilotAttribute>(root);
 		Add<AiMovementAttribute>(root, a => a.precisionAi = 10);
 		Add<BonusPointsAttribute>(root);
+		return root;
+	}
+
+	/// <summary>The pause menu: the resume button (which the pause key clicks) toggles the settings
+	/// panel and the pause; its settings write through QuickMenu and the in-race navigation; back to
+	/// menu asks first.</summary>
+	static GameObject QuickMenuPrefab() {
+		var root = Go("QuickMenu");
+		Transform panel = Go("PausePanel", root.transform).transform;
+		Add<UIPanelAlpha>(panel.gameObject);
+		Add<TweenAlpha>(panel.gameObject, t => { t.enabled = false; t.from = 0; t.to = 1; t.duration = 0.2f; });
+		var popupGo = Go("QuitPopup", root.transform);
+		var popup = Add<PopupDialogQuickMenu>(popupGo, p => {
+			p.text = Label(popupGo.transform, "QuitText", "DO YOU WANT TO QUIT THE RACE?");
+			p.yes = Add<MyButtonNGUI>(Button(popupGo.transform, "QuitYes"));
+			p.no = Add<MyButtonNGUI>(Button(popupGo.transform, "QuitNo"));
+		});
+		popupGo.SetActive(false);
+		UICheckbox Check(string name, string function) {
+			GameObject go = Button(panel, name);
+			return Add<UICheckbox>(go, c => { c.eventReceiver = root; c.functionName = function; c.checkSprite = Sprite(go.transform, "Check"); });
+		}
+		UISlider Slider(string name, string function) {
+			return Child<UISlider>(panel, name, s => { s.eventReceiver = root; s.functionName = function; });
+		}
+		var resume = Go("ResumeButton", root.transform);
+		Add<UIButtonTween>(resume, t => {
+			t.tweenTarget = panel.gameObject; t.playDirection = Direction.Toggle;
+			t.ifDisabledOnPlay = UIButtonTween.EnableCondition.EnableThenPlay; t.disableWhenFinished = UIButtonTween.DisableCondition.DisableAfterReverse;
+		});
+		GameObject backToMenu = Button(panel, "BackToMenuButton");
+		Add<UIButtonTween>(backToMenu, t => { t.tweenTarget = popupGo; t.ifDisabledOnPlay = UIButtonTween.EnableCondition.EnableThenPlay; });
+		var menu = Add<QuickMenu>(root, q => {
+			q.popup = popup;
+			q.resumeButton = resume;
+			q.musicCheckbox = Check("RaceMusicOn", "OnMusicCheckChange");
+			q.music = Slider("RaceMusicVolume", "OnMusicSliderChange");
+			q.soundCheckbox = Check("RaceSoundOn", "OnSoundsCheckChange");
+			q.sound = Slider("RaceSoundVolume", "OnSoundsSliderChange");
+			q.vibrationsCheckbox = Check("RaceVibrations", "OnVibrationsChange");
+			q.autoCorrectPositionCheckbox = Check("RaceAutoCorrect", "OnAutoCorrectPositionCheckChange");
+			q.equalizerCheckbox = Check("RaceEqualizer", "OnEqualizerCheckChange");
+		});
+		Add<UIButtonMessage>(resume, m => { m.target = root; m.functionName = "checkPause"; });
+		MessageButton(panel, "RaceKeyboard", menu, "setKeyboard");
+		MessageButton(panel, "RaceGamepad", menu, "setGamepad");
+		Slider("RaceSensitivity", "OnControlSchemaSliderChange");
+		string[][] rows = {
+			new[] { "RaceMusicOn", "RaceMusicVolume" }, new[] { "RaceSoundOn", "RaceSoundVolume" }, new[] { "RaceVibrations" },
+			new[] { "RaceAutoCorrect" }, new[] { "RaceEqualizer" }, new[] { "RaceKeyboard", "RaceGamepad", "RaceSensitivity" }, new[] { "BackToMenuButton" },
+		};
+		var nav = Add<GamepadNavigation_IngameSettings>(root);
+		Set(nav, "backToMenuButton", backToMenu);
+		Set(nav, "selectors", rows.Select((r, i) => Sprite(panel, "RaceSelector" + i).gameObject).ToList());
+		Set(nav, "settingsSubsections", rows.Select((r, i) => {
+			var sub = Add<GamepadNavigationSubsectionSettings>(Go("RaceRow" + i, root.transform));
+			List<GameObject> buttons = r.Select(n => panel.Find(n).gameObject).ToList();
+			Set(sub, "buttons", buttons);
+			foreach (GameObject b in buttons) Add<NavigationButtonHoverableSettings>(b);
+			return sub;
+		}).ToList());
+		Add<PauseChecker>(root, p => p.quickMenu = menu);
+		panel.gameObject.SetActive(false);
 		return root;
 	}
 

@@ -6,7 +6,7 @@ using XInputDotNetPure;
 /// Pause menu for a race: freezes time, audio and ship attributes while open and edits the settings
 /// stored in MenuModel.
 /// </summary>
-public class QuickMenu : MonoBehaviour
+public class QuickMenu : MonoBehaviour, IQuickMenu
 {
 
     /// <summary>
@@ -64,6 +64,8 @@ public class QuickMenu : MonoBehaviour
     void Awake() 
     {
         Debug.Log("QM");
+        // The confirm popup's yes comes back here.
+        popup.QuickMenu = this;
         // Copies the stored settings into the widgets before the first frame so the checkboxes and
         // sliders start in sync.
         checkSettings();

@@ -178,7 +178,8 @@ public class UIButtonTween : MonoBehaviour
 		foreach (UITweener tw in tweens) {
 			if (tw.tweenGroup != tweenGroup) continue;
 			if (resetOnPlay) tw.Reset();
-			bool dir = playDirection == Direction.Toggle ? !tw.isForward : forward == (playDirection == Direction.Forward);
+			// Toggle plays towards the end the tween is farther from.
+			bool dir = playDirection == Direction.Toggle ? tw.tweenFactor < 0.5f : forward == (playDirection == Direction.Forward);
 			tw.disableOwnerWhenFinished = disableWhenFinished != DisableCondition.DoNotDisable && dir == (disableWhenFinished == DisableCondition.DisableAfterForward);
 			if (eventReceiver != null) { tw.eventReceiver = eventReceiver; tw.callWhenFinished = callWhenFinished; }
 			tw.Play(dir);
@@ -192,6 +193,8 @@ public abstract class UITweener : MonoBehaviour
 {
 	public enum Style { Once, Loop, PingPong }
 	public Style style = Style.Once;
+	/// <summary>Menus animate while the game is paused, so tweens run on real time by default.</summary>
+	public bool ignoreTimeScale = true;
 	public float duration = 1;
 	public float delay;
 	public int tweenGroup;
@@ -215,8 +218,9 @@ public abstract class UITweener : MonoBehaviour
 	public void Reset() { factor = isForward ? 0 : 1; Sample(factor); }
 
 	void Update() {
-		if (delayLeft > 0) { delayLeft -= Time.deltaTime; return; }
-		factor += direction * (duration > 0 ? Time.deltaTime / duration : 1);
+		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		if (delayLeft > 0) { delayLeft -= dt; return; }
+		factor += direction * (duration > 0 ? dt / duration : 1);
 		bool finished = factor >= 1 || factor <= 0;
 		if (finished && style != Style.Once) {
 			if (style == Style.Loop) factor = Mathf.Repeat(factor, 1);

@@ -8,7 +8,7 @@ public class RaceTests
 	/// <summary>Through the menu to a track: opens the panel, picks Silesia and starts, then waits
 	/// out the intro.</summary>
 	public static void StartRace(string panel, string track, string start, int singleLaps = 1) {
-		GameRun.Tap(panel);
+		if (panel != null) GameRun.Tap(panel);
 		while (panel == "SingleButton" && MenuModel.Instance.single.laps != singleLaps) GameRun.Tap("LapsButton");
 		if (track != null) GameRun.Tap(track);
 		GameRun.Tap(start);
