@@ -4,6 +4,7 @@ using System.Collections.Generic;
 public class ClientTest : MonoBehaviour {
 	
 	// server address
+	[SerializeField]
 	private string server_name="192.168.1.72";
 	
 	private bool loaded;

@@ -59,7 +59,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); destroyQueue.Clear();
 			pendingLevel = null; QuitRequested = false; Frame = 0; fixedAccumulator = 0;
 			Errors.Clear();
-			Time.Reset(); Input.Reset(); GUI.Reset();
+			Time.Reset(); Input.Reset(); GUI.Reset(); Network.Disconnect();
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); go.live = true; }
