@@ -6,6 +6,10 @@
 //   click CAPTION [#N]   the GUI button with that caption (the N-th, from 0, where several share it)
 //   tap OBJECT           an NGUI click on the named widget object
 //   hover OBJECT         the mouse moves onto the named widget object
+//   hold NAME, release NAME  a key, mouse button (Mouse0) or virtual button held down until released
+//   mouse X Y            the mouse moves to a screen point (pixels from the bottom left)
+//   touch ID PHASE X Y   a finger (Began, Moved, Stationary, Ended, Canceled) at a screen point
+//   tilt X Y Z           the device's acceleration
 //   screen               prints every label shown (the plain stand-in for a renderer)
 using System;
 using System.Collections.Concurrent;
@@ -67,6 +71,14 @@ public static class Program
 			GameObject go = GameObject.Find(line.Substring(4));
 			if (go != null) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			else Debug.Log("Nothing to tap: " + line.Substring(4));
+		} else if (line.StartsWith("hold ") || line.StartsWith("release ")) {
+			Input.Hold(line.Substring(line.IndexOf(' ') + 1), line.StartsWith("hold "));
+		} else if (line.StartsWith("mouse ") || line.StartsWith("tilt ") || line.StartsWith("touch ")) {
+			string[] p = line.Split(' ');
+			float F(int i) { return float.Parse(p[i], CultureInfo.InvariantCulture); }
+			if (p[0] == "mouse") Input.mousePosition = new Vector3(F(1), F(2), 0);
+			else if (p[0] == "tilt") Input.acceleration = new Vector3(F(1), F(2), F(3));
+			else Input.SetTouch(int.Parse(p[1]), (TouchPhase)Enum.Parse(typeof(TouchPhase), p[2]), new Vector2(F(3), F(4)));
 		} else if (line.StartsWith("hover ")) {
 			GameObject go = GameObject.Find(line.Substring(6));
 			if (go != null) { go.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver); }

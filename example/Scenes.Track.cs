@@ -48,6 +48,8 @@ public static partial class Scenes
 		defaultGun = bullet;
 		hitParticle = Engine.Prefab(() => { var go = Go("HitParticle"); Add<ParticleSystem>(go, p => p.loop = false); Add<AudioSource>(go, a => { a.clip = soundPool[13]; a.playOnAwake = false; }); return go; });
 		Resources.Add("QuickMenu", Engine.Prefab(QuickMenuPrefab));
+		Resources.Add("MainView_HD", Engine.Prefab(() => MainViewPrefab("MainView_HD")));
+		Resources.Add("MainView_SD", Engine.Prefab(() => MainViewPrefab("MainView_SD")));
 		Resources.Add("Joystick", Engine.Prefab(() => {
 			var go = Go("Joystick");
 			Add<GUITexture>(go, g => g.pixelInset = new Rect(0, 0, 128, 128));
@@ -117,6 +119,10 @@ public static partial class Scenes
 		Set(Add<GamepadNavigationManager>(Go("GamepadNavigationManager")), "currentActiveSectionType", GamepadNavigation.Section.MAIN);
 		Add<QuickMenuResolution>(Go("QuickMenuResolution"), q => q.menuses = new[] { new QuickMenuResolution.ResolutionQuickMenu { resolution = new Vector2(1280, 720), menuName = "QuickMenu" } });
 		Add<Console>(Go("Console"));
+		Add<HudResolution>(Go("HudResolution"), h => h.huds = new[] {
+			new HudResolution.ResolutionMainView { resolution = new Vector2(1280, 720), hudName = "MainView_HD" },
+			new HudResolution.ResolutionMainView { resolution = new Vector2(1024, 768), hudName = "MainView_SD" },
+		});
 		var race = Go("Race");
 		Add<AudioSource>(race);
 		// The grid: two columns behind the start line, the player's spot (the last one) at the back.
@@ -278,7 +284,54 @@ public static partial class Scenes
 			return sub;
 		}).ToList());
 		Add<PauseChecker>(root, p => p.quickMenu = menu);
+		Label(Go("TouchVibration", panel).transform, "TouchVibrationHint", "VIBRATE ON HITS");
+		Add<VibraHelper>(panel.Find("TouchVibration").gameObject);
 		panel.gameObject.SetActive(false);
+		return root;
+	}
+
+	/// <summary>The touch-screen HUD made of GUITextures and GUITexts: item buttons, lap, place, time
+	/// and points, the take animation with its icon, the start lights and the final-lap sign.</summary>
+	static GameObject MainViewPrefab(string name) {
+		var root = Go(name);
+		Texture2D blank = new Texture2D(1, 1) { name = "blank" };
+		GameObject Tex(Transform parent, string n, Rect inset) { var go = Go(n, parent); Add<GUITexture>(go, g => { g.pixelInset = inset; g.texture = blank; }); return go; }
+		GUIText Text(Transform parent, string n) { return Child<GUIText>(parent, n); }
+		Transform Slot(string n) {
+			var go = Go(n, root.transform);
+			Add<GUITexture>(go, g => g.enabled = false);
+			Add<Animation2D>(go, a => a.sprites = Enumerable.Range(0, 4).Select(i => new Animation2D.AnimationSprite { sprite = blank, time = 0.1f }).ToArray());
+			return go.transform;
+		}
+		Button ItemButton(Transform slot, string n, float x) {
+			GameObject go = Tex(slot, n, new Rect(x, 20, 96, 96));
+			return Add<Button>(go);
+		}
+		ItemButton(Slot("1SLOT_ANIMATION"), "AUTOPILOT_BUTTON", 900);
+		ItemButton(Slot("2SLOT_ANIMATION"), "NITRO_BUTTON", 1010);
+		Transform weapons = Slot("3SLOT_ANIMATION");
+		ItemButton(weapons, "GUN_BUTTON", 1120);
+		ItemButton(weapons, "ROCKETS_BUTTON", 1120);
+		Text(weapons, "AMMO_TEXT");
+		Tex(Go("START_RACE", root.transform).transform, "4", new Rect(600, 500, 80, 80));
+		Transform time = Slot("TIME_ANIMATION");
+		foreach (string t in new[] { "LAP_TIME_TEXT", "RACE_TIME_TEXT", "TIME_TEXT", "PLACE_TEXT", "LAP_TIME", "RACE_TIME" }) Text(time, t);
+		Tex(time, "PLACE_ICON", new Rect(20, 640, 64, 64));
+		Tex(time, "TIME_ICON", new Rect(20, 640, 64, 64));
+		Text(Slot("POINTS_ANIMATION"), "POINTS_TEXT");
+		Text(Slot("LAP_ANIMATION"), "LAP_TEXT");
+		Transform take = Slot("TAKE_ANIMATION");
+		Add<Fade>(Tex(take, "ICON", new Rect(600, 300, 64, 64)), f => { f.fadeAfterTime = 0.02f; f.fadeValue = 15; });
+		var finalLap = Tex(root.transform, "FINAL_LAP", new Rect(500, 400, 280, 60));
+		var options = Tex(root.transform, "OPTIONS", new Rect(1200, 650, 64, 64));
+		Add<Button>(options);
+		Add<MainView>(root, m => {
+			m.finalLap = finalLap.GetComponent<GUITexture>();
+			m.optionsButton = options.GetComponent<GUITexture>();
+			m.energyBar = m.speedBar = blank;
+			m.flashBars = new[] { blank, blank };
+			m.icons = new[] { blank, blank, blank, blank };
+		});
 		return root;
 	}
 
@@ -324,6 +377,11 @@ public static partial class Scenes
 			h.autopilotAnimation = Fade(alpha, "AutopilotAnimation").gameObject;
 			h.nitroButton = ItemButton("NITRO_BUTTON", "Nitro", "nitro");
 			h.nitroAnimation = Fade(alpha, "NitroAnimation").gameObject;
+			foreach (string side in new[] { "LEFT_BUTTON", "RIGHT_BUTTON" }) {
+				var b = Go(side, root);
+				Add<GUITexture>(b, g => { g.enabled = false; g.pixelInset = new Rect(side == "LEFT_BUTTON" ? 0 : 1140, 0, 140, 140); });
+				Add<Button>(b);
+			}
 			h.finalLap = Fade(alpha, "FinalLap");
 			Add<UIPanelAlpha>(h.finalLap.gameObject, p => p.alpha = 0);
 			Label(h.finalLap.transform, "FinalLapLabel", "FINAL LAP");

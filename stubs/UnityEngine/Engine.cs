@@ -152,6 +152,7 @@ namespace UnityEngine
 			Time.BeginFrame(deltaTime);
 			Input.BeginFrame();
 			Network.Poll();
+			Input.SendMouseEvents();
 			fixedAccumulator += Time.deltaTime;
 			while (Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime - 1e-6f) {
 				fixedAccumulator -= Time.fixedDeltaTime;

@@ -57,7 +57,15 @@ namespace UnityEngine
 		static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
 		static readonly List<string> queued = new List<string>(), release = new List<string>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static readonly List<Touch> touchUpdates = new List<Touch>();
+		static GUIElement hovered, pressed;
+		static Vector3 lastMouse;
 		public static Touch[] touches { get; set; } = new Touch[0];
+		/// <summary>The host moves a finger: a touch that began or moved stays still the frames after,
+		/// one that ended or was cancelled is gone the frame after.</summary>
+		public static void SetTouch(int fingerId, TouchPhase phase, Vector2 position) {
+			touchUpdates.Add(new Touch { fingerId = fingerId, phase = phase, position = position });
+		}
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int i) { return touches[i]; }
 		public static Vector3 mousePosition { get; set; }
@@ -73,15 +81,41 @@ namespace UnityEngine
 		}
 
 		internal static void BeginFrame() {
+			var now = touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+				.Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToList();
+			foreach (Touch u in touchUpdates) {
+				int i = now.FindIndex(t => t.fingerId == u.fingerId);
+				Touch t2 = u;
+				if (i >= 0) { t2.deltaPosition = u.position - now[i].position; now[i] = t2; } else now.Add(t2);
+			}
+			touchUpdates.Clear();
+			touches = now.ToArray();
 			foreach (string r in release) Hold(r, false);
 			release.Clear();
 			foreach (string q in queued) { Hold(q, true); release.Add(q); }
 			queued.Clear();
 		}
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
+
+		/// <summary>The mouse messages Unity sends to the GUI element under the mouse.</summary>
+		internal static void SendMouseEvents() {
+			GUIElement over = null;
+			foreach (GUIElement e in Object.FindObjectsOfType(typeof(GUIElement)))
+				if (e.HitTest(mousePosition)) over = e;
+			if (hovered != over) {
+				if (hovered != null) hovered.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+				if (over != null) over.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
+				hovered = over;
+			}
+			if (over != null && GetMouseButtonDown(0)) { pressed = over; over.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); }
+			else if (pressed != null && GetMouseButton(0) && mousePosition != lastMouse) pressed.SendMessage("OnMouseDrag", SendMessageOptions.DontRequireReceiver);
+			if (pressed != null && GetMouseButtonUp(0)) { pressed.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver); pressed = null; }
+			lastMouse = mousePosition;
+		}
 		internal static void Reset() {
 			held.Clear(); down.Clear(); up.Clear(); queued.Clear(); release.Clear(); axes.Clear();
-			touches = new Touch[0]; mousePosition = Vector3.zero; acceleration = Vector3.zero;
+			touches = new Touch[0]; touchUpdates.Clear(); hovered = pressed = null;
+			mousePosition = Vector3.zero; acceleration = Vector3.zero;
 		}
 
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }

@@ -18,6 +18,8 @@ public class PauseTests
 		Assert.False(player.LapAttr.enabled);
 		Assert.Equal(music * 0.4f, MusicManager.Instance.getMusicSource().volume, 3);
 		Assert.True(GameRun.Active("RaceSelector0"));
+		GameRun.Step();
+		Assert.False(GameRun.Active("TouchVibrationHint"), "the touch-only hint is hidden on a PC");
 
 		// Down to the vibration row and toggle it; down to the controls and lower the sensitivity.
 		GameRun.Key("DownArrow", 2);
