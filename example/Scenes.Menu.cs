@@ -302,6 +302,7 @@ public static partial class Scenes
 		var playlist = Add<PlaylistGarage>(root.gameObject);
 		Transform list = Go("Songs", root).transform;
 		Add<UIPanel>(list.gameObject, p => p.clipRange = new Vector4(0, 0, 400, 300));
+		Add<MyPanelSizerNGUI>(list.gameObject, m => m.sizeElement = root);
 		Add<UIDraggablePanel>(list.gameObject);
 		for (int i = -1; i < Songs.Length; i++) {
 			GameObject go = Button(list, i < 0 ? "Random" : "Song" + (i + 1));

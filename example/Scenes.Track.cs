@@ -48,6 +48,10 @@ public static partial class Scenes
 		defaultGun = bullet;
 		hitParticle = Engine.Prefab(() => { var go = Go("HitParticle"); Add<ParticleSystem>(go, p => p.loop = false); Add<AudioSource>(go, a => { a.clip = soundPool[13]; a.playOnAwake = false; }); return go; });
 		Resources.Add("QuickMenu", Engine.Prefab(QuickMenuPrefab));
+		foreach (string decorations in new[] { "HQ_Decorations", "LQ_Decorations" })
+			Resources.Add(decorations, Engine.Prefab(() => Add<MeshRenderer>(Go(decorations)).gameObject));
+		foreach (string q in new[] { "lq_", "mq_", "hq_" })
+			Resources.Add("textures/" + q + "rock_MainTex", new Texture2D(256, 256) { name = q + "rock_MainTex" });
 		Resources.Add("MainView_HD", Engine.Prefab(() => MainViewPrefab("MainView_HD")));
 		Resources.Add("MainView_SD", Engine.Prefab(() => MainViewPrefab("MainView_SD")));
 		Resources.Add("Joystick", Engine.Prefab(() => {
@@ -72,10 +76,41 @@ public static partial class Scenes
 	}
 	public static Vector3 TrackDirection(float angle) { return new Vector3(Mathf.Cos(angle), 0, -Mathf.Sin(angle)); }
 
+	/// <summary>The quality level the track scenes are built with, as a build's settings would hold it.</summary>
+	public static QualityManager.Details Quality = QualityManager.Details.High;
+
 	static void TrackScene() {
 		Add<MusicManager>(Go("MusicManager"), m => m.soundPool = soundPool.ToList());
-		Add<QualityManager>(Go("QualityManager"), q => { q.highQlPrefabNames = new string[0]; q.lowQlPrefabNames = new string[0]; });
+		Add<ShadersManager>(Go("ShadersManager"), m => m.shaderGroups = new[] { new ShadersManager.ShaderGroup { lowQualityShaderName = "Mobile/Diffuse_LOW", mediumQualityShaderName = "Mobile/Diffuse", highQualityShaderName = "ReflectiveEmmisive" } });
+		Add<TextureManager>(Go("TextureManager"));
+		Add<ObjectManager>(Go("ObjectManager"), o => o.details = Quality);
+		var bloom = Add<MobileBloom>(Go("Bloom"));
+		Add<QualityManager>(Go("QualityManager"), q => {
+			q.details = Quality;
+			q.highQlPrefabNames = new[] { "HQ_Decorations" };
+			q.lowQlPrefabNames = new[] { "LQ_Decorations" };
+			q.cameraBloom = bloom;
+		});
 		Add<LodManager>(Go("LodManager"));
+		Add<ShaderSwitcher>(Go("ShaderSwitcher"));
+		Add<CameraManager>(Go("CameraManager"), c => c.ProcessGroups = new[] { new CameraManager.ProcessGroup { processName = "MobileBloom", minimumDetailValue = QualityManager.Details.Medium } });
+		// The track's look: materials with quality textures, decorations by tier, equalizer lights.
+		Material trackMaterial = new Material(Shader.Find("Mobile/Diffuse")) { name = "Track", mainTexture = Resources.Load("textures/hq_rock_MainTex") as Texture };
+		Add<MeshRenderer>(Go("TrackSurface"), r => r.sharedMaterial = trackMaterial);
+		Add<MeshRenderer>(Go("Barrier"), r => r.sharedMaterial = new Material(Shader.Find("ReflectiveEmmisive")) { name = "Barrier" });
+		foreach (string tier in new[] { "MEDIUM_QL", "HIGH_QL" }) Add<MeshRenderer>(Go("Props", Go(tier).transform));
+		var lights = Go("EqualizerLights");
+		Add<MeshRenderer>(lights, r => r.sharedMaterial = new Material(Shader.Find("Emissive")) { name = "Lights" });
+		Add<RmsEqualizer>(lights, e => {
+			e.shaders = new[] { "Emissive" };
+			e.colors = new[] { new IEqualizer.ColorLerp { baseColor = new Color32(0, 80, 255, 255), changeColor = new Color32(255, 255, 255, 255), deltaTime = 1 } };
+			e.threshold = 0.1f;
+		});
+		var sign = Go("Sign");
+		sign.transform.position = OnTrack(0.2f, 30, 6);
+		Add<MeshRenderer>(sign, r => r.sharedMaterial = new Material(Shader.Find("Emissive")) { name = "Sign" });
+		Add<Billboard>(sign);
+		Add<EmmisiveRange>(sign);
 		Add<AchievementsManager>(Go("AchievementsManager"));
 		Add<GalaxySocialDataManager>(Go("GalaxySocialDataManager"));
 		Add<ParticlesManager>(Go("ParticlesManager"), p => { p.machingunParticle = hitParticle; p.rocketParticle = hitParticle; p.rocketSmallParticle = hitParticle; });
@@ -84,6 +119,7 @@ public static partial class Scenes
 		cam.tag = "MainCamera";
 		cam.transform.position = OnTrack(-0.3f, 0, 5);
 		Add<Camera>(cam);
+		Add<Occlussion>(cam);
 		Add<AudioSource>(cam, a => a.loop = true);
 		Child<AudioSource>(cam.transform, "Audio1");
 		Child<AudioSource>(cam.transform, "Audio2");
@@ -141,25 +177,37 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>The race intro: the watermark plays on its own camera; when it ends or any key skips
-	/// it, the skip button clears the watermarks and the director starts the race.</summary>
+	/// <summary>The race intro on its own camera: the director registers the watermark and fly-by clips,
+	/// the watermark plays them in order while the fly-by's events show the director's captions; when
+	/// the intro ends, or any key skips it, the skip button clears the watermarks and the director
+	/// hands the view back to the main camera and starts the race.</summary>
 	static GameObject RaceIntro(GameObject race) {
-		var director = Go("StartCamera");
-		Add<Camera>(director, c => c.enabled = false);
-		Add<CameraControl>(director, c => c.cameraPrefab = eyeCameraPrefab);
-		Add<Animation>(director);
-		Add<DirectorTool>(director);
-		var watermarks = Go("Watermarks");
-		watermarks.transform.position = OnTrack(-0.5f, 0, 8);
-		Add<Camera>(watermarks, c => c.enabled = false);
-		Add<CameraControl>(watermarks, c => c.cameraPrefab = eyeCameraPrefab);
-		Add<Animation>(watermarks, a => { a.playAutomatically = false; a.AddClip(new AnimationClip { name = "watermark", length = 2 }, "watermark"); });
-		Label(watermarks.transform, "WatermarkLabel", "GET READY");
+		var intro = Go("Watermarks");
+		intro.transform.position = OnTrack(-0.5f, 0, 8);
+		Add<Camera>(intro, c => c.enabled = false);
+		Add<CameraControl>(intro, c => c.cameraPrefab = eyeCameraPrefab);
+		Add<Animation>(intro, a => a.playAutomatically = false);
+		Label(intro.transform, "WatermarkLabel", "GET READY");
+		var flyby = new AnimationClip { name = "flyby", length = 2 };
+		flyby.AddEvent(new AnimationEvent { time = 0.2f, functionName = "showLabelEvent", intParameter = 0 });
+		flyby.AddEvent(new AnimationEvent { time = 1.1f, functionName = "showLabelEvent", intParameter = 1 });
+		DirectorTool.Label Caption(string text) {
+			var go = Go("Caption", intro.transform);
+			Add<GUITexture>(go);
+			Add<GUIText>(go, t => t.text = text);
+			return new DirectorTool.Label { label = go.GetComponent<GUITexture>(), time = 0.8f };
+		}
+		Add<DirectorTool>(intro, d => {
+			d.animations.Add(new DirectorTool.Clip { animation = new AnimationClip { name = "watermark", length = 1 }, fullAnim = true, uniqueName = "watermark" });
+			d.animations.Add(new DirectorTool.Clip { animation = flyby, fullAnim = true, uniqueName = "flyby" });
+			d.labels.Add(Caption(Tracks[0].title));
+			d.labels.Add(Caption("RACE START"));
+		});
 		var skip = Go("SkipButton");
 		Add<UIButtonMessage>(skip, m => { m.target = race; m.functionName = "destoryWatermarks"; });
-		Add<UIButtonMessage>(skip, m => { m.target = director; m.functionName = "startRaceEvent"; });
-		Add<Watermark>(watermarks, w => { w.skipButton = skip; w.animations = new[] { "watermark" }; w.lastAnimations = new string[0]; });
-		return watermarks;
+		Add<UIButtonMessage>(skip, m => { m.target = intro; m.functionName = "startRaceEvent"; });
+		Add<Watermark>(intro, w => { w.skipButton = skip; w.animations = new[] { "watermark", "flyby" }; w.lastAnimations = new string[0]; });
+		return intro;
 	}
 
 	static GameObject ShipPrefab(string name, float maxSpeed) {
@@ -171,7 +219,8 @@ public static partial class Scenes
 		Transform viewer = Go("Ship", root.transform).transform;
 		Add<AudioSource>(viewer.gameObject, a => a.loop = true);
 		Transform anim = Go("animation", Go("modificator", viewer).transform).transform;
-		Add<MeshRenderer>(Go("Model", anim));
+		var model = Add<MeshRenderer>(Go("Model", anim));
+		Add<RandomModelMove>(model.gameObject);
 		Transform engine = Go("Engine", anim).transform;
 		var particles = Add<EngineParticles>(engine.gameObject, e => {
 			e.nitroContainer = "Nitro"; e.speedUpContainer = "SpeedUp"; e.normalContainer = "Normal"; e.addonRingContainer = "AddonRing";
@@ -222,6 +271,7 @@ public static partial class Scenes
 		Add<AutopilotAttribute>(root);
 		Add<AiMovementAttribute>(root, a => a.precisionAi = 10);
 		Add<BonusPointsAttribute>(root);
+		Add<ShipLOD>(root, l => { l.shipModel = model; l.flash = flash.GetComponent<MeshRenderer>(); l.shield = shield; l.damageParticles = Child<MeshRenderer>(root.transform, "Damage"); l.particles = normal; });
 		return root;
 	}
 

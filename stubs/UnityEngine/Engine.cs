@@ -165,7 +165,9 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
-						if (c is Behaviour && !(c is MonoBehaviour) && ((Behaviour)c).enabled && !c.destroyed) ((Behaviour)c).EngineUpdate();
+						if (c is Behaviour && !(c is MonoBehaviour) && ((Behaviour)c).enabled && !c.destroyed) {
+							try { ((Behaviour)c).EngineUpdate(); } catch (Exception e) { LogException(e); }
+						}
 			RunCoroutines(false);
 			StartPending();
 			foreach (MonoBehaviour mb in Running()) if (mb.started) Call(mb, "LateUpdate");

@@ -56,6 +56,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type t) { return FindObjectsOfType(t).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		/// <summary>Active objects of the type, in an array of that type, as Unity returns them.</summary>
 		public static Object[] FindObjectsOfType(Type t) {
 			var found = new List<Object>();
 			foreach (GameObject go in Engine.LiveObjects()) {
@@ -64,7 +65,9 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (t.IsInstanceOfType(c)) found.Add(c);
 			}
-			return found.ToArray();
+			Array typed = Array.CreateInstance(t, found.Count);
+			for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
+			return (Object[])typed;
 		}
 		public static Object[] FindSceneObjectsOfType(Type t) { return FindObjectsOfType(t); }
 	}
@@ -182,6 +185,10 @@ namespace UnityEngine
 			object[] args = null;
 			if (ps.Length == 1) {
 				Type pt = ps[0].ParameterType;
+				AnimationEvent e = value as AnimationEvent;
+				// An animation event hands over the parameter of the method's type.
+				if (e != null && pt != typeof(AnimationEvent))
+					value = pt == typeof(int) ? e.intParameter : pt == typeof(float) ? e.floatParameter : pt == typeof(string) ? (object)e.stringParameter : null;
 				args = new object[] { value != null || !pt.IsValueType ? value : Activator.CreateInstance(pt) };
 			}
 			try {

@@ -186,10 +186,22 @@ namespace UnityEngine
 	public enum QueueMode { CompleteOthers, PlayNow }
 	public enum PlayMode { StopSameLayer, StopAll }
 
+	/// <summary>A call a clip makes to its object's scripts when its time passes.</summary>
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+		public int intParameter { get; set; }
+		public float floatParameter { get; set; }
+		public string stringParameter { get; set; }
+	}
+
 	public class AnimationClip : Object
 	{
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 		public float length { get; set; } = 1;
 		public WrapMode wrapMode { get; set; }
+		public void AddEvent(AnimationEvent e) { events.Add(e); }
 	}
 	public class AnimationState
 	{
@@ -251,7 +263,10 @@ namespace UnityEngine
 		internal override void EngineUpdate() {
 			if (!started) { started = true; if (playAutomatically && clip != null && !isPlaying) Play(); }
 			foreach (var s in states.Where(x => x.enabled).ToList()) {
+				float before = s.time;
 				s.time += Time.deltaTime * s.speed;
+				foreach (AnimationEvent e in s.clip.events.Where(e => e.time > before && e.time <= s.time || (before == 0 && e.time == 0)).ToList())
+					gameObject.SendMessage(e.functionName, e, SendMessageOptions.RequireReceiver);
 				WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
 				if (s.time < s.length || w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) continue;
 				s.enabled = false;
