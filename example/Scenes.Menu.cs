@@ -271,13 +271,8 @@ public static partial class Scenes
 
 	static SettingsGarage SettingsPanel(Transform root) {
 		var settings = Add<SettingsGarage>(root.gameObject);
-		UICheckbox Check(string name, string function) {
-			GameObject go = Button(root, name);
-			return Add<UICheckbox>(go, c => { c.eventReceiver = root.gameObject; c.functionName = function; c.checkSprite = Sprite(go.transform, "Check"); });
-		}
-		UISlider Slider(string name, string function) {
-			return Child<UISlider>(root, name, s => { s.eventReceiver = root.gameObject; s.functionName = function; });
-		}
+		UICheckbox Check(string name, string function) { return SettingCheck(root, root.gameObject, name, function); }
+		UISlider Slider(string name, string function) { return SettingSlider(root, root.gameObject, name, function); }
 		settings.vibrationsCheckbox = Check("Vibrations", "OnVibrationsChange");
 		settings.musicCheckbox = Check("MusicOn", "OnMusicCheckChange");
 		settings.soundCheckbox = Check("SoundOn", "OnSoundsCheckChange");
@@ -296,6 +291,27 @@ public static partial class Scenes
 		Child<ControllerHelper>(root, "KeyboardHint", h => h.controllerIndex = 0);
 		Child<ControllerHelper>(root, "GamepadHint", h => h.controllerIndex = 1);
 		return settings;
+	}
+
+	/// <summary>A settings checkbox that tells its receiver the new state.</summary>
+	static UICheckbox SettingCheck(Transform parent, GameObject receiver, string name, string function) {
+		GameObject go = Button(parent, name);
+		return Add<UICheckbox>(go, c => { c.eventReceiver = receiver; c.functionName = function; c.checkSprite = Sprite(go.transform, "Check"); });
+	}
+
+	static UISlider SettingSlider(Transform parent, GameObject receiver, string name, string function) {
+		return Child<UISlider>(parent, name, s => { s.eventReceiver = receiver; s.functionName = function; });
+	}
+
+	/// <summary>The rows a settings navigation moves through, with a hover relay on each widget.</summary>
+	static List<GamepadNavigationSubsectionSettings> SettingRows(Transform widgets, Transform nav, string prefix, string[][] rows) {
+		return rows.Select((r, i) => {
+			var sub = Add<GamepadNavigationSubsectionSettings>(Go(prefix + i, nav));
+			List<GameObject> buttons = r.Select(n => widgets.Find(n).gameObject).ToList();
+			Set(sub, "buttons", buttons);
+			foreach (GameObject b in buttons) Add<NavigationButtonHoverableSettings>(b);
+			return sub;
+		}).ToList();
 	}
 
 	static PlaylistGarage PlaylistPanel(Transform root) {

@@ -171,13 +171,7 @@ public static partial class Scenes
 		Set(section, "creditsScreen", credits);
 		Set(section, "howToPlayScreen", panel.transform.parent.Find("HowToPlayPanel").gameObject);
 		Set(section, "selectors", rows.Select((r, i) => Sprite(root, "Selector" + i).gameObject).ToList());
-		Set(section, "settingsSubsections", rows.Select((r, i) => {
-			var sub = Add<GamepadNavigationSubsectionSettings>(Go("Row" + i, nav.transform));
-			List<GameObject> buttons = r.Select(n => root.Find(n).gameObject).ToList();
-			Set(sub, "buttons", buttons);
-			foreach (GameObject b in buttons) Add<NavigationButtonHoverableSettings>(b);
-			return sub;
-		}).ToList());
+		Set(section, "settingsSubsections", SettingRows(root, nav.transform, "Row", rows));
 		Tag(root.Find("Back").gameObject, Section.MAIN);
 		sections.Add(section);
 	}

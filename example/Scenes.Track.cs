@@ -290,13 +290,8 @@ public static partial class Scenes
 			p.no = Add<MyButtonNGUI>(Button(popupGo.transform, "QuitNo"));
 		});
 		popupGo.SetActive(false);
-		UICheckbox Check(string name, string function) {
-			GameObject go = Button(panel, name);
-			return Add<UICheckbox>(go, c => { c.eventReceiver = root; c.functionName = function; c.checkSprite = Sprite(go.transform, "Check"); });
-		}
-		UISlider Slider(string name, string function) {
-			return Child<UISlider>(panel, name, s => { s.eventReceiver = root; s.functionName = function; });
-		}
+		UICheckbox Check(string name, string function) { return SettingCheck(panel, root, name, function); }
+		UISlider Slider(string name, string function) { return SettingSlider(panel, root, name, function); }
 		var resume = Go("ResumeButton", root.transform);
 		Add<UIButtonTween>(resume, t => {
 			t.tweenTarget = panel.gameObject; t.playDirection = Direction.Toggle;
@@ -326,13 +321,7 @@ public static partial class Scenes
 		var nav = Add<GamepadNavigation_IngameSettings>(root);
 		Set(nav, "backToMenuButton", backToMenu);
 		Set(nav, "selectors", rows.Select((r, i) => Sprite(panel, "RaceSelector" + i).gameObject).ToList());
-		Set(nav, "settingsSubsections", rows.Select((r, i) => {
-			var sub = Add<GamepadNavigationSubsectionSettings>(Go("RaceRow" + i, root.transform));
-			List<GameObject> buttons = r.Select(n => panel.Find(n).gameObject).ToList();
-			Set(sub, "buttons", buttons);
-			foreach (GameObject b in buttons) Add<NavigationButtonHoverableSettings>(b);
-			return sub;
-		}).ToList());
+		Set(nav, "settingsSubsections", SettingRows(panel, root.transform, "RaceRow", rows));
 		Add<PauseChecker>(root, p => p.quickMenu = menu);
 		Label(Go("TouchVibration", panel).transform, "TouchVibrationHint", "VIBRATE ON HITS");
 		Add<VibraHelper>(panel.Find("TouchVibration").gameObject);

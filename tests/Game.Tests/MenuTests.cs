@@ -102,16 +102,21 @@ public class CareerMenuTests
 		Assert.True(GameRun.Active("CareerPanel"));
 	}
 
-	[Fact]
-	public void AFinishedCupPaysStarsAndUnlocks() {
+	/// <summary>Opens the career after the last race of the first cup, the player on the given points.</summary>
+	static void FinishedCup(int playerPoints) {
 		GameRun.Reset();
 		PlayerPrefs.SetInt("CAREERSTARTED", 1);
 		PlayerPrefs.SetInt("CUPRACEINDEX", 2);
-		PlayerPrefs.SetInt("PLAYERPOINTS", 40);
+		PlayerPrefs.SetInt("PLAYERPOINTS", playerPoints);
 		PlayerPrefs.SetInt("Rival1POINTS", 30);
 		GameRun.ToMenu();
 		GameRun.Tap("CareerButton");
 		GameRun.Tap("CupIGNI");
+	}
+
+	[Fact]
+	public void AFinishedCupPaysStarsAndUnlocks() {
+		FinishedCup(40);
 
 		CupModel cup = MenuModel.Instance.career.cups[0];
 		Assert.Equal(5000, MenuModel.Instance.career.Money);
@@ -134,14 +139,7 @@ public class CareerMenuTests
 
 	[Fact]
 	public void SecondPlaceEarnsTwoStarsAndTheMiddlePrize() {
-		GameRun.Reset();
-		PlayerPrefs.SetInt("CAREERSTARTED", 1);
-		PlayerPrefs.SetInt("CUPRACEINDEX", 2);
-		PlayerPrefs.SetInt("PLAYERPOINTS", 20);
-		PlayerPrefs.SetInt("Rival1POINTS", 30);
-		GameRun.ToMenu();
-		GameRun.Tap("CareerButton");
-		GameRun.Tap("CupIGNI");
+		FinishedCup(20);
 		Assert.Equal(3000, MenuModel.Instance.career.Money);
 		Assert.Equal(2, MenuModel.Instance.career.cups[0].Stars);
 	}
