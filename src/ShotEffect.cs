@@ -1,16 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The muzzle effect of a ship's gun: the particles and lights under it are on while it shoots.
+/// The muzzle effect of a ship's gun: the particles under it play while it shoots.
 /// </summary>
 public class ShotEffect : MonoBehaviour {
 
 	private ParticleSystem[] particles;
-	private Light[] lights;
 
 	public void initShotEffect() {
 		particles = GetComponentsInChildren<ParticleSystem>(true);
-		lights = GetComponentsInChildren<Light>(true);
 		shot(false);
 	}
 
@@ -24,9 +22,6 @@ public class ShotEffect : MonoBehaviour {
 			} else {
 				p.Stop();
 			}
-		}
-		foreach(Light l in lights) {
-			l.enabled = shooting;
 		}
 	}
 }

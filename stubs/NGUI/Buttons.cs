@@ -11,13 +11,12 @@ public class UICheckbox : MonoBehaviour
 	public UISprite checkSprite;
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
-	public bool optionCanBeNone;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 	[SerializeField] bool mChecked = true;
 	bool mStarted;
 
-	public bool isChecked { get { return mChecked; } set { if (radioButtonRoot == null || value || optionCanBeNone || !mStarted) Set(value); } }
+	public bool isChecked { get { return mChecked; } set { if (radioButtonRoot == null || value || !mStarted) Set(value); } }
 
 	void Start() {
 		mStarted = true;
@@ -45,21 +44,18 @@ public class UICheckbox : MonoBehaviour
 /// <summary>A slider: setting the value sends the function name with it to the event receiver.</summary>
 public class UISlider : MonoBehaviour
 {
-	public static UISlider current;
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
-	public int numberOfSteps;
 	[SerializeField] float rawValue = 1;
 
 	public float sliderValue {
-		get { return numberOfSteps > 1 ? Mathf.Round(rawValue * (numberOfSteps - 1)) / (numberOfSteps - 1) : rawValue; }
+		get { return rawValue; }
 		set {
-			float before = sliderValue;
+			float before = rawValue;
 			rawValue = Mathf.Clamp01(value);
-			if (before == sliderValue) return;
-			current = this;
+			if (before == rawValue) return;
 			GameObject target = eventReceiver != null ? eventReceiver : gameObject;
-			if (!string.IsNullOrEmpty(functionName)) target.SendMessage(functionName, sliderValue, SendMessageOptions.DontRequireReceiver);
+			if (!string.IsNullOrEmpty(functionName)) target.SendMessage(functionName, rawValue, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
@@ -71,7 +67,6 @@ public class UIButtonMessage : MonoBehaviour
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren;
 
 	void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
 	void OnHover(bool isOver) { if (enabled && trigger == (isOver ? Trigger.OnMouseOver : Trigger.OnMouseOut)) Send(); }
@@ -81,8 +76,7 @@ public class UIButtonMessage : MonoBehaviour
 	void Send() {
 		if (string.IsNullOrEmpty(functionName)) return;
 		GameObject t = target != null ? target : gameObject;
-		if (includeChildren) t.BroadcastMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		else t.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		t.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
@@ -145,12 +139,8 @@ public class UIButtonTween : MonoBehaviour
 	public int tweenGroup;
 	public Trigger trigger = Trigger.OnClick;
 	public Direction playDirection = Direction.Forward;
-	public bool resetOnPlay;
 	public EnableCondition ifDisabledOnPlay = EnableCondition.DoNothing;
 	public DisableCondition disableWhenFinished = DisableCondition.DoNotDisable;
-	public bool includeChildren;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 
 	void OnHover(bool isOver) {
 		if (!enabled) return;
@@ -174,53 +164,40 @@ public class UIButtonTween : MonoBehaviour
 			if (ifDisabledOnPlay != EnableCondition.EnableThenPlay) return;
 			NGUITools.SetActive(go, true);
 		}
-		UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
-		foreach (UITweener tw in tweens) {
+		foreach (UITweener tw in go.GetComponents<UITweener>()) {
 			if (tw.tweenGroup != tweenGroup) continue;
-			if (resetOnPlay) tw.Reset();
 			// Toggle plays towards the end the tween is farther from.
 			bool dir = playDirection == Direction.Toggle ? tw.tweenFactor < 0.5f : forward == (playDirection == Direction.Forward);
 			tw.disableOwnerWhenFinished = disableWhenFinished != DisableCondition.DoNotDisable && dir == (disableWhenFinished == DisableCondition.DisableAfterForward);
-			if (eventReceiver != null) { tw.eventReceiver = eventReceiver; tw.callWhenFinished = callWhenFinished; }
 			tw.Play(dir);
 		}
 	}
 }
 
-/// <summary>A tween: plays forward or back over its duration, applying its value each frame; played
-/// once it then turns itself off and tells its event receiver, looped it goes on.</summary>
+/// <summary>A tween: plays forward or back over its duration on real time, so menus move while the
+/// game is paused, applying its value each frame; played once it then turns itself off, looped it
+/// goes on.</summary>
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Style { Once, Loop, PingPong }
 	public Style style = Style.Once;
-	/// <summary>Menus animate while the game is paused, so tweens run on real time by default.</summary>
-	public bool ignoreTimeScale = true;
 	public float duration = 1;
-	public float delay;
 	public int tweenGroup;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 	[SerializeField] float factor;
 	[SerializeField] int direction = 1;
 	internal bool disableOwnerWhenFinished;
-	float delayLeft;
 
-	public bool isForward { get { return direction > 0; } }
 	public float tweenFactor { get { return factor; } }
 
 	public void Play(bool forward) {
 		direction = forward ? 1 : -1;
-		delayLeft = delay;
 		enabled = true;
 	}
-	public void Toggle() { Play(!isForward); }
 	/// <summary>Back to the start of the current direction.</summary>
-	public void Reset() { factor = isForward ? 0 : 1; Sample(factor); }
+	public void Reset() { factor = direction > 0 ? 0 : 1; Sample(factor); }
 
 	void Update() {
-		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		if (delayLeft > 0) { delayLeft -= dt; return; }
-		factor += direction * (duration > 0 ? dt / duration : 1);
+		factor += direction * (duration > 0 ? Time.unscaledDeltaTime / duration : 1);
 		bool finished = factor >= 1 || factor <= 0;
 		if (finished && style != Style.Once) {
 			if (style == Style.Loop) factor = Mathf.Repeat(factor, 1);
@@ -232,7 +209,6 @@ public abstract class UITweener : MonoBehaviour
 		Sample(factor);
 		if (!finished) return;
 		enabled = false;
-		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished)) eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 		if (disableOwnerWhenFinished) { disableOwnerWhenFinished = false; NGUITools.SetActive(gameObject, false); }
 	}
 
@@ -253,10 +229,4 @@ public class TweenPosition : UITweener
 {
 	public Vector3 from, to;
 	protected override void Sample(float f) { transform.localPosition = Vector3.Lerp(from, to, f); }
-}
-
-public class TweenScale : UITweener
-{
-	public Vector3 from = Vector3.one, to = Vector3.one;
-	protected override void Sample(float f) { transform.localScale = Vector3.Lerp(from, to, f); }
 }

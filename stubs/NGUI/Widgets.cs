@@ -6,7 +6,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	[SerializeField] Color mColor = Color.white;
-	public int depth;
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; mColor = c; } }
 	/// <summary>The alpha shown: the widget's own times every UIPanelAlpha above it.</summary>
@@ -25,11 +24,8 @@ public class UILabel : UIWidget
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
-public class UIAtlas : MonoBehaviour { }
-
 public class UISprite : UIWidget
 {
-	public UIAtlas atlas;
 	public string spriteName;
 }
 public class UISlicedSprite : UISprite { }
@@ -99,10 +95,6 @@ public class UIPopupList : MonoBehaviour
 
 public static class NGUITools
 {
-	/// <summary>The last clip played through PlaySound.</summary>
-	public static AudioClip lastSound;
-	public static float soundVolume = 1;
-
 	public static void SetActive(GameObject go, bool state) { go.SetActiveRecursively(state); }
 	public static T FindInParents<T>(GameObject go) where T : Component {
 		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) {
@@ -111,8 +103,6 @@ public static class NGUITools
 		}
 		return null;
 	}
-	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch) {
-		if (clip != null && soundVolume * volume > 0.01f) lastSound = clip;
-		return null;
-	}
+	/// <summary>No sound is mixed.</summary>
+	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch) { return null; }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine
 		static float fixedAccumulator;
 		internal static string pendingLevel;
 		internal static bool BuildingPrefab;
-		public static int Frame { get; private set; }
+		internal static int Frame { get; private set; }
 		public static bool QuitRequested { get; internal set; }
 		/// <summary>Errors scripts raised, as Unity's console would show them.</summary>
 		public static readonly List<string> Errors = new List<string>();
@@ -46,7 +46,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Runs a builder with Awake held back, then wakes what it made, in creation order.</summary>
-		public static void Build(Action build) {
+		internal static void Build(Action build) {
 			building++;
 			try { build(); } finally { building--; }
 			if (building == 0) foreach (GameObject go in objects.ToList()) Refresh(go, false);

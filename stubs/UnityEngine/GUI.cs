@@ -5,10 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class GUIStyle { public Font font; public int fontSize; }
-	public class GUISkin : Object { public Font font { get; set; } public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle(); }
+	public class GUISkin : Object { public Font font { get; set; } }
 	public class GUILayoutOption { }
-	public class GUIContent { public string text; public GUIContent(string t) { text = t; } }
 
 	public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint = 7, Layout = 8 }
 	/// <summary>The GUI event being handled: one repaint pass a frame.</summary>
@@ -27,9 +25,6 @@ namespace UnityEngine
 		/// <summary>The texts drawn in the last finished GUI pass.</summary>
 		public static List<string> Drawn { get; private set; } = new List<string>();
 		public static GUISkin skin { get; set; } = new GUISkin();
-		public static Color color { get; set; } = Color.white;
-		public static bool enabled { get; set; } = true;
-		public static int depth { get; set; }
 
 		/// <summary>The host clicks the index-th button (from 0) with this caption in the next GUI pass.</summary>
 		public static void Click(string caption, int index = 0) { clicks.Add((caption, index)); }
@@ -53,24 +48,18 @@ namespace UnityEngine
 		internal static void Text(string t) { if (!string.IsNullOrEmpty(t)) drawing.Add(t); }
 
 		public static bool Button(Rect r, string caption) { return Pressed(caption); }
-		public static bool Button(Rect r, Texture t) { return false; }
 		public static void Label(Rect r, string text) { Text(text); }
-		public static void Label(Rect r, string text, GUIStyle s) { Text(text); }
-		public static void Box(Rect r, string text) { Text(text); }
 		public static void DrawTexture(Rect r, Texture t) { }
 		public static void DrawTexture(Rect r, Texture t, ScaleMode m) { }
-		public static void DrawTexture(Rect r, Texture t, ScaleMode m, bool alpha) { }
 		public static void BeginGroup(Rect r) { }
 		public static void EndGroup() { }
-		public static float HorizontalSlider(Rect r, float v, float min, float max) { return v; }
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleToFit }
 
 	public static class GUILayout
 	{
 		public static bool Button(string caption, params GUILayoutOption[] o) { return GUI.Pressed(caption); }
-		public static void Label(string text, params GUILayoutOption[] o) { GUI.Text(text); }
 		public static void Box(string text, params GUILayoutOption[] o) { GUI.Text(text); }
 		public static float HorizontalSlider(float v, float min, float max, params GUILayoutOption[] o) { return v; }
 		public static void BeginArea(Rect r) { }
@@ -79,8 +68,6 @@ namespace UnityEngine
 		public static void EndVertical() { }
 		public static void BeginHorizontal(params GUILayoutOption[] o) { }
 		public static void EndHorizontal() { }
-		public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
-		public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
 	}
 
 	public static class Gizmos
@@ -88,6 +75,5 @@ namespace UnityEngine
 		public static Color color { get; set; }
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 		public static void DrawSphere(Vector3 c, float r) { }
-		public static void DrawWireSphere(Vector3 c, float r) { }
 	}
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
 			foreach (Transform c in t.children.ToArray()) c.gameObject.SetActiveRecursively(value);
 			SetActive(value);
 		}
-		public bool CompareTag(string tg) { return tag == tg; }
 
 		internal void Attach(Component c) { c.owner = this; components.Add(c); }
 
@@ -82,9 +81,7 @@ namespace UnityEngine
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		/// <summary>Finds an active object by name, or by a path from a root ("A/B").</summary>
 		public static GameObject Find(string name) {
@@ -98,11 +95,6 @@ namespace UnityEngine
 			}
 			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tg) { return FindGameObjectsWithTag(tg).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tg) { return FindWithTag(tg); }
-		public static GameObject[] FindGameObjectsWithTag(string tg) {
-			return Engine.LiveObjects().Where(g => g.tag == tg && g.activeInHierarchy).ToArray();
-		}
 
 		public void SendMessage(string m) { SendMessage(m, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string m, object v) { SendMessage(m, v, SendMessageOptions.RequireReceiver); }
@@ -114,11 +106,6 @@ namespace UnityEngine
 					if (c is MonoBehaviour && !c.destroyed) got |= Messages.Send(c, m, v, true);
 			if (!got && o == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + m + " has no receiver!");
-		}
-		public void BroadcastMessage(string m) { BroadcastMessage(m, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string m, object v) { BroadcastMessage(m, v, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string m, object v, SendMessageOptions o) {
-			foreach (GameObject g in SelfAndDescendants(false).ToArray()) g.SendMessage(m, v, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
 		public static NetworkPlayer player {
 			get { return new NetworkPlayer(peerType == NetworkPeerType.Server ? 0 : nextPlayer, "127.0.0.1"); }
 		}
-		public static NetworkPlayer[] connections { get { return peers.Select(p => p.player).ToArray(); } }
 
 		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat) {
 			if (peerType != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToAnotherServer;

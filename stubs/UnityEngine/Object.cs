@@ -10,11 +10,9 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -25,9 +23,7 @@ namespace UnityEngine
 		internal void NewId() { id = nextId++; destroyed = false; }
 		internal bool destroyed;
 		public string name { get; set; }
-		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return id; }
 
 		public static bool operator ==(Object a, Object b) {
 			bool an = ReferenceEquals(a, null) || a.destroyed, bn = ReferenceEquals(b, null) || b.destroyed;
@@ -42,7 +38,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (obj != null) Engine.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
 			if (go != null) go.transform.root.gameObject.keep = true;
@@ -72,7 +67,6 @@ namespace UnityEngine
 		public static Object[] FindSceneObjectsOfType(Type t) { return FindObjectsOfType(t); }
 	}
 
-	[Flags] public enum HideFlags { None = 0, HideAndDontSave = 13 }
 
 	public class Component : Object
 	{
@@ -84,7 +78,6 @@ namespace UnityEngine
 		public Transform transform { get { return owner.transform; } }
 		public new string name { get { return owner.name; } set { owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
-		public bool CompareTag(string t) { return owner.tag == t; }
 
 		public Renderer renderer { get { return owner.renderer; } }
 		public AudioSource audio { get { return owner.audio; } }
@@ -94,9 +87,7 @@ namespace UnityEngine
 		public GUITexture guiTexture { get { return owner.guiTexture; } }
 		public GUIText guiText { get { return owner.guiText; } }
 		public Animation animation { get { return owner.animation; } }
-		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 		public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
-		public Light light { get { return owner.light; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return owner.GetComponent(t); }
@@ -111,9 +102,6 @@ namespace UnityEngine
 		public void SendMessage(string m, object v) { owner.SendMessage(m, v); }
 		public void SendMessage(string m, SendMessageOptions o) { owner.SendMessage(m, o); }
 		public void SendMessage(string m, object v, SendMessageOptions o) { owner.SendMessage(m, v, o); }
-		public void BroadcastMessage(string m) { owner.BroadcastMessage(m); }
-		public void BroadcastMessage(string m, object v) { owner.BroadcastMessage(m, v); }
-		public void BroadcastMessage(string m, object v, SendMessageOptions o) { owner.BroadcastMessage(m, v, o); }
 	}
 
 	public class Behaviour : Component
@@ -157,8 +145,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>Finds and calls the message methods scripts declare, private ones included.</summary>
@@ -186,9 +172,8 @@ namespace UnityEngine
 			if (ps.Length == 1) {
 				Type pt = ps[0].ParameterType;
 				AnimationEvent e = value as AnimationEvent;
-				// An animation event hands over the parameter of the method's type.
-				if (e != null && pt != typeof(AnimationEvent))
-					value = pt == typeof(int) ? e.intParameter : pt == typeof(float) ? e.floatParameter : pt == typeof(string) ? (object)e.stringParameter : null;
+				// An animation event hands over its parameter.
+				if (e != null && pt != typeof(AnimationEvent)) value = e.intParameter;
 				args = new object[] { value != null || !pt.IsValueType ? value : Activator.CreateInstance(pt) };
 			}
 			try {

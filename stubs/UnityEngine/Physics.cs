@@ -8,15 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	[Flags] public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
-
-	public struct LayerMask
-	{
-		public int value;
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-		public static int NameToLayer(string n) { return n == "Ignore Raycast" ? 2 : 0; }
-	}
 
 	public class Rigidbody : Component
 	{
@@ -28,7 +19,6 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public Vector3 centerOfMass { get; set; }
-		public RigidbodyConstraints constraints { get; set; }
 		public bool freezeRotation { get; set; }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -50,11 +40,7 @@ namespace UnityEngine
 		public void AddForceAtPosition(Vector3 f, Vector3 p, ForceMode m) { AddForce(f, m); }
 		public void AddTorque(Vector3 t) { if (!isKinematic) angularVelocity += t / mass * Time.fixedDeltaTime; }
 		public void AddTorque(Vector3 t, ForceMode m) { AddTorque(t); }
-		public void AddRelativeTorque(Vector3 t) { AddTorque(transform.TransformDirection(t)); }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public void Sleep() { velocity = Vector3.zero; }
-		public void WakeUp() { }
 	}
 
 	public class Collider : Component
@@ -111,19 +97,10 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 o, Vector3 d) { origin = o; direction = d.normalized; }
-		public Vector3 GetPoint(float t) { return origin + direction * t; }
-	}
-
 	public struct ContactPoint
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public Collider thisCollider { get; set; }
-		public Collider otherCollider { get; set; }
 	}
 
 	public class Collision
@@ -257,7 +234,7 @@ namespace UnityEngine
 				Vector3 vb = other.attachedRigidbody != null ? other.attachedRigidbody.velocity : Vector3.zero;
 				arg = new Collision {
 					collider = other, relativeVelocity = va - vb,
-					contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } }
+					contacts = new[] { new ContactPoint { point = point, normal = normal } }
 				};
 			}
 			string msg = (trigger ? "OnTrigger" : "OnCollision") + phase;
@@ -316,14 +293,11 @@ namespace UnityEngine
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(origin, direction, out h, distance); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, float.PositiveInfinity); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) {
 			return SphereCast(origin, 0, direction, out hit, distance, layerMask);
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance); }
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit) {
 			return SphereCast(origin, radius, direction, out hit, float.PositiveInfinity, DefaultRaycastLayers);
 		}

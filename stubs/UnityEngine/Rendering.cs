@@ -40,7 +40,6 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Shader> known = new Dictionary<string, Shader>();
 		public int maximumLOD { get; set; } = 1000;
-		public static int globalMaximumLOD { get; set; } = 1000;
 		/// <summary>Shaders exist by name: the first lookup of a name makes it.</summary>
 		public static Shader Find(string name) {
 			Shader s;
@@ -66,11 +65,8 @@ namespace UnityEngine
 		public Texture GetTexture(string n) { Texture t; return textures.TryGetValue(n, out t) ? t : null; }
 		public void SetColor(string n, Color c) { colors[n] = c; }
 		public Color GetColor(string n) { Color c; return colors.TryGetValue(n, out c) ? c : Color.white; }
-		public bool HasProperty(string n) { return true; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
-		public Vector2 mainTextureOffset { get; set; }
-		public void SetTextureScale(string n, Vector2 v) { if (n == "_MainTex") mainTextureScale = v; }
-		public void SetTextureOffset(string n, Vector2 v) { if (n == "_MainTex") mainTextureOffset = v; }
+		public void SetTextureScale(string n, Vector2 v) { }
+		public void SetTextureOffset(string n, Vector2 v) { }
 	}
 
 	public class Renderer : Component
@@ -78,9 +74,6 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 		bool instanced;
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
 		public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = value ?? new Material[0]; instanced = false; } }
 		public Material sharedMaterial {
 			get { return shared.Length > 0 ? shared[0] : null; }
@@ -97,19 +90,8 @@ namespace UnityEngine
 		}
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time { get; set; } = 5; public float startWidth { get; set; } = 1; }
-	public class ParticleRenderer : Renderer { public float lengthScale { get; set; } = 2; public float velocityScale { get; set; } }
-	public class MeshFilter : Component { }
-
-	public enum LightType { Spot, Directional, Point }
-	public class Light : Behaviour
-	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1;
-		public float range { get; set; } = 10;
-	}
+	public class TrailRenderer : Renderer { }
+	public class ParticleRenderer : Renderer { public float lengthScale { get; set; } = 2; }
 
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
@@ -122,27 +104,11 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public Color backgroundColor { get; set; }
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public float[] layerCullDistances { get; set; } = new float[32];
-		public bool orthographic { get; set; }
-		public float aspect { get { return pixelWidth / Math.Max(1f, pixelHeight); } }
 		public float pixelWidth { get { return rect.width * Screen.width; } }
 		public float pixelHeight { get { return rect.height * Screen.height; } }
-		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); } }
-		public Vector3 WorldToScreenPoint(Vector3 p) {
-			Vector3 l = transform.InverseTransformPoint(p);
-			float f = pixelHeight / 2 / (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-			float z = l.z == 0 ? 1e-5f : l.z;
-			return new Vector3(pixelRect.x + pixelWidth / 2 + l.x * f / z, pixelRect.y + pixelHeight / 2 + l.y * f / z, l.z);
-		}
-		public Vector3 WorldToViewportPoint(Vector3 p) {
-			Vector3 s = WorldToScreenPoint(p);
-			return new Vector3((s.x - pixelRect.x) / pixelWidth, (s.y - pixelRect.y) / pixelHeight, s.z);
-		}
 	}
 
 	public class AudioSource : Behaviour
@@ -156,14 +122,12 @@ namespace UnityEngine
 		public bool ignoreListenerPause { get; set; }
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
 		public void Play() { isPlaying = clip != null; time = 0; }
 		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
-		public void PlayOneShot(AudioClip c, float v) { lastOneShot = c; }
+		public void PlayOneShot(AudioClip c) { }
 		/// <summary>No sound is mixed: the spectrum is flat at the volume while a clip plays.</summary>
 		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) {
 			for (int i = 0; i < samples.Length; i++) samples[i] = isPlaying && !AudioListener.pause ? volume / (i + 1) : 0;
@@ -183,8 +147,6 @@ namespace UnityEngine
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum QueueMode { CompleteOthers, PlayNow }
-	public enum PlayMode { StopSameLayer, StopAll }
 
 	/// <summary>A call a clip makes to its object's scripts when its time passes.</summary>
 	public class AnimationEvent
@@ -192,8 +154,6 @@ namespace UnityEngine
 		public float time { get; set; }
 		public string functionName { get; set; }
 		public int intParameter { get; set; }
-		public float floatParameter { get; set; }
-		public string stringParameter { get; set; }
 	}
 
 	public class AnimationClip : Object
@@ -211,9 +171,7 @@ namespace UnityEngine
 		public float speed { get; set; } = 1;
 		public float length { get { return clip.length; } }
 		public bool enabled { get; set; }
-		public float weight { get; set; } = 1;
 		public WrapMode wrapMode { get; set; }
-		public float normalizedTime { get { return length > 0 ? time / length : 1; } set { time = value * length; } }
 	}
 
 	/// <summary>Legacy Animation: clips play for their length, queued ones follow.</summary>
@@ -226,8 +184,6 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 		public AnimationState this[string n] { get { return states.FirstOrDefault(s => s.name == n); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
-		public AnimationClip GetClip(string n) { var s = this[n]; return s == null ? null : s.clip; }
 		public void AddClip(AnimationClip c, string n, int firstFrame, int lastFrame) { AddClip(c, n); }
 		public void AddClip(AnimationClip c, string n) {
 			states.RemoveAll(s => s.name == n);
@@ -235,10 +191,8 @@ namespace UnityEngine
 			if (clip == null) clip = c;
 		}
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
-		public bool IsPlaying(string n) { var s = this[n]; return s != null && s.enabled; }
 		public bool Play() { return clip != null && Play(states.FirstOrDefault(s => s.clip == clip)?.name ?? clip.name); }
-		public bool Play(string n) { return Play(n, PlayMode.StopSameLayer); }
-		public bool Play(string n, PlayMode m) {
+		public bool Play(string n) {
 			var s = this[n];
 			if (s == null) return false;
 			foreach (var o in states) o.enabled = false;
@@ -246,19 +200,13 @@ namespace UnityEngine
 			s.enabled = true; s.time = 0;
 			return true;
 		}
-		public bool Play(PlayMode m) { return Play(); }
-		public AnimationState PlayQueued(string n) { return PlayQueued(n, QueueMode.CompleteOthers); }
-		public AnimationState PlayQueued(string n, QueueMode m) {
-			if (m == QueueMode.PlayNow || !isPlaying) { Play(n); return this[n]; }
+		public AnimationState PlayQueued(string n) {
+			if (!isPlaying) { Play(n); return this[n]; }
 			queue.Add(n);
 			return this[n];
 		}
-		public void CrossFade(string n) { Play(n); }
-		public void CrossFade(string n, float t) { Play(n); }
 		public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0; } queue.Clear(); }
 		public void Stop(string n) { var s = this[n]; if (s != null) s.enabled = false; }
-		public void Rewind() { foreach (var s in states) s.time = 0; }
-		public void Sample() { }
 		bool started;
 		internal override void EngineUpdate() {
 			if (!started) { started = true; if (playAutomatically && clip != null && !isPlaying) Play(); }
@@ -281,26 +229,15 @@ namespace UnityEngine
 		bool playing;
 		float startedAt;
 		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
-		public bool isStopped { get { return !isPlaying; } }
 		public bool loop { get; set; } = true;
 		public float duration { get; set; } = 5;
 		public bool playOnAwake { get; set; } = true;
-		public float emissionRate { get; set; } = 10;
-		public bool enableEmission { get; set; } = true;
-		public float startSpeed { get; set; } = 5;
-		public float startSize { get; set; } = 1;
-		public float startLifetime { get; set; } = 5;
-		public Color startColor { get; set; } = Color.white;
-		public int particleCount { get; private set; }
 		public void Play() { playing = true; startedAt = Time.time; }
 		internal override void EngineAwake() { if (playOnAwake) Play(); }
-		public void Play(bool withChildren) { Play(); if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Play(false); }
 		public void Stop() { playing = false; }
-		public void Stop(bool withChildren) { Stop(); if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) p.Stop(false); }
 		public void Pause() { playing = false; }
-		public void Clear() { particleCount = 0; }
-		public void Clear(bool withChildren) { Clear(); }
-		public void Emit(int count) { particleCount += count; }
+		public void Clear() { }
+		public void Emit(int count) { }
 	}
 
 	public class ParticleEmitter : Component
@@ -309,16 +246,7 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public float minSize { get; set; } = 0.1f;
 		public float maxSize { get; set; } = 0.1f;
-		public float minEnergy { get; set; } = 3;
-		public float maxEnergy { get; set; } = 3;
-		public float minEmission { get; set; } = 50;
-		public float maxEmission { get; set; } = 50;
-		public Vector3 localVelocity { get; set; }
-		public Vector3 worldVelocity { get; set; }
-		public int particleCount { get; private set; }
-		public void Emit() { particleCount++; }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
+		public void Emit() { }
 	}
 
 	public class GUIElement : Behaviour
@@ -346,15 +274,11 @@ namespace UnityEngine
 			return new Rect(pos.x * Screen.width + i.x, pos.y * Screen.height + i.y, i.width, i.height);
 		}
 	}
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public class Font : Object { }
 	public class GUIText : GUIElement
 	{
 		public string text { get; set; } = "";
 		public Font font { get; set; }
-		public int fontSize { get; set; }
 		public Material material { get; set; } = new Material();
-		public TextAnchor anchor { get; set; }
-		public Vector2 pixelOffset { get; set; }
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1;
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get { return Engine.Frame; } }
 		internal static float levelLoadTime;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		internal static void BeginFrame(float dt) {
@@ -45,9 +44,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	/// <summary>Input as the host feeds it: a key or virtual button pressed one frame is released
@@ -66,11 +63,8 @@ namespace UnityEngine
 		public static void SetTouch(int fingerId, TouchPhase phase, Vector2 position) {
 			touchUpdates.Add(new Touch { fingerId = fingerId, phase = phase, position = position });
 		}
-		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch(int i) { return touches[i]; }
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
-		public static bool multiTouchEnabled { get; set; }
 
 		/// <summary>The host presses a key (a KeyCode name) or a virtual button for one frame.</summary>
 		public static void Press(string name) { queued.Add(name); }
@@ -82,11 +76,10 @@ namespace UnityEngine
 
 		internal static void BeginFrame() {
 			var now = touches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-				.Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToList();
+				.Select(t => { t.phase = TouchPhase.Stationary; return t; }).ToList();
 			foreach (Touch u in touchUpdates) {
 				int i = now.FindIndex(t => t.fingerId == u.fingerId);
-				Touch t2 = u;
-				if (i >= 0) { t2.deltaPosition = u.position - now[i].position; now[i] = t2; } else now.Add(t2);
+				if (i >= 0) now[i] = u; else now.Add(u);
 			}
 			touchUpdates.Clear();
 			touches = now.ToArray();
@@ -123,12 +116,7 @@ namespace UnityEngine
 		public static bool GetButton(string name) { return held.Contains(name); }
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
 		public static bool GetButtonUp(string name) { return up.Contains(name); }
-		public static bool GetKey(KeyCode k) { return held.Contains(k.ToString()); }
-		public static bool GetKeyDown(KeyCode k) { return down.Contains(k.ToString()); }
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k.ToString()); }
-		public static bool GetKey(string k) { return held.Contains(k); }
-		public static bool GetKeyDown(string k) { return down.Contains(k); }
-		public static bool GetKeyUp(string k) { return up.Contains(k); }
 		public static bool GetMouseButton(int b) { return held.Contains("Mouse" + b); }
 		public static bool GetMouseButtonDown(int b) { return down.Contains("Mouse" + b); }
 		public static bool GetMouseButtonUp(int b) { return up.Contains("Mouse" + b); }
@@ -164,9 +152,6 @@ namespace UnityEngine
 		static void Set(string key, object v) { values[key] = v; Save(); }
 		static T Get<T>(string key, T def) { object v; return values.TryGetValue(key, out v) && v is T ? (T)v : def; }
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int def) { return Get(key, def); }
 		public static float GetFloat(string key) { return Get(key, 0f); }
@@ -183,11 +168,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
-		public static bool isEditor { get { return false; } }
-		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
 		public static string loadedLevelName { get { return Engine.SceneName; } }
-		public static bool isLoadingLevel { get { return Engine.pendingLevel != null; } }
 		/// <summary>Every address the game opened, in order.</summary>
 		public static readonly List<string> OpenedURLs = new List<string>();
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
@@ -199,7 +180,6 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
@@ -208,12 +188,9 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool fullScreen { get; set; }
-		public static bool showCursor { get; set; } = true;
-		public static int sleepTimeout { get; set; }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 	}
 
 	public static class SystemInfo
@@ -239,16 +216,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { System.Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { System.Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { System.Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 }

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		readonly Task<string> request;
@@ -31,6 +31,5 @@ namespace UnityEngine
 				return e == null ? "cancelled" : e.Message;
 			}
 		}
-		public void Dispose() { }
 	}
 }
