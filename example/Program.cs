@@ -5,7 +5,7 @@
 //   axis NAME VALUE      a virtual axis, held until changed
 //   click CAPTION [#N]   the GUI button with that caption (the N-th, from 0, where several share it)
 //   tap OBJECT           an NGUI click on the named widget object
-//   hover OBJECT         the mouse moves onto the named widget object
+//   hover OBJECT         the mouse moves off the object it was over and onto the named widget object
 //   hold NAME, release NAME  a key, mouse button (Mouse0) or virtual button held down until released
 //   mouse X Y            the mouse moves to a screen point (pixels from the bottom left)
 //   touch ID PHASE X Y   a finger (Began, Moved, Stationary, Ended, Canceled) at a screen point
@@ -23,6 +23,7 @@ using Debug = UnityEngine.Debug;
 public static class Program
 {
 	public const float FrameTime = 1f / 60f;
+	static GameObject hovered;
 
 	public static void Main(string[] args) {
 		PlayerPrefs.UseFile("playerprefs.txt");
@@ -81,8 +82,12 @@ public static class Program
 			else Input.SetTouch(int.Parse(p[1]), (TouchPhase)Enum.Parse(typeof(TouchPhase), p[2]), new Vector2(F(3), F(4)));
 		} else if (line.StartsWith("hover ")) {
 			GameObject go = GameObject.Find(line.Substring(6));
-			if (go != null) { go.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver); }
-			else Debug.Log("Nothing to hover: " + line.Substring(6));
+			if (go == null) { Debug.Log("Nothing to hover: " + line.Substring(6)); return false; }
+			// The mouse leaves the object it was over first.
+			if (hovered != null && hovered != go) { hovered.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver); hovered.SendMessage("OnHover", false, SendMessageOptions.DontRequireReceiver); }
+			hovered = go;
+			go.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
 		} else Input.Press(line);
 		return false;
 	}

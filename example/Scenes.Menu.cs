@@ -64,7 +64,7 @@ public static partial class Scenes
 		MessageButton(main, "FacebookButton", mainGarage, "openFacebookUrl");
 		MessageButton(main, "StoreButton", mainGarage, "openF3SteamUrl");
 		MessageButton(main, "MoreGamesButton", mainGarage, "openMoreGamesUrl");
-		Add<QuitGame>(Button(main, "QuitButton"));
+		Add<QuitGame>(MessageButton(main, "QuitButton", mainGarage, "quitGame"));
 		Transform howToPlay = Panel(ui, "HowToPlayPanel");
 		Add<HowToPlay>(howToPlay.gameObject);
 		Transform prompts = Go("Prompts", main).transform;
@@ -249,7 +249,8 @@ public static partial class Scenes
 			Add<UIButtonTween>(self, t => { t.tweenTarget = self; t.tweenGroup = 1; t.disableWhenFinished = UIButtonTween.DisableCondition.DisableAfterForward; });
 			Add<UIButtonTween>(self, t => { t.tweenTarget = next; t.ifDisabledOnPlay = UIButtonTween.EnableCondition.EnableThenPlay; });
 		}
-		MessageButton(root, "EnemiesButton", enemies, "show");
+		// The rival ships panel is off until its button turns it on and tells it.
+		Opener(root, "EnemiesButton", enemies.gameObject, enemies, "show");
 		MessageButton(root, "StartSingle", single, "startSingleRace");
 		return single;
 	}

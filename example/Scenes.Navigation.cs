@@ -1,5 +1,6 @@
 // Keyboard and gamepad navigation of the menu scene: a section per panel with its subsections
-// and buttons, the buttons that move navigation to another section, and mouse hover relays.
+// and buttons, the buttons that move navigation to another section (and wake it), and mouse hover
+// relays. The popups' sections are not the manager's: they live and die with their popup.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -16,24 +17,17 @@ public static partial class Scenes
 		var main = NavSection<GamepadNavigation_Main>(At("MainMenu"), null, sections,
 			All("MainMenu/HowToPlayButton", "MainMenu/PlaylistButton", "MainMenu/AchievementsButton", "MainMenu/NewsButton", "MainMenu/QuitButton"),
 			All("MainMenu/CareerButton", "MainMenu/SingleButton", "MainMenu/TimeButton"));
-		Tag(At("MainMenu/CareerButton"), Section.CAREER_RACE);
-		Tag(At("MainMenu/SingleButton"), Section.SINGLE_RACE);
-		Tag(At("MainMenu/TimeButton"), Section.TIME_TRIAL);
-		Tag(At("MainMenu/PlaylistButton"), Section.POPUP);
-		Tag(At("MainMenu/HowToPlayButton"), Section.HOW_TO_PLAY);
-		Tag(At("SettingsButton"), Section.POPUP);
 
 		var cups = Enumerable.Range(0, At("CareerCups").transform.childCount).Select(i => At("CareerCups").transform.GetChild(i).gameObject)
 			.Where(g => g.GetComponent<UICheckbox>() != null).ToArray();
 		var careerRace = NavSection<GamepadNavigation_CareerRace>(At("CareerCups"), At("CareerCups/Back"), sections, cups);
 		Set(careerRace, "careerGarage", At("CareerCups").GetComponent<CareerGarage>());
 		Set(careerRace, "cupsSubsection", careerRace.Subsections[0]);
-		foreach (GameObject cup in cups) Tag(cup, Section.CAREER_SUBMENU, (BackType)System.Enum.Parse(typeof(BackType), cup.name.Substring(3)));
-		Tag(At("CareerCups/Back"), Section.MAIN);
+		Tag(At("CareerCups/Back"), Section.MAIN, main);
 
-		NavSection<GamepadNavigation_CareerSubmenu>(At("CareerPanel"), At("CareerPanel/Back"), sections, All("CareerPanel/CareerGarageButton", "CareerPanel/StartCareer"));
-		Tag(At("CareerPanel/Back"), Section.CAREER_RACE);
-		Tag(At("CareerPanel/CareerGarageButton"), Section.GARAGE);
+		var careerSubmenu = NavSection<GamepadNavigation_CareerSubmenu>(At("CareerPanel"), At("CareerPanel/Back"), sections, All("CareerPanel/CareerGarageButton", "CareerPanel/StartCareer"));
+		Tag(At("CareerPanel/Back"), Section.CAREER_RACE, careerRace);
+		foreach (GameObject cup in cups) Tag(cup, Section.CAREER_SUBMENU, careerSubmenu, (BackType)System.Enum.Parse(typeof(BackType), cup.name.Substring(3)));
 
 		GameObject[] tracks(string prefix) { return Tracks.Select(t => At(prefix + t.scene)).ToArray(); }
 		var difficulty = All("SinglePanel/VeryEasy", "SinglePanel/Easy", "SinglePanel/Medium", "SinglePanel/Hard");
@@ -41,24 +35,31 @@ public static partial class Scenes
 			tracks("SinglePanel/Single"), All("SinglePanel/LapsButton"), difficulty,
 			All("SinglePanel/EnemiesButton", "SinglePanel/SingleGarageButton", "SinglePanel/StartSingle"));
 		Set(singleNav, "difficultySubsection", singleNav.Subsections[2]);
-		Tag(At("SinglePanel/Back"), Section.MAIN);
-		Tag(At("SinglePanel/SingleGarageButton"), Section.GARAGE);
+		Tag(At("SinglePanel/Back"), Section.MAIN, main);
 
-		NavSection<GamepadNavigation_TimeTrial>(At("TimePanel"), At("TimePanel/Back"), sections,
+		var timeNav = NavSection<GamepadNavigation_TimeTrial>(At("TimePanel"), At("TimePanel/Back"), sections,
 			tracks("TimePanel/Time"), All("TimePanel/TimeGarageButton", "TimePanel/StartTime"));
-		Tag(At("TimePanel/Back"), Section.MAIN);
-		Tag(At("TimePanel/TimeGarageButton"), Section.GARAGE);
+		Tag(At("TimePanel/Back"), Section.MAIN, main);
 
-		GarageNavigation(At("Garage"), sections);
-		HowToPlayNavigation(At("HowToPlayPanel"), sections);
-		SettingsNavigation(At("SettingsPanel"), sections);
+		var garage = GarageNavigation(At("Garage"), sections, new Dictionary<Section, GamepadNavigation> {
+			{ Section.SINGLE_RACE, singleNav }, { Section.TIME_TRIAL, timeNav }, { Section.CAREER_SUBMENU, careerSubmenu } });
+		foreach (string button in new[] { "CareerPanel/CareerGarageButton", "SinglePanel/SingleGarageButton", "TimePanel/TimeGarageButton" })
+			Tag(At(button), Section.GARAGE, garage);
+		Tag(At("MainMenu/HowToPlayButton"), Section.HOW_TO_PLAY, HowToPlayNavigation(At("HowToPlayPanel"), sections, main));
+		var settingsTag = Tag(At("SettingsButton"), Section.POPUP, SettingsNavigation(At("SettingsPanel"), sections));
+		// Back from settings goes to the sections that were current when they opened.
+		Set(Tag(At("SettingsPanel/Back"), Section.UNDEFINED), "opener", settingsTag);
 
 		var playlist = NavSection<GamepadNavigation_Playlist>(At("PlaylistPanel"), At("PlaylistPanel/Back"), sections, All("PlaylistPanel/Songs/Random"));
 		Set(playlist, "tracks", Songs.Select((s, i) => At("PlaylistPanel/Songs/Song" + (i + 1)).GetComponent<MediaItem>()).ToList());
-		Tag(At("PlaylistPanel/Back"), Section.MAIN);
+		Tag(At("MainMenu/PlaylistButton"), Section.POPUP, playlist);
+		Tag(At("PlaylistPanel/Back"), Section.MAIN, main);
+		Tag(At("MainMenu/CareerButton"), Section.CAREER_RACE, careerRace);
+		Tag(At("MainMenu/SingleButton"), Section.SINGLE_RACE, singleNav);
+		Tag(At("MainMenu/TimeButton"), Section.TIME_TRIAL, timeNav);
 
 		foreach (string popup in new[] { "Popup", "Popup2" }) {
-			var p = NavSection<GamepadNavigation_Popup>(At(popup), At(popup + "/No"), sections, All(popup + "/Yes", popup + "/No"));
+			var p = NavSection<GamepadNavigation_Popup>(At(popup), At(popup + "/No"), null, All(popup + "/Yes", popup + "/No"));
 			Set(p, "accept", At(popup + "/Yes"));
 		}
 
@@ -69,13 +70,14 @@ public static partial class Scenes
 		Set(manager, "sections", sections);
 	}
 
-	/// <summary>A section on its own object under the panel it navigates, with a subsection per row.</summary>
+	/// <summary>A section on its own object under the panel it navigates, with a subsection per row;
+	/// one of the manager's when a list is given.</summary>
 	static T NavSection<T>(GameObject panel, GameObject back, List<GamepadNavigation> sections, params GameObject[][] rows) where T : GamepadNavigation {
 		var nav = Go("Nav", panel.transform);
 		T section = Add<T>(nav);
 		Set(section, "back", back);
 		Set(section, "subsections", rows.Select((row, i) => Subsection(nav.transform, "Row" + i, row)).ToList());
-		sections.Add(section);
+		if (sections != null) sections.Add(section);
 		return section;
 	}
 
@@ -89,20 +91,22 @@ public static partial class Scenes
 	}
 
 	/// <summary>Marks a button as opening a section; it comes after the button's other scripts.</summary>
-	static void Tag(GameObject button, Section section, BackType career = BackType.NONE) {
+	static GamepadNavigationSection Tag(GameObject button, Section section, GamepadNavigation opens = null, BackType career = BackType.NONE) {
 		var tag = Add<GamepadNavigationSection>(button);
 		Set(tag, "sectionType", section);
 		Set(tag, "careerSectionType", career);
+		Set(tag, "section", opens);
+		return tag;
 	}
 
-	static void GarageNavigation(GameObject garage, List<GamepadNavigation> sections) {
+	static GamepadNavigation GarageNavigation(GameObject garage, List<GamepadNavigation> sections, Dictionary<Section, GamepadNavigation> backTo) {
 		Transform root = garage.transform;
 		var backs = new List<GameObject>();
 		void Back(string name, BackType type, Section section, BackType career) {
 			var b = Button(root, name);
 			Add<UIButtonTween>(b, t => { t.tweenTarget = garage; t.playDirection = Direction.Reverse; t.disableWhenFinished = UIButtonTween.DisableCondition.DisableAfterReverse; });
 			Set(Add<GamepadNavigationParams>(b), "garageBackType", type);
-			Tag(b, section, career);
+			Tag(b, section, backTo[section], career);
 			backs.Add(b);
 		}
 		Back("BackToSingle", BackType.SINGLE_RACE, Section.SINGLE_RACE, BackType.NONE);
@@ -125,13 +129,14 @@ public static partial class Scenes
 			Subsection(nav.transform, "Upgrades", items),
 		});
 		sections.Add(section);
+		return section;
 	}
 
 	/// <summary>Pages with arrows: an arrow brings the next page in, takes its own page out and
 	/// tells the navigation.</summary>
-	static void HowToPlayNavigation(GameObject panel, List<GamepadNavigation> sections) {
+	static GamepadNavigation HowToPlayNavigation(GameObject panel, List<GamepadNavigation> sections, GamepadNavigation main) {
 		var nav = NavSection<GamepadNavigation_HowToPlay>(panel, panel.transform.Find("Back").gameObject, sections, new[] { panel.transform.Find("Back").gameObject });
-		Tag(panel.transform.Find("Back").gameObject, Section.MAIN);
+		Tag(panel.transform.Find("Back").gameObject, Section.MAIN, main);
 		var pages = Enumerable.Range(1, 3).Select(i => {
 			var page = Add<GamepadNavigationHowToPlayPage>(Go("Page" + i, panel.transform));
 			Label(page.transform, "PageText", "HOW TO PLAY " + i + "/3");
@@ -151,9 +156,10 @@ public static partial class Scenes
 			if (i < pages.Count - 1) Arrow(pages[i], pages[i + 1], "arrowRight", "ArrowRight");
 		}
 		Set(nav, "pages", pages);
+		return nav;
 	}
 
-	static void SettingsNavigation(GameObject panel, List<GamepadNavigation> sections) {
+	static GamepadNavigation SettingsNavigation(GameObject panel, List<GamepadNavigation> sections) {
 		Transform root = panel.transform;
 		var credits = Go("CreditsScreen", root);
 		Add<TweenAlpha>(credits, t => { t.enabled = false; t.from = 0; t.to = 1; });
@@ -172,7 +178,7 @@ public static partial class Scenes
 		Set(section, "howToPlayScreen", panel.transform.parent.Find("HowToPlayPanel").gameObject);
 		Set(section, "selectors", rows.Select((r, i) => Sprite(root, "Selector" + i).gameObject).ToList());
 		Set(section, "settingsSubsections", SettingRows(root, nav.transform, "Row", rows));
-		Tag(root.Find("Back").gameObject, Section.MAIN);
 		sections.Add(section);
+		return section;
 	}
 }

@@ -188,6 +188,13 @@ public class GamepadNavigation : MonoBehaviour
 		if (section != null)
 		{
 			section.OnClick();
+			// The switch may turn this section off, and its coroutines with it, so a block it
+			// set is lifted by the manager.
+			GamepadNavigationManager manager = GamepadNavigationManager.Instance;
+			if (manager.ButtonsBlocked)
+			{
+				manager.StartCoroutine(manager.UnblockButtons(0.3f));
+			}
 		}
 	}
 	

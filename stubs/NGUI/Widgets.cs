@@ -95,7 +95,14 @@ public class UIPopupList : MonoBehaviour
 
 public static class NGUITools
 {
-	public static void SetActive(GameObject go, bool state) { go.SetActiveRecursively(state); }
+	/// <summary>Turns the object on, and its children too only when every one of them is off;
+	/// turning off touches the object alone.</summary>
+	public static void SetActive(GameObject go, bool state) {
+		go.SetActive(state);
+		if (!state) return;
+		foreach (Transform c in go.transform) if (c.gameObject.activeSelf) return;
+		foreach (Transform c in go.transform) SetActive(c.gameObject, true);
+	}
 	public static T FindInParents<T>(GameObject go) where T : Component {
 		for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) {
 			T c = t.GetComponent<T>();

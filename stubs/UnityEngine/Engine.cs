@@ -161,7 +161,8 @@ namespace UnityEngine
 				Physics.Simulate(Time.fixedDeltaTime);
 			}
 			StartPending();
-			foreach (MonoBehaviour mb in Running()) if (mb.started) Call(mb, "Update");
+			// What is switched on during the Update pass gets its first Update next frame.
+			foreach (MonoBehaviour mb in Running().ToList()) if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "Update");
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
@@ -187,7 +188,11 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name) {
 			var co = new Coroutine { owner = owner, methodName = name };
-			if (routine == null) { co.done = true; return co; }
+			if (!owner.gameObject.activeInHierarchy) {
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				co.done = true;
+			}
+			if (routine == null || co.done) { co.done = true; return co; }
 			co.stack.Push(routine);
 			Advance(co);
 			if (!co.done) coroutines.Add(co);

@@ -72,6 +72,10 @@ namespace UnityEngine
 		public static void Hold(string name, bool pressed) {
 			if (pressed) { if (held.Add(name)) down.Add(name); }
 			else if (held.Remove(name)) up.Add(name);
+			// A button of pad 1 is also the same button of any pad, and the other way round.
+			string pad = name.StartsWith("Joystick1Button") ? "JoystickButton" + name.Substring(15)
+				: name.StartsWith("JoystickButton") ? "Joystick1Button" + name.Substring(14) : null;
+			if (pad != null && held.Contains(pad) != pressed) Hold(pad, pressed);
 		}
 
 		internal static void BeginFrame() {

@@ -73,6 +73,12 @@ public class CareerMenuTests
 		Assert.Equal(Color.white, GameRun.Find<UISprite>("RaceSilesia").color);
 		Assert.Equal(Color.gray, GameRun.Find<UISprite>("RaceNewYork").color);
 
+		// Back to the cups: their locks are as they were drawn.
+		GameRun.Tap("Back");
+		Assert.False(GameRun.Find<UICheckbox>("CupIGNI").transform.Find("Locked").gameObject.activeInHierarchy);
+		Assert.True(GameRun.Find<UICheckbox>("CupSLOPE").transform.Find("Locked").gameObject.activeInHierarchy);
+		GameRun.Tap("CupIGNI");
+
 		GameRun.Tap("StartCareer", 1);
 		Assert.Equal(MenuModel.CAREER_MODE, MenuModel.Instance.MenuMode);
 		Assert.Equal(2, MenuModel.Instance.career.laps);
@@ -152,8 +158,12 @@ public class SingleAndTimeMenuTests
 		GameRun.Reset();
 		GameRun.ToMenu();
 		GameRun.Tap("SingleButton");
+		Assert.False(GameRun.Active("EnemiesPanel"));
+		GameRun.Tap("Back");
+		GameRun.Tap("SingleButton");
 		Assert.Equal("3", GameRun.Text("Laps"));
 		Assert.True(GameRun.Find<UICheckbox>("SingleNewYork").transform.Find("Locked").gameObject.activeInHierarchy);
+		Assert.False(GameRun.Find<UICheckbox>("SingleSilesia").transform.Find("Locked").gameObject.activeInHierarchy);
 		foreach (string laps in new[] { "4", "5", "1" }) {
 			GameRun.Tap("LapsButton");
 			Assert.Equal(laps, GameRun.Text("Laps"));
@@ -211,6 +221,7 @@ public class SettingsAndPlaylistTests
 		GameRun.Reset();
 		GameRun.ToMenu();
 		GameRun.Tap("SettingsButton");
+		Assert.False(GameRun.Active("CreditsScreen"));
 		Assert.True(GameRun.Find<UICheckbox>("MusicOn").isChecked);
 		Assert.Equal(0.7f, GameRun.Find<UISlider>("MusicVolume").sliderValue, 3);
 		AudioSource musicSource = MusicManager.Instance.getMusicSource();

@@ -84,6 +84,17 @@ public class NavigationTests
 		GameRun.Key("LeftArrow");
 		Assert.Equal("Comet", MenuModel.Instance.ships.getCurrentShip().shipName);
 
+		// One Return is one step in a popup opened before: it asks, then answers.
+		GameRun.Key("RightArrow");
+		GameRun.Key("RightArrow");
+		GameRun.Key("Return");
+		GameRun.Key("Return");
+		Assert.Equal("YOU DON'T HAVE ENOUGH FUNDS.", GameRun.Text("Text"));
+		GameRun.Key("Return");
+		GameRun.Key("Return");
+		Assert.Equal("ARE YOU SURE YOU WANT TO BUY THIS SHIP?", GameRun.Text("Text"));
+		GameRun.Key("Escape");
+
 		GameRun.Key("Backspace");
 		Assert.False(GameRun.Active("Garage"));
 		Assert.Equal(GamepadNavigation.Section.SINGLE_RACE, GamepadNavigationManager.Instance.CurrentActiveSectionType);
@@ -104,12 +115,92 @@ public class NavigationTests
 		Assert.Equal("HOW TO PLAY 2/3", GameRun.Text("PageText"));
 		GameRun.Key("Escape");
 		Assert.False(GameRun.Active("HowToPlayPanel"));
+		// The block on the keys is lifted: navigation goes on.
+		GameRun.Key("RightArrow");
+		Assert.Equal("SingleButton", Focused<GamepadNavigation_Main>().name);
+	}
+
+	[Fact]
+	public void PlaylistTimeTrialAndCareerTakeTheKeys() {
+		Menu();
+		GameRun.Key("DownArrow");
+		GameRun.Key("RightArrow");
+		GameRun.Key("Return");
+		Assert.True(GameRun.Active("PlaylistPanel"));
+		int song = MenuModel.Instance.playlist.PlaylistIndex;
+		GameRun.Key(song < 2 ? "DownArrow" : "UpArrow");
+		Assert.NotEqual(song, MenuModel.Instance.playlist.PlaylistIndex);
+		GameRun.Key("Escape");
+		Assert.False(GameRun.Active("PlaylistPanel"));
+		GameRun.Key("RightArrow");
+		GameRun.Key("RightArrow");
+		GameRun.Key("Return");
+		GameRun.Key("UpArrow");
+		Assert.Equal("TimeSilesia", Focused<GamepadNavigation_TimeTrial>().name);
+		GameRun.Key("Return");
+		Assert.True(GameRun.Find<UICheckbox>("TimeSilesia").isChecked);
+		GameRun.Key("Escape");
+
+		// One Return is one step: the second visit to the cups does not also start a career.
+		GameRun.Key("LeftArrow");
+		GameRun.Key("LeftArrow");
+		GameRun.Key("Return");
+		GameRun.Key("Escape");
+		GameRun.Key("Return");
+		Assert.Equal(GamepadNavigation.Section.CAREER_RACE, GamepadNavigationManager.Instance.CurrentActiveSectionType);
+		Assert.False(MenuModel.Instance.career.CareerStarted);
+		GameRun.Key("Return");
+		Assert.True(MenuModel.Instance.career.CareerStarted);
+		Assert.Equal("CareerGarageButton", Focused<GamepadNavigation_CareerSubmenu>().name);
+		GameRun.NoErrors();
+	}
+
+	[Fact]
+	public void ACupEndPopupTakesTheKeys() {
+		GameRun.Reset();
+		PlayerPrefs.SetInt("HowToPlayPush", 1);
+		PlayerPrefs.SetInt("CAREERSTARTED", 1);
+		PlayerPrefs.SetInt("CUPRACEINDEX", 2);
+		PlayerPrefs.SetInt("PLAYERPOINTS", 40);
+		GameRun.ToMenu();
+		GameRun.Key("Return");
+		GameRun.Key("Return");
+		Assert.Equal("NEW SHIP UNLOCKED!", GameRun.Text("Text"));
+		GameRun.Key("JoystickButton0");
+		Assert.Equal("NEW EVENT UNLOCKED. WOULD YOU LIKE TO MOVE TO THIS EVENT NOW?", GameRun.Text("Text"));
+		GameRun.Key("Return");
+		Assert.Equal("SLOPE", MenuModel.Instance.career.getCurrentCup().name);
+		Assert.Equal("CupSLOPE", Focused<GamepadNavigation_CareerRace>().name);
+	}
+
+	[Fact]
+	public void APromptOverHowToPlayAnswersEscape() {
+		GameRun.Reset();
+		PlayerPrefs.SetFloat("FacebookPushT", 50);
+		GameRun.ToMenu();
+		GameRun.Key("DownArrow");
+		GameRun.Key("Return");
+		GameRun.Until(() => GameRun.Active("Popup"), 15);
+		GameRun.Key("Escape");
+		Assert.False(GameRun.Active("Popup"));
+		GameRun.Key("RightArrow");
+		Assert.Equal("SingleButton", Focused<GamepadNavigation_Main>().name);
+	}
+
+	[Fact]
+	public void ReturnOnQuitQuits() {
+		Menu();
+		GameRun.Key("DownArrow");
+		for (int i = 0; i < 4; i++) GameRun.Key("RightArrow");
+		Assert.Equal("QuitButton", Focused<GamepadNavigation_Main>().name);
+		GameRun.Key("Return");
+		Assert.True(Engine.QuitRequested);
 	}
 
 	[Fact]
 	public void MouseHoverMovesTheFocus() {
 		Menu();
-		GameRun.Find<NavigationButtonHoverable>("QuitButton").SendMessage("OnMouseEnter");
+		Program.Apply("hover QuitButton");
 		Assert.Equal("QuitButton", Focused<GamepadNavigation_Main>().name);
 		Assert.Equal(Color.white, GameRun.Find<UISprite>("CareerButton").color);
 		GameRun.Key("LeftArrow");
@@ -118,8 +209,12 @@ public class NavigationTests
 
 	[Fact]
 	public void SettingsRowsSlidersAndBack() {
-		Menu();
+		GameRun.Reset();
+		PlayerPrefs.SetInt("HowToPlayPush", 1);
+		PlayerPrefs.SetInt("AUTO_CORRECT_POSITION", 0);
+		GameRun.ToMenu();
 		GameRun.Key("O");
+		Assert.Equal(0, PlayerPrefs.GetInt("AUTO_CORRECT_POSITION"));
 		Assert.True(GameRun.Active("SettingsPanel"));
 		Assert.True(GameRun.Active("Selector0"));
 		GameRun.Key("RightArrow");
@@ -131,6 +226,30 @@ public class NavigationTests
 		Assert.Equal(1, PlayerPrefs.GetInt("VIBRATIONS"));
 		GameRun.Key("Backspace");
 		Assert.False(GameRun.Active("SettingsPanel"));
+		Assert.Equal(GamepadNavigation.Section.MAIN, GamepadNavigationManager.Instance.CurrentActiveSectionType);
+	}
+
+	[Fact]
+	public void BackFromSettingsReturnsWhereTheyOpened() {
+		Menu();
+		GameRun.Key("RightArrow");
+		GameRun.Key("Return");
+		GameRun.Key("O");
+		GameRun.Key("JoystickButton1");
+		Assert.False(GameRun.Active("SettingsPanel"));
+		Assert.Equal(GamepadNavigation.Section.SINGLE_RACE, GamepadNavigationManager.Instance.CurrentActiveSectionType);
+		Assert.Equal(GamepadNavigation.Section.MAIN, GamepadNavigationManager.Instance.PreviouslyActiveSectionType);
+		Assert.Equal("EnemiesButton", Focused<GamepadNavigation_SingleRace>().name);
+
+		GameRun.Key("RightArrow");
+		GameRun.Key("Return");
+		Assert.True(GameRun.Active("Garage"));
+		GameRun.Key("O");
+		GameRun.Key("O");
+		GameRun.Key("Backspace");
+		Assert.False(GameRun.Active("Garage"));
+		GameRun.Key("Escape");
+		Assert.False(GameRun.Active("SinglePanel"));
 		Assert.Equal(GamepadNavigation.Section.MAIN, GamepadNavigationManager.Instance.CurrentActiveSectionType);
 	}
 }
