@@ -41,7 +41,6 @@ public class Joystick : MonoBehaviour
         adjustDefaultRect();
         // update value from menu config
         deadzone = MenuModel.Instance.properties.joyDeadzone;
-        side(left);
         hideJoystick();
     }
 

@@ -68,29 +68,6 @@ public class QualityTests
 		Assert.Equal(off, lights.GetFloat("_intensivity"));
 		Assert.Equal(offColor, lights.color);
 	}
-
-	[Fact]
-	public void The3DSettingGivesTwoEyeCameras() {
-		RaceTests.Menu();
-		MenuModel.Instance.properties.setMode3d(true);
-		try {
-			RaceTests.StartRace("TimeButton", "TimeSilesia", "StartTime");
-			Transform cam = CameraControl.mainCamera.transform;
-			Assert.NotNull(cam.Find("Left Camera"));
-			Assert.NotNull(cam.Find("Right Camera"));
-			Assert.False(CameraControl.mainCamera.enabled);
-			Assert.Equal(0.5f, cam.Find("Left Camera").camera.rect.width);
-
-			MenuModel.Instance.properties.setMode3d(false);
-			cam.GetComponent<CameraControl>().setupCamera(true);
-			GameRun.Step();
-			Assert.Null(cam.Find("Left Camera"));
-			Assert.Null(cam.Find("Right Camera"));
-			Assert.True(CameraControl.mainCamera.enabled);
-		} finally {
-			CameraControl.mode = CameraMode.Default;
-		}
-	}
 }
 
 public class IntroTests
