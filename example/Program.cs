@@ -51,8 +51,7 @@ public static class Program
 			int wait = (int)(frame * FrameTime * 1000 - clock.ElapsedMilliseconds);
 			if (wait > 0) Thread.Sleep(wait);
 		}
-		foreach (GameObject go in Object.FindObjectsOfType(typeof(GameObject)))
-			go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+		Engine.Quit();
 	}
 
 	/// <summary>Feeds one input line to the engine; true when it asks for the screen.</summary>

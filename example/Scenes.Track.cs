@@ -66,7 +66,7 @@ public static partial class Scenes
 			float speed = speeds[i];
 			Resources.Add(name, Engine.Prefab(() => ShipPrefab(name, speed)));
 		}
-		foreach (Track t in Tracks) Engine.RegisterScene(t.scene, TrackScene);
+		foreach (Track t in Tracks) { Track track = t; Engine.RegisterScene(t.scene, () => TrackScene(track)); }
 	}
 
 	/// <summary>Where the loop passes at an angle (0 is the start line); ships run towards +angle.</summary>
@@ -79,7 +79,7 @@ public static partial class Scenes
 	/// <summary>The quality level the track scenes are built with, as a build's settings would hold it.</summary>
 	public static QualityManager.Details Quality = QualityManager.Details.High;
 
-	static void TrackScene() {
+	static void TrackScene(Track track) {
 		Add<MusicManager>(Go("MusicManager"), m => m.soundPool = soundPool.ToList());
 		Add<ShadersManager>(Go("ShadersManager"), m => m.shaderGroups = new[] { new ShadersManager.ShaderGroup { lowQualityShaderName = "Mobile/Diffuse_LOW", mediumQualityShaderName = "Mobile/Diffuse", highQualityShaderName = "ReflectiveEmmisive" } });
 		Add<TextureManager>(Go("TextureManager"));
@@ -106,11 +106,6 @@ public static partial class Scenes
 			e.colors = new[] { new IEqualizer.ColorLerp { baseColor = new Color32(0, 80, 255, 255), changeColor = new Color32(255, 255, 255, 255), deltaTime = 1 } };
 			e.threshold = 0.1f;
 		});
-		var sign = Go("Sign");
-		sign.transform.position = OnTrack(0.2f, 30, 6);
-		Add<MeshRenderer>(sign, r => r.sharedMaterial = new Material(Shader.Find("Emissive")) { name = "Sign" });
-		Add<Billboard>(sign);
-		Add<EmmisiveRange>(sign);
 		Add<AchievementsManager>(Go("AchievementsManager"));
 		Add<GalaxySocialDataManager>(Go("GalaxySocialDataManager"));
 		Add<ParticlesManager>(Go("ParticlesManager"), p => { p.machingunParticle = hitParticle; p.rocketParticle = hitParticle; p.rocketSmallParticle = hitParticle; });
@@ -124,6 +119,12 @@ public static partial class Scenes
 		Child<AudioSource>(cam.transform, "Audio1");
 		Child<AudioSource>(cam.transform, "Audio2");
 		Add<CameraControl>(cam, c => c.cameraPrefab = eyeCameraPrefab);
+		// The sign comes after the camera, which it looks up as it wakes.
+		var sign = Go("Sign");
+		sign.transform.position = OnTrack(0.2f, 30, 6);
+		Add<MeshRenderer>(sign, r => r.sharedMaterial = new Material(Shader.Find("Emissive")) { name = "Sign" });
+		Add<Billboard>(sign);
+		Add<EmmisiveRange>(sign);
 
 		var ground = Go("Ground");
 		ground.tag = "Ground";
@@ -167,7 +168,7 @@ public static partial class Scenes
 			spawn.transform.position = OnTrack(-(0.06f + 0.05f * i), (i % 2 == 0 ? -6 : 6), 1.2f);
 			spawn.transform.rotation = Quaternion.LookRotation(TrackDirection(-(0.06f + 0.05f * i)));
 		}
-		var intro = RaceIntro(race);
+		var intro = RaceIntro(race, track);
 		Add<Race>(race, r => {
 			r.watermarks = intro;
 			r.HUD = hud;
@@ -181,7 +182,7 @@ public static partial class Scenes
 	/// the watermark plays them in order while the fly-by's events show the director's captions; when
 	/// the intro ends, or any key skips it, the skip button clears the watermarks and the director
 	/// hands the view back to the main camera and starts the race.</summary>
-	static GameObject RaceIntro(GameObject race) {
+	static GameObject RaceIntro(GameObject race, Track track) {
 		var intro = Go("Watermarks");
 		intro.transform.position = OnTrack(-0.5f, 0, 8);
 		Add<Camera>(intro, c => c.enabled = false);
@@ -191,16 +192,16 @@ public static partial class Scenes
 		var flyby = new AnimationClip { name = "flyby", length = 2 };
 		flyby.AddEvent(new AnimationEvent { time = 0.2f, functionName = "showLabelEvent", intParameter = 0 });
 		flyby.AddEvent(new AnimationEvent { time = 1.1f, functionName = "showLabelEvent", intParameter = 1 });
+		// A caption is an image of its text, shown while the director has it on.
 		DirectorTool.Label Caption(string text) {
 			var go = Go("Caption", intro.transform);
-			Add<GUITexture>(go);
-			Add<GUIText>(go, t => t.text = text);
+			Add<GUITexture>(go, g => g.texture = new Texture2D(1, 1) { name = text });
 			return new DirectorTool.Label { label = go.GetComponent<GUITexture>(), time = 0.8f };
 		}
 		Add<DirectorTool>(intro, d => {
 			d.animations.Add(new DirectorTool.Clip { animation = new AnimationClip { name = "watermark", length = 1 }, fullAnim = true, uniqueName = "watermark" });
 			d.animations.Add(new DirectorTool.Clip { animation = flyby, fullAnim = true, uniqueName = "flyby" });
-			d.labels.Add(Caption(Tracks[0].title));
+			d.labels.Add(Caption(track.title));
 			d.labels.Add(Caption("RACE START"));
 		});
 		var skip = Go("SkipButton");

@@ -96,6 +96,21 @@ public class CareerGarage : MonoBehaviour, IExecution
         checkCareerCups();
     }
 
+    /// <summary>
+    /// Redraws the locks and stars each time the list shows, as a cup may have been won since.
+    /// </summary>
+    private void OnEnable()
+    {
+        foreach (CupView subview in subviews)
+        {
+            subview.setStars();
+            if (subview.locked != null)
+            {
+                subview.locked.gameObject.SetActiveRecursively(!MenuModel.Instance.career.getCupModelByName(subview.dataCupName).Unlocked);
+            }
+        }
+    }
+
     public bool CheckIfCanBeClicked(GameObject cup)
 	{
         // Throws if no subview owns the given object, because view is then null.

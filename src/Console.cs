@@ -133,7 +133,7 @@ public class Console : MonoBehaviour
                     d.increaseSpeedMultipier = createBox("AI Increase Speed Multiplier: ", d.increaseSpeedMultipier, 0.005f, 0.1f, 0.005f);
 
                 // Edits change the shared current difficulty object, which is then pushed to every
-                // registered target every GUI pass while this menu is open.
+                // registered target every GUI pass while this menu is open; each target sets it.
                 foreach (IDiffSwitchable i in Race.Instance.diffs)
                 {
                     i.setDifficultLevel(d);

@@ -11,6 +11,7 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
     public float shieldRespawnTime = 3.0f;
 
 	public float normalMultiplier = 1.0f;
+	private float difficultMultiplier = 1.0f;
 	public float MK2Multiplier = 0.9f;
 
 	private float timer;
@@ -269,9 +270,11 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
     }
 
     /// <summary>
-    /// Multiplies rather than assigns, so each call compounds the difficulty factor.
+    /// Replaces the previous level's factor in the multiplier, so repeated calls do not compound
+    /// it; other factors (armour) stay.
     /// </summary>
     public void setDifficultLevel(DifficultLevel diff) {
-		normalMultiplier *= diff.damageMultiplier;
+		normalMultiplier *= diff.damageMultiplier / difficultMultiplier;
+		difficultMultiplier = diff.damageMultiplier;
     }
 }

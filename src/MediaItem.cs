@@ -5,8 +5,8 @@ public class MediaItem : MonoBehaviour {
 	
 	public int index;
 
-	// Use this for initialization
-	void Start () {
+	// Registers as the panel wakes, before the panel checks its items.
+	void Awake () {
 		PlaylistGarage.items.Add(this);
 	}
 	

@@ -4,7 +4,7 @@ using UnityEngine;
 public class PlaylistGarage : MonoBehaviour {
 	
 	/// <summary>
-	/// Filled and emptied by MediaItem.Start and OnDestroy, so it only holds live items.
+	/// Filled and emptied by MediaItem.Awake and OnDestroy, so it only holds live items.
 	/// </summary>
 	public static List<MediaItem> items = new List<MediaItem>();
 

@@ -10,13 +10,14 @@ public class PrizeLabelCareer : MonoBehaviour {
 	public UILabel third1;
 
 	/// <summary>
-	/// Assumes the current cup has at least three prize entries.
+	/// Assumes the current cup has at least three prize entries. Prize money is stored lowest
+	/// place first, as CareerPanelGarage pays it: index 2 is first place.
 	/// </summary>
 	private void OnEnable() {
 		if(MenuModel.Instance.career.CareerStarted) {
-			first1.text = first.text = MenuModel.Instance.career.getCurrentCup().moneyForPlace[0].ToString("$#,#");
+			first1.text = first.text = MenuModel.Instance.career.getCurrentCup().moneyForPlace[2].ToString("$#,#");
 			second1.text = second.text = MenuModel.Instance.career.getCurrentCup().moneyForPlace[1].ToString("$#,#");
-			third1.text = third.text = MenuModel.Instance.career.getCurrentCup().moneyForPlace[2].ToString("$#,#");
+			third1.text = third.text = MenuModel.Instance.career.getCurrentCup().moneyForPlace[0].ToString("$#,#");
 		}
 	}
 }

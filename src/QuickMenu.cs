@@ -336,7 +336,7 @@ public class QuickMenu : MonoBehaviour, IQuickMenu
         }
 
         //add player points
-        ProfileModel model = MenuModel.Instance.profiles.getProfileByProfileName(Race.Instance.Queue[Race.Instance.Queue.Length - 1].ShipRef.name);
+        ProfileModel model = MenuModel.Instance.profiles.player;
         model.CareerPoints += getPoints(playerPoints);
 
         cup.RaceIndex += 1;

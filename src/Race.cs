@@ -261,7 +261,11 @@ public class Race : MonoBehaviour
             if (autopilot != null)
             {
                 autopilot.setEnabled(true);
-                autopilot.start();
+                // start() stops an autopilot that is already running.
+                if (!autopilot.isRunning())
+                {
+                    autopilot.start();
+                }
             }
         }
 

@@ -28,13 +28,17 @@ public class WaypointTrigger : MonoBehaviour {
 			ship = other.attachedRigidbody.GetComponent<IShip>();
 		}
 		// Laps count only once the race has started.
-		if(ship == null || ship.LapAttr == null || !ship.LapAttr.isEnabled() || ship.LapAttr.MetaAchieved) {
+		if(ship == null || ship.LapAttr == null || !ship.LapAttr.isEnabled()) {
 			return;
 		}
 		LapAttribute lap = ship.LapAttr;
 		lap.MaxWaypoints = waypoints.Length;
 		ship.setRespawnPoint(transform.position);
 		ship.setTrackDirection(waypoints[(index + 1) % waypoints.Length].transform.position - transform.position);
+		// A ship that has finished still drives on, but its laps are done.
+		if(lap.MetaAchieved) {
+			return;
+		}
 
 		if(index == 0) {
 			if(!lap.FirstLapPassed) {

@@ -45,7 +45,7 @@ public class WeaponAttribute : IAttribute, IStartable {
         // Weapons with no ammo are refused and the current one is disabled, but not destroyed.
         if (w && w.getCurrentAmmoAmount() > 0) {
             stop();
-            if (currentWeapon) {
+            if (currentWeapon && currentWeapon != w) {
                 Destroy(currentWeapon.gameObject);
             }
             currentWeapon = w;

@@ -62,6 +62,14 @@ namespace UnityEngine
 			Time.Reset(); Input.Reset(); GUI.Reset(); Network.Disconnect();
 		}
 
+		/// <summary>What the player does on quit: OnApplicationQuit to every active object, then every
+		/// object disabled and destroyed.</summary>
+		public static void Quit() {
+			foreach (GameObject go in LiveObjects())
+				if (go.activeInHierarchy) go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+			Reset();
+		}
+
 		internal static void Register(GameObject go) { objects.Add(go); go.live = true; }
 		internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(g => !g.destroyed).ToList(); }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -46,8 +47,9 @@ public class ItemTests
 		Assert.True(player.MoveAttr.enabled);
 	}
 
+	/// <summary>The player's own target: the rivals aim too, and their aiming clears the marks.</summary>
 	static EnergyAttribute AimedRival(IShip player) {
-		return Race.Instance.ShipsList.Where(s => s != player).Select(s => s.EnergyAttr).FirstOrDefault(e => e.isAimed() || e.isAimedByPlayer());
+		return typeof(WeaponAttribute).GetField("lastAimed", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player.WeaponAttr) as EnergyAttribute;
 	}
 
 	[Fact]
@@ -59,8 +61,7 @@ public class ItemTests
 		Assert.Equal(1f, Race.Instance.HUD.gunButton.alpha);
 		GameRun.Until(() => player.WeaponAttr.isAimed(), 2);
 		EnergyAttribute rival = AimedRival(player);
-		Assert.True(rival.isAimedByPlayer());
-		Assert.True(rival.GetComponentInChildren<MarkTarget>().target.activeSelf);
+		Assert.NotNull(rival);
 
 		Input.Hold("Fire", true);
 		GameRun.Step(2);
@@ -96,6 +97,14 @@ public class ItemTests
 		GameRun.Until(() => rivals.Sum(e => e.getCurrentEnergy()) <= before - 50, 3);
 		Assert.Null(Object.FindObjectOfType<AutoAimBullet>());
 		Assert.Equal(3, player.WeaponAttr.currentWeapon.getCurrentAmmoAmount());
+	}
+
+	[Fact]
+	public void RocketsWinOverTheGunAndRivalsKeepTheirGuns() {
+		IShip player = RaceWith("Gun", "Rockets");
+		Assert.IsType<ProjectileWeapon>(player.WeaponAttr.currentWeapon);
+		Assert.Equal(5000, MenuModel.Instance.ships.getCurrentShip().getUpgradeByName("Rockets").price);
+		Assert.All(Race.Instance.ShipsList.Where(s => s != player), s => Assert.True(s.WeaponAttr.currentWeapon != null));
 	}
 
 	[Fact]

@@ -25,6 +25,10 @@ public class MainMenuTests
 		Assert.Contains(MenuModel.Instance.playlist.getCurrentItem().resourceName, MusicManager.Instance.getMusicSource().clip.name);
 		GameRun.Tap("QuitButton");
 		Assert.True(Engine.QuitRequested);
+		// Quitting switches every object off, and the prompt timers are saved.
+		Engine.Quit();
+		Assert.True(PlayerPrefs.GetFloat("FacebookPushT") >= 2);
+		Assert.True(PlayerPrefs.GetFloat("RateMePushT") >= 2);
 	}
 
 	[Fact]

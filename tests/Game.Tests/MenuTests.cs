@@ -69,7 +69,9 @@ public class CareerMenuTests
 		Assert.False(GameRun.Active("CareerCups"));
 		Assert.Equal("IGNITION CUP", GameRun.Text("Title"));
 		Assert.Equal("[f8f069]1. Player", GameRun.Text("Name1"));
-		Assert.Equal("$1,000", GameRun.Text("First"));
+		// The winner's prize is the last of the cup's list.
+		Assert.Equal("$5,000", GameRun.Text("First"));
+		Assert.Equal("$1,000", GameRun.Text("Third"));
 		Assert.Equal(Color.white, GameRun.Find<UISprite>("RaceSilesia").color);
 		Assert.Equal(Color.gray, GameRun.Find<UISprite>("RaceNewYork").color);
 
@@ -140,6 +142,9 @@ public class CareerMenuTests
 		GameRun.Tap("Yes");
 		Assert.Equal("SLOPE", MenuModel.Instance.career.getCurrentCup().name);
 		Assert.True(GameRun.Active("CareerCups"));
+		// The list shows the won cup's star and the new cup open at once.
+		Assert.True(GameRun.Find<UICheckbox>("CupIGNI").transform.Find("Star1").gameObject.activeInHierarchy);
+		Assert.False(GameRun.Find<UICheckbox>("CupSLOPE").transform.Find("Locked").gameObject.activeInHierarchy);
 		Assert.Equal(0, MenuModel.Instance.profiles.player.CareerPoints);
 	}
 
@@ -257,6 +262,8 @@ public class SettingsAndPlaylistTests
 		GameRun.Reset();
 		GameRun.ToMenu();
 		GameRun.Tap("PlaylistButton");
+		// The song playing is marked the first time the list opens.
+		Assert.True(GameRun.Find<UICheckbox>(MenuModel.Instance.playlist.PlaylistIndex == 1 ? "Song2" : "Song" + (MenuModel.Instance.playlist.PlaylistIndex + 1)).isChecked);
 		GameRun.Tap("Song2");
 		Assert.Equal(1, PlayerPrefs.GetInt("PLAYLISTINDEX"));
 		AudioSource music = MusicManager.Instance.getMusicSource();

@@ -44,8 +44,11 @@ public class PauseTests
 		GameRun.ToMenu();
 		GameRun.Tap("CareerButton");
 		RaceTests.StartRace("CupIGNI", null, "StartCareer");
+		// The player leads a lap ahead when quitting.
+		Race.Instance.Player.LapAttr.currentLap = 2;
 		GameRun.Seconds(3);
 		LapAttribute[] queue = Race.Instance.Queue;
+		Assert.Equal(1, Race.Instance.Player.LapAttr.getPlace());
 
 		GameRun.Key("Backspace", 2);
 		GameRun.Tap("BackToMenuButton", 2);
@@ -53,7 +56,8 @@ public class PauseTests
 		GameRun.Tap("QuitYes", 2);
 		int[] points = { 10, 7, 5, 3, 0 };
 		foreach (LapAttribute lap in queue.Where(l => l.ShipRef.name != "Player"))
-			Assert.True(MenuModel.Instance.profiles.getProfileByProfileName(lap.ShipRef.name).CareerPoints >= points[lap.getPlace() - 1]);
+			Assert.Equal(points[lap.getPlace() - 1], MenuModel.Instance.profiles.getProfileByProfileName(lap.ShipRef.name).CareerPoints);
+		Assert.Equal(10, MenuModel.Instance.profiles.player.CareerPoints);
 		Assert.Equal(1, MenuModel.Instance.career.getCurrentCup().RaceIndex);
 		Assert.True(MenuModel.Instance.races.getRaceByName("Silesia").Unlocked);
 		GameRun.Until(() => Application.loadedLevelName == Scenes.Menu);
@@ -85,7 +89,11 @@ public class PauseTests
 		GameRun.Step(2);
 		GUI.Click("+", 2);
 		GameRun.Step(2);
-		Assert.Equal(0.055f, MenuModel.Instance.difficultModel.getCurrentDifficultLevel().increaseSpeedMultipier, 4);
+		DifficultLevel level = MenuModel.Instance.difficultModel.getCurrentDifficultLevel();
+		Assert.Equal(0.055f, level.increaseSpeedMultipier, 4);
+		// The page sets the player's damage multiplier on each pass; it does not compound.
+		GameRun.Seconds(1);
+		Assert.Equal(level.damageMultiplier, player.EnergyAttr.normalMultiplier, 4);
 		GUI.Click("Console");
 		GameRun.Step(2);
 		Assert.Equal(1f, Time.timeScale);

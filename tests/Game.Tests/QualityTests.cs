@@ -42,6 +42,10 @@ public class QualityTests
 		Assert.Equal("hq_rock_MainTex", GameObject.Find("TrackSurface").renderer.sharedMaterial.mainTexture.name);
 		Assert.Equal(300, GameObject.Find("Barrier").renderer.sharedMaterial.shader.maximumLOD);
 		Assert.Equal(120, CameraControl.mainCamera.layerCullDistances[10]);
+		// The sign faces the camera.
+		Transform sign = GameObject.Find("Sign").transform;
+		Vector3 toCamera = (CameraControl.mainCamera.transform.position - sign.position).normalized;
+		Assert.True(Vector3.Dot(sign.forward, toCamera) > 0.99f);
 	}
 
 	[Fact]
@@ -88,7 +92,9 @@ public class IntroTests
 		Assert.False(CameraControl.mainCamera.enabled);
 		GameRun.Seconds(1.4f);
 		Assert.Equal(0f, Race.Instance.startTime);
-		Assert.Contains(GameObject.Find("Watermarks").GetComponentsInChildren<GUITexture>(), g => g.enabled && g.guiText.text == "SILESIA");
+		// Only the caption the director has on shows, with the track's own title.
+		Assert.Contains("Caption: SILESIA", Scenes.VisibleTexts());
+		Assert.DoesNotContain("Caption: RACE START", Scenes.VisibleTexts());
 		GameRun.Until(() => Race.Instance.startTime > 0, 5);
 		Assert.True(Race.Instance.startTime > 2.5f);
 		GameRun.Step();
@@ -96,6 +102,9 @@ public class IntroTests
 		Assert.True(CameraControl.mainCamera.enabled);
 		Assert.Equal("1/3", GameRun.Text("LapsLabel"));
 		GameRun.NoErrors();
+
+		Engine.LoadScene("Berlin");
+		Assert.Contains(GameObject.Find("Watermarks").GetComponentsInChildren<GUITexture>(true), g => g.texture.name == "BERLIN");
 	}
 
 	[Fact]

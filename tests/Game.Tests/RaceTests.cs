@@ -97,6 +97,29 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void FinishedShipsDriveOnAndTheAutopilotKeepsTheWheel() {
+		GameRun.Reset();
+		PlayerPrefs.SetInt("HowToPlayPush", 1);
+		PlayerPrefs.SetInt("CycloneAutopilotBOUGHT", 1);
+		GameRun.ToMenu();
+		StartRace("SingleButton", "SingleSilesia", "StartSingle", 1);
+		IShip player = Race.Instance.Player;
+		// A rival that has finished drives on while the player still races.
+		GameRun.Until(() => Race.Instance.ShipsList.Any(s => s.LapAttr.MetaAchieved), 90);
+		IShip rival = Race.Instance.ShipsList.First(s => s.LapAttr.MetaAchieved);
+		for (int i = 0; i < 300; i++) {
+			GameRun.Step();
+			Assert.False(rival.EnergyAttr.Destroyed, "a finished ship is not blown up");
+		}
+
+		DriveUntil(() => player.LapAttr.CurrentWaypoint == 15);
+		GameRun.Key("Autopilot", 2);
+		GameRun.Until(Finished, 20);
+		GameRun.Step(2);
+		Assert.True(player.AutoAttr.isRunning());
+	}
+
+	[Fact]
 	public void ATimeTrialSavesRecordsOnlyWhenBeaten() {
 		Menu();
 		StartRace("TimeButton", "TimeSilesia", "StartTime");
