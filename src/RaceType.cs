@@ -58,8 +58,8 @@ public abstract class RaceType {
 					playerShip.AutoAttr.setEnabled(true);
 				}
 				if(upgr.name == "Rockets") {
-					// If both Rockets and Gun were bought, only Rockets is fitted, through the
-					// else-if.
+					// If both Rockets and Gun were bought, only Rockets stays: each weapon fitted
+					// replaces the one before, so Rockets come after Gun in the upgrade list.
 					ProjectileWeapon rocket = 
 						UnityEngine.Object.Instantiate(Resources.Load("RocketLauncher", typeof(ProjectileWeapon))) as ProjectileWeapon;
 					playerShip.WeaponAttr.setWeapon(rocket);

@@ -197,7 +197,7 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name) {
 			var co = new Coroutine { owner = owner, methodName = name };
 			if (!owner.gameObject.activeInHierarchy) {
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				co.done = true;
 			}
 			if (routine == null || co.done) { co.done = true; return co; }
