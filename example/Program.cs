@@ -17,7 +17,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using Debug = UnityEngine.Debug;
 
 public static class Program

@@ -65,8 +65,7 @@ namespace UnityEngine
 		/// <summary>What the player does on quit: OnApplicationQuit to every active object, then every
 		/// object disabled and destroyed.</summary>
 		public static void Quit() {
-			foreach (GameObject go in LiveObjects())
-				if (go.activeInHierarchy) go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+			foreach (GameObject go in LiveObjects()) go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
 			Reset();
 		}
 
@@ -196,11 +195,9 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name) {
 			var co = new Coroutine { owner = owner, methodName = name };
-			if (!owner.gameObject.activeInHierarchy) {
-				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
-				co.done = true;
-			}
-			if (routine == null || co.done) { co.done = true; return co; }
+			bool inactive = !owner.gameObject.activeInHierarchy;
+			if (inactive) Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+			if (routine == null || inactive) { co.done = true; return co; }
 			co.stack.Push(routine);
 			Advance(co);
 			if (!co.done) coroutines.Add(co);
