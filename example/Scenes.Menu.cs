@@ -48,6 +48,9 @@ public static partial class Scenes
 			g.single = Opener(main, "SingleButton", single.gameObject);
 			g.time = Opener(main, "TimeButton", time.gameObject);
 		});
+		// Back to the main menu slides it in again where a race's return slid it out.
+		foreach (Component panel in new Component[] { cups, single, time })
+			Add<UIButtonTween>(panel.transform.Find("Back").gameObject, t => { t.tweenTarget = main.gameObject; t.playDirection = Direction.Reverse; });
 		MainMenuExtras(main, ui, popup);
 		Opener(single.transform, "SingleGarageButton", garage.gameObject, garage, "checkGarage");
 		Opener(time.transform, "TimeGarageButton", garage.gameObject, garage, "checkGarage");

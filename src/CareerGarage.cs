@@ -144,8 +144,8 @@ public class CareerGarage : MonoBehaviour, IExecution
 				
 				if ( MenuModel.Instance.career.CareerStarted && MenuModel.Instance.career.getCurrentCup().name == subview.dataCupName) 
 				{
-					// The current cup starts checked; its tweens play right away only in menu mode
-					// 0.
+					// The current cup starts checked; its tweens play, and its tag moves navigation to
+					// its panel, right away only in menu mode 0.
 					subview.selectBox.startsChecked = true;
                     UICheckbox.current = subview.selectBox;
 
@@ -153,6 +153,7 @@ public class CareerGarage : MonoBehaviour, IExecution
                     {
                         subview.TweenIn.Play(true);
                         subview.TweenOut.Play(true);
+                        subview.selectBox.GetComponent<GamepadNavigationSection>().OnClick();
                     }
 				}
 			}

@@ -252,4 +252,27 @@ public class NavigationTests
 		Assert.False(GameRun.Active("SinglePanel"));
 		Assert.Equal(GamepadNavigation.Section.MAIN, GamepadNavigationManager.Instance.CurrentActiveSectionType);
 	}
+
+	[Fact]
+	public void AfterARaceTheReopenedPanelTakesTheKeys() {
+		Menu();
+		GameRun.Tap("CareerButton");
+		RaceTests.StartRace("CupIGNI", null, "StartCareer");
+		GameRun.Key("Pause", 2);
+		GameRun.Tap("BackToMenuButton", 2);
+		GameRun.Tap("QuitYes", 2);
+		GameRun.Until(() => Application.loadedLevelName == Scenes.Menu);
+		GameRun.Seconds(1);
+		Assert.True(GameRun.Active("CareerPanel"));
+		Assert.Equal(GamepadNavigation.Section.CAREER_SUBMENU, GamepadNavigationManager.Instance.CurrentActiveSectionType);
+		Assert.Equal(GamepadNavigationParams.GarageBackButton.IGNI, GamepadNavigationManager.Instance.CurrentActiveCareerSectionType);
+		Assert.Equal("CareerGarageButton", Focused<GamepadNavigation_CareerSubmenu>().name);
+		GameRun.Key("Escape");
+		Assert.True(GameRun.Active("CareerCups"));
+		Assert.Equal("CupIGNI", Focused<GamepadNavigation_CareerRace>().name);
+		GameRun.Key("Escape", 70);
+		Assert.Equal("CareerButton", Focused<GamepadNavigation_Main>().name);
+		Assert.Equal(Vector3.zero, GameObject.Find("MainMenu").transform.localPosition);
+		GameRun.NoErrors();
+	}
 }
