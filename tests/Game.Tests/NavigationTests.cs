@@ -272,7 +272,7 @@ public class NavigationTests
 		Assert.Equal("CupIGNI", Focused<GamepadNavigation_CareerRace>().name);
 		GameRun.Key("Escape", 70);
 		Assert.Equal("CareerButton", Focused<GamepadNavigation_Main>().name);
-		Assert.Equal(Vector3.zero, GameObject.Find("MainMenu").transform.localPosition);
+		Assert.Equal(Vector3.zero, GameRun.Find<Transform>("MainMenu").localPosition);
 		GameRun.NoErrors();
 	}
 }
