@@ -8,6 +8,7 @@ using System.Collections;
 public class AiMovementAttribute : AutoMoveAttribute, IDiffSwitchable
 {
     private bool aiming = false;
+    private bool aiStarted = false;
     private float visibleDistance;
 
     protected IShip playerShip;
@@ -45,13 +46,19 @@ public class AiMovementAttribute : AutoMoveAttribute, IDiffSwitchable
 
     public override void setEnabled(bool enable)
     {
+        bool wasEnabled = isEnable;
         isEnable = enable;
 
-        if (isEnable)
+        if (isEnable && !aiStarted)
         {
-            // Each call with true starts another ai loop, and that loop never exits, only idles
-            // while disabled.
+            // The ai loop never exits, only idles while disabled, so it is started once.
+            aiStarted = true;
             StartCoroutine(ai());
+        }
+        else if (isEnable && !wasEnabled)
+        {
+            // The visibility check ends while disabled and starts again on re-enabling.
+            StartCoroutine(calcVisibilityDistance());
         }
     }
 

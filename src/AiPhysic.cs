@@ -51,10 +51,8 @@ public class AiPhysic : AutoMoveAttribute, IDiffSwitchable {
             autoMove(precisionAi);
 
             // invert horizontal move because aiShip is reverted on Y-axis
-            if (Screen.orientation == ScreenOrientation.LandscapeLeft)
-                horizontal = horizontal * -1;
-
-            ship.turn(horizontal);
+            // The stored value stays unturned, as autoMove smooths from it.
+            ship.turn(Screen.orientation == ScreenOrientation.LandscapeLeft ? horizontal * -1 : horizontal);
         }
     }
 

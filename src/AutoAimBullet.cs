@@ -37,9 +37,10 @@ public class AutoAimBullet : Bullet
                     transform.rotation, aim != null ? aim.getTransform() : null);
 				
                 Destroy(gameObject);
+                return;
             }
         }
-        // The small effect and destroy also run after a hit, since the loop continues.
+        // Without a destructible component, the small effect shows instead.
         ParticlesManager.Instance.SpawnSmallRocketParticle(collision.contacts[0].point, transform.rotation);
         Destroy(gameObject);
 	}
@@ -83,7 +84,7 @@ public class AutoAimBullet : Bullet
 	{
 		// Velocity is overwritten every step, so only this hover force adds on top.
 		rigidbody.velocity = forward;
-        rigidbody.AddRelativeForce(floatingForce);
+        rigidbody.AddForce(floatingForce);
 	}
 
 	protected void playSmallEffect(Vector3 point)

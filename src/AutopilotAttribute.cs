@@ -109,8 +109,7 @@ public class AutopilotAttribute : AutoMoveAttribute, IStartable
         StartCoroutine(autopiloting());
         yield return new WaitForSeconds(autopilotLengthTime);
 
-        // If the player stopped the autopilot early, this later call does nothing because
-        // autopilotStarted is already false.
+        // A run the player stopped early has its timer stopped with it.
         StartCoroutine(stopAutopilot());
     }
 
@@ -136,9 +135,12 @@ public class AutopilotAttribute : AutoMoveAttribute, IStartable
         if (Time.timeScale > 0)
         {
             if (isEnabled() && !isRunning())
-                StartCoroutine(startAutopilot());
+                StartCoroutine("startAutopilot");
             else if (isRunning())
+            {
+                StopCoroutine("startAutopilot");
                 StartCoroutine(stopAutopilot());
+            }
         }
     }
 

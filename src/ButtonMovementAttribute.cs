@@ -21,16 +21,15 @@ public class ButtonMovementAttribute : MovementAttribute
 
    
     /// <summary>
-    /// The throttle is applied every physics step whether or not the attribute is enabled.
+    /// The throttle is applied every physics step while the attribute is enabled.
     /// </summary>
     void FixedUpdate()
     {
         if (isEnabled())
         {
-            
+            // Sterowanie przyciskami
+            ship.moveForward(vertical);
         }
-        // Sterowanie przyciskami
-        ship.moveForward(vertical);
         
     }
     

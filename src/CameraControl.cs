@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraControl : MonoBehaviour {
 	/// <summary>
-	/// updateCamera reads this static, not the switchMode argument, to decide whether to place the
+	/// switchMode stores its argument here, and updateCamera reads it to decide whether to place the
 	/// eye cameras.
 	/// </summary>
 	public static CameraMode mode;
@@ -36,6 +36,7 @@ public class CameraControl : MonoBehaviour {
 	}
 	
 	public void switchMode(CameraMode mode){
+		CameraControl.mode = mode;
 		
 		// Old eye cameras are destroyed first, so repeated switches don't pile up extra cameras.
 		if(leftCamera){

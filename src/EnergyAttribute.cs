@@ -166,6 +166,7 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
             healthBar.enable();
         // Refilling to maxEnergy also hides the low-HP effect and restores the HUD bar.
         setCurrentEnergy(maxEnergy);
+        destroyed = false;
     }
 
     public int getCurrentEnergy() {

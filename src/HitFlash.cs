@@ -22,9 +22,11 @@ public class HitFlash : MonoBehaviour {
 		alpha=1;
 		playEffect=true;
 		renderer.enabled=true;
-		// Coroutines cannot start on an inactive object.
-		if(gameObject.active)
-			StartCoroutine(flashEffect());
+		// Coroutines cannot start on an inactive object. A fade still running starts over.
+		if(gameObject.active) {
+			StopCoroutine("flashEffect");
+			StartCoroutine("flashEffect");
+		}
 	}
 	public void reset(){
 		if(flash!=null)

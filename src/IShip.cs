@@ -464,13 +464,13 @@ public abstract class IShip : MonoBehaviour
     #endregion
 
     #region coroutines
-    /// Checks every second whether the ship has tipped over or left the respawn area, and empties its energy if so.
+    /// Checks every destroyTimeCheck seconds whether the ship has tipped over or left the respawn area, and empties its energy if so.
     public IEnumerator destoryCoroutine() {
         // The loop runs until one of the checks below clears the flag. After that the ship is
         // never checked again by this coroutine.
         while (checkShipForAutoDestory) {
-            // Waits a fixed one second between checks.
-            yield return new WaitForSeconds(1.0f);
+            // Waits destroyTimeCheck seconds between checks.
+            yield return new WaitForSeconds(destroyTimeCheck);
             float xAxis = transform.rotation.eulerAngles.x;
             // eulerAngles.x is always in [0, 360). A pitch of -20 reads as 340, so with
             // destroyAngle 30 any value from 30 to 330 counts as tipped over, and both nose-up and

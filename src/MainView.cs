@@ -101,6 +101,13 @@ public class MainView : MonoBehaviour, IHUD, IStartable {
         }
         StartCoroutine(drawing());
         StartCoroutine(timing());
+        // Blinking that was on when the HUD was hidden goes on.
+        if (hpBlink) {
+            StartCoroutine("blinkHp");
+        }
+        if (speedBlink) {
+            StartCoroutine("blinkSpeed");
+        }
         finalLap.enabled = false;
         metaTiming = false;
         // The green start light stays hidden until showLastLight turns it on.
@@ -236,10 +243,11 @@ public class MainView : MonoBehaviour, IHUD, IStartable {
         // The hpBlink flag keeps a second blink coroutine from starting while one is running.
         if (energyPercent <= hpBlinkPercent && hpBlink == false) {
             hpBlink = true;
-            // If inactive, hpBlink is still set, so no coroutine runs until energy rises above the
-            // threshold and drops again.
+            // If inactive, hpBlink is still set, and OnEnable starts the blinking. A blink loop
+            // still waiting from an earlier run is replaced.
             if (gameObject.active) {
-                StartCoroutine(blinkHp());
+                StopCoroutine("blinkHp");
+                StartCoroutine("blinkHp");
             }
         }
         if (energyPercent > hpBlinkPercent) {
@@ -260,7 +268,8 @@ public class MainView : MonoBehaviour, IHUD, IStartable {
         if (speedPercent == 1f && speedBlink == false) {
             speedBlink = true;
             if (gameObject.active) {
-                StartCoroutine(blinkSpeed());
+                StopCoroutine("blinkSpeed");
+                StartCoroutine("blinkSpeed");
             }
         }
 

@@ -37,11 +37,9 @@ public class MovementAttribute : IAttribute {
         ship.MoveAttr = this;
         joystick = Instantiate(Resources.Load("Joystick", typeof(Joystick))) as Joystick;
 
-        // Takes the AI multiplier only when WeaponAttr is null, in which case dereferencing it
-        // throws.
-        if (ship.WeaponAttr == null)
-            ship.WeaponAttr.aimingPrecision *= ship.WeaponAttr.aimingAiMultiplier;
-        else
+        // Only the player's ship is given this attribute, so it takes the player multiplier; a
+        // ship without a weapon attribute has no aiming to widen.
+        if (ship.WeaponAttr != null)
             ship.WeaponAttr.aimingPrecision *= ship.WeaponAttr.aimingPlayerMultiplier;
 
         controls.Add("keyboard", new Keyboard());
@@ -94,7 +92,8 @@ public class MovementAttribute : IAttribute {
     }
 
     void OnDestroy() {
-        Destroy(joystick);
+        if (joystick)
+            Destroy(joystick.gameObject);
         joystick = null;
     }
 }

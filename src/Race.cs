@@ -153,9 +153,10 @@ public class Race : MonoBehaviour
                 player.gameObject.AddComponent<MovementAttribute>();
             }
 
-            // Reads MenuModel.Instance without the null check used above, so a menu model must
-            // exist here.
-            player.UseVibra = MenuModel.Instance.properties.Vibrations;
+            if (MenuModel.Instance)
+            {
+                player.UseVibra = MenuModel.Instance.properties.Vibrations;
+            }
 
             shipsList.Add(player);
             diffs.Add(player.EnergyAttr);

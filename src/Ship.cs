@@ -137,11 +137,10 @@ public class Ship : IShip
 		}
 
 		RaycastHit hit;
-		// Only layer 10 is tested. Note that the mask is passed in the distance slot of this
-		// Raycast overload, so it acts as a max distance and not as a layer filter.
+		// Only layer 10 is tested.
 		int layerMask = 1 << 10;
 		
-		if (Physics.Raycast(shipTransform.position, Vector3.down, out hit, layerMask))
+		if (Physics.Raycast(shipTransform.position, Vector3.down, out hit, Mathf.Infinity, layerMask))
 		{
 			trackRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 			
@@ -268,7 +267,10 @@ public class Ship : IShip
 		}
 		
 		shipViewer.FindChild("modificator/animation/Model").gameObject.SetActiveRecursively(false);
-		particles.gameObject.SetActiveRecursively(false);
+		if (particles)
+		{
+			particles.gameObject.SetActiveRecursively(false);
+		}
 		if (target != null)
 		{
 			target.disable();
@@ -307,7 +309,7 @@ public class Ship : IShip
 				CameraControl.Fov = Mathf.Lerp( CameraControl.Fov, destinationFOV, fovTime*Time.deltaTime);
 			}
 			
-			if (shipViewer.audio)
+			if (shipViewer.audio && MusicManager.Instance)
 			{
 				shipViewer.audio.volume = MusicManager.Instance.SoundVolume;
 				shipViewer.audio.pitch = Mathf.Clamp(speedPercentValue, 0f, 1f);
@@ -326,7 +328,7 @@ public class Ship : IShip
 		while (!state.Equals(STATE.Jump))
 		{
 			RaycastHit hit;
-			if (Physics.Raycast(shipTransform.position, -shipTransform.up, out hit, layerMask))
+			if (Physics.Raycast(shipTransform.position, -shipTransform.up, out hit, Mathf.Infinity, layerMask))
 			{
 				trackRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 				
@@ -347,7 +349,7 @@ public class Ship : IShip
 		while (state.Equals(STATE.Jump))
 		{
 			RaycastHit hit;	
-			if (Physics.Raycast(shipTransform.position, -shipTransform.up, out hit, layerMask))
+			if (Physics.Raycast(shipTransform.position, -shipTransform.up, out hit, Mathf.Infinity, layerMask))
 			{
 				trackRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 				
@@ -369,7 +371,7 @@ public class Ship : IShip
 		RaycastHit hit;
 		do
 		{
-			if (Physics.Raycast(shipTransform.position, -shipTransform.up, out hit, layerMask))
+			if (Physics.Raycast(shipTransform.position, -shipTransform.up, out hit, Mathf.Infinity, layerMask))
 			{
 				trackRotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 				
@@ -593,7 +595,7 @@ public class Ship : IShip
 				
 				// Vibration starts only after an entry that set duringSparksCollision, and only
 				// while player movement is enabled.
-				if (tag == ("Track") || tag == tag)
+				if (collision.transform.tag == ("Track") || collision.transform.tag == tag)
 				{
 					if (moveAttr && moveAttr.enabled)
 					{
@@ -632,7 +634,7 @@ public class Ship : IShip
 				scratchSound.Pause();
 			}
 			
-			if (tag == ("Track") || tag == tag)
+			if (collision.transform.tag == ("Track") || collision.transform.tag == tag)
 			{
 				if(moveAttr && moveAttr.enabled)
 				{

@@ -75,7 +75,7 @@ public class ShipEx : IShip
 					// The lift is linear in the gap from distance: positive when lower, negative
 					// when higher. Only points above groundTag are updated, so the other points
 					// keep their last force.
-					floatingForces[i] = transform.up * rigidbody.mass * Physics.gravity.magnitude * (currentForceMultiplier * (distance - hit.distance));
+					floatingForces[i] = transform.up * Physics.gravity.magnitude * (currentForceMultiplier * (distance - hit.distance));
 				}
 			}
 		}
@@ -154,7 +154,7 @@ public class ShipEx : IShip
 
 	void OnCollisionExit(Collision other)
 	{
-		currentForceMultiplier = forceMultiplayer;
+		currentForceMultiplier = getState().Equals(STATE.Jump) ? jumpForceMultiplier : forceMultiplayer;
 	}
 	
 	public override void jump(bool start)
@@ -192,10 +192,10 @@ public class ShipEx : IShip
 			reflection = Vector3.Lerp(reflection, reflectionTemp, correctionDump);
 			
 			
-			// The correction is added to the engine forces and builds up until unlockShip or
-			// kinematic mode clears them.
-			engine1 += reflection * rotateValue;
-			engine2 += reflection * rotateValue;
+			// The correction is the engine force until the next call, or until kinematic mode clears
+			// it.
+			engine1 = reflection * rotateValue;
+			engine2 = reflection * rotateValue;
 		}
 	}
 

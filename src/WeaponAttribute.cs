@@ -99,10 +99,13 @@ public class WeaponAttribute : IAttribute, IStartable {
     }
 
     public void start() {
-		// The isShooting guard keeps only one firing coroutine alive.
+		// The isShooting guard keeps only one firing coroutine alive. One still waiting out a reload
+		// that setEnabled cleared is replaced; one mid-reload goes on and the new one ends at once.
 		if(!isShooting && Time.timeScale > 0) {
 			isShooting = true;
-        	StartCoroutine(shooting());
+			if(!isReload)
+				StopCoroutine("shooting");
+        	StartCoroutine("shooting");
 		}
     }
 

@@ -128,6 +128,7 @@ public class ItemTests
 		rival.transform.position = checkpoint + new Vector3(0, 0, 40);
 		GameRun.Until(() => !player.rigidbody.isKinematic, 5);
 		Assert.True(Vector3.Distance(checkpoint, player.transform.position) < 1);
+		Assert.False(energy.Destroyed);
 		Assert.True(energy.isRunning(), "shielded after respawn");
 		energy.changeEnergy(-50, 0);
 		Assert.Equal(100, energy.getCurrentEnergy());

@@ -46,6 +46,16 @@ public class QualityTests
 		Transform sign = GameObject.Find("Sign").transform;
 		Vector3 toCamera = (CameraControl.mainCamera.transform.position - sign.position).normalized;
 		Assert.True(Vector3.Dot(sign.forward, toCamera) > 0.99f);
+
+		// The side-by-side views: two eyes either side of the race camera.
+		CameraControl control = CameraControl.mainCamera.GetComponent<CameraControl>();
+		try {
+			control.switchMode(CameraMode.SBS3D_VP);
+			Assert.Equal(-control.eyeDistance, GameObject.Find("Left Camera").transform.localPosition.x);
+			Assert.Equal(control.eyeDistance, GameObject.Find("Right Camera").transform.localPosition.x);
+		} finally {
+			control.switchMode(CameraMode.Default);
+		}
 	}
 
 	[Fact]

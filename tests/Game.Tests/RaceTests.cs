@@ -54,6 +54,12 @@ public class RaceTests
 		Assert.Equal("1/2", GameRun.Text("LapsLabel"));
 		Vector3 grid = player.transform.position;
 		IShip rival = Race.Instance.ShipsList[0];
+		// The rival's start boost is given once, however often its AI is switched on.
+		float boosted = rival.maxSpeed;
+		rival.AiAttr.setEnabled(false);
+		rival.AiAttr.setEnabled(true);
+		rival.AiAttr.setEnabled(true);
+		Assert.Equal(boosted, rival.maxSpeed);
 
 		DriveUntil(() => player.getState() == IShip.STATE.SpeedUp);
 		Assert.True(Vector3.Distance(grid, player.transform.position) > 100);
@@ -177,6 +183,22 @@ public class RaceTests
 		Assert.Equal(1f, GameRun.Find<UISprite>("FinalBar").alpha);
 		GameRun.Key("Submit");
 		GameRun.Until(() => Application.loadedLevelName == Scenes.Menu);
+	}
+
+	[Fact]
+	public void ShipsHoverOverTheGroundLayerOnly() {
+		Menu();
+		StartRace("TimeButton", "TimeSilesia", "StartTime");
+		IShip player = Race.Instance.Player;
+		GameRun.Seconds(1);
+		float height = player.transform.position.y;
+		// A plate under the ship, on no layer the hover looks for.
+		GameObject plate = new GameObject("Plate");
+		plate.transform.position = player.transform.position - new Vector3(0, 0.75f, 0);
+		plate.AddComponent<BoxCollider>().size = new Vector3(20, 0.1f, 20);
+		plate.collider.isTrigger = true;
+		GameRun.Seconds(2);
+		Assert.Equal(height, player.transform.position.y, 1);
 	}
 
 	[Fact]
