@@ -27,11 +27,12 @@ public class AlphaTarget : MonoBehaviour,ITargetView {
 	{
 		if(!targetRenderer.enabled)
 			targetRenderer.enabled=true;
-		// Restarts from full brightness, and each call starts another fade coroutine.
+		// Restarts from full brightness; a fade still running starts over.
 		emmision=maxEmmision;
 		if(MusicManager.Instance!=null && target.audio!=null && target.audio.clip!=null)
 		MusicManager.Instance.playContinued(target.audio.clip);
-		StartCoroutine(flashEffect());
+		StopCoroutine("flashEffect");
+		StartCoroutine("flashEffect");
 	}
 	public void disable ()
 	{		

@@ -18,20 +18,21 @@ public class AnimationScript : MonoBehaviour {
 	
 	//Play animation and particles contained on this object on enable
 	void OnEnable () {
-		// Components are gathered only on the first enable. Later enables reuse the cached arrays
-		// and keep whatever lifetime is left.
+		// Components are gathered only on the first enable. Later enables reuse the cached arrays,
+		// and every enable starts the lifetime afresh.
 		if(animations == null && particles == null && meshRendererComponents == null){
 			animations = gameObject.GetComponentsInChildren(typeof(Animation));
 			particles  = gameObject.GetComponentsInChildren(typeof(ParticleSystem));
 			meshRendererComponents = gameObject.GetComponentsInChildren(typeof(MeshRenderer));
 			audioSources = gameObject.GetComponentsInChildren<AudioSource>();
-			
-			// The lifetime is the longest particle duration. For durations 1.5 and 3 it is 3, and
-			// the 0.1 added below makes it 3.1 seconds.
-			foreach(ParticleSystem particle in particles){
-				if(particle.duration > objectLifetime)
-					objectLifetime = particle.duration;
-			}
+		}
+		
+		// The lifetime is the longest particle duration. For durations 1.5 and 3 it is 3, and
+		// the 0.1 added below makes it 3.1 seconds.
+		objectLifetime = 0.0f;
+		foreach(ParticleSystem particle in particles){
+			if(particle.duration > objectLifetime)
+				objectLifetime = particle.duration;
 		}
 		
 		// A serialized renderer list takes priority over the renderers found in children.
@@ -110,10 +111,15 @@ public class AnimationScript : MonoBehaviour {
 			yield return null;
 		}
 		
-		// Hiding keeps the object for reuse, and only the serialized renderers are turned off.
+		// Hiding keeps the object for reuse, and the renderers OnEnable turned on are turned off.
 		if(hide){
-			foreach(MeshRenderer renderer in meshRenderers)
-				renderer.enabled = false;
+			if(meshRenderers != null && meshRenderers.Length > 0){
+				foreach(MeshRenderer renderer in meshRenderers)
+					renderer.enabled = false;
+			}else if(meshRendererComponents != null){
+				foreach(MeshRenderer renderer in meshRendererComponents)
+					renderer.enabled = false;
+			}
 		}else{
 			Destroy(gameObject);	
 		}

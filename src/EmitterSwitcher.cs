@@ -9,7 +9,7 @@ public class EmitterSwitcher : MonoBehaviour
 	{
 		// Stops an earlier run by name before starting again.
 		StopCoroutine("StartEmitter");
-		StartCoroutine(StartEmitter());
+		StartCoroutine("StartEmitter");
 	}
 
 	private IEnumerator StartEmitter()

@@ -24,7 +24,8 @@ public class EnemiesGarage : APanelGarage
 		foreach(ShipButton v in views)
 		{
 			ShipModel s = MenuModel.Instance.ships.getShipByName(v.shipName);	
-			if(!s.IsUsed || s.shipName == MenuModel.Instance.profiles.player.ShipName)
+			// A name that is not found is shown grey, as Update leaves it.
+			if(s == null || !s.IsUsed || s.shipName == MenuModel.Instance.profiles.player.ShipName)
 			{
 				v.shipButton.GetComponent<UISprite>().color = Color.gray;
 				v.shipButton.GetComponent<UIButton>().defaultColor = Color.gray;

@@ -46,7 +46,8 @@ public abstract class IEqualizer : MonoBehaviour
         QuickMenu.OnEqualizerEvent += eq;
         equalizers.Add(this);
         findEmmisiveShaders();
-        StartCoroutine(startEqualizer());
+        StopCoroutine("startEqualizer");
+        StartCoroutine("startEqualizer");
     }
 
     void OnDestroy()
@@ -58,15 +59,19 @@ public abstract class IEqualizer : MonoBehaviour
 	private void eq(bool isOn)
 	{
         UseEqualizer = isOn;
-        // Coroutines stop when an object is inactive. Each toggle and OnEnable starts another
-        // loop, so several may run at once.
+        // Coroutines stop when an object is inactive. Each toggle and OnEnable starts the loop
+        // over, so only one runs at a time.
         if (gameObject.active)
-            StartCoroutine(startEqualizer());
+        {
+            StopCoroutine("startEqualizer");
+            StartCoroutine("startEqualizer");
+        }
     }
 
     void OnEnable()
     {
-        StartCoroutine(startEqualizer());
+        StopCoroutine("startEqualizer");
+        StartCoroutine("startEqualizer");
     }
 
     protected IEnumerator startEqualizer()
@@ -223,16 +228,20 @@ public class TunesEqualizer : IEqualizer
         // Starts at 1, so an empty band returns 0 rather than dividing by zero.
         int cnt = 1;
 
-        foreach (float t in samples)
-            if (t > frequencyMin / audioTrack.clip.frequency
-                && t < frequencyMax / audioTrack.clip.frequency)
+        for (int i = 0; i < samples.Length; i++)
+        {
+            // Bin i holds the frequency i / (2 * samples.Length) of the clip's sample rate.
+            float bin = (float)i / (2 * samples.Length);
+            if (bin > frequencyMin / audioTrack.clip.frequency
+                && bin < frequencyMax / audioTrack.clip.frequency)
             {
-                result += scaleRange(t,
+                result += scaleRange(samples[i],
                                     frequencyMin / audioTrack.clip.frequency,
                                     frequencyMax / audioTrack.clip.frequency,
                                     0, 255);
                 cnt++;
             }
+        }
         result /= cnt;
 
         return result;

@@ -25,7 +25,9 @@ public class Fade : MonoBehaviour {
 			color.a=(byte)maxValue;
 		play=true;
 		guiTexture.enabled=true;
-		StartCoroutine(fade());
+		// A fade still running starts over.
+		StopCoroutine("fade");
+		StartCoroutine("fade");
 	}
 	/// <summary>
 	/// Steps alpha by fadeValue every fadeAfterTime scaled by timeScale until a bound is hit; 255

@@ -46,6 +46,8 @@ public class FixedJoystick : Joystick {
                         moveJoystick(touchZone.center);
                         if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
                             resetPosition();
+                            // Frees the finger and clears the input, so the next touch can bind.
+                            hideJoystick();
                         } else {
                             readInput(touch.position);
                         }

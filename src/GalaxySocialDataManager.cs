@@ -93,12 +93,15 @@ public class GalaxySocialDataManager : SocialDataManager
 
     public override void ClearAchievement(string achievementID)
     {
-        // Unlike unlock, the request is sent before queueing and without a null check or
-        // try/catch.
+        // As with unlock, the ID is queued first and the request is sent only with an
+        // achievements interface.
         if (!HasUserStatsReceived && !StackedAchievementsToClear.Contains(achievementID))
         {
-            GogGalaxyManager.Instance.Achievements.RequestUserStatsAndAchievements();
             StackedAchievementsToClear.Add(achievementID);
+            if (GogGalaxyManager.Instance.Achievements != null)
+            {
+                GogGalaxyManager.Instance.Achievements.RequestUserStatsAndAchievements();
+            }
             Debug.Log(string.Format("Achievement:{0} added to stackedAchievementsToClear", achievementID));
         }
         else if (HasUserStatsReceived && IsGalaxyInitialized)

@@ -416,8 +416,12 @@ public class GamepadNavigation : MonoBehaviour
 	/// </summary>
 	protected virtual void SetPreviousActiveButton()
 	{
-		// Assumes focusedSubsection is set; these methods do not check it for null.
-		if (focusedSubsection.FocusedButton != null)
+		// With no subsection focused yet, the first one takes the focus.
+		if (focusedSubsection == null)
+		{
+			SetActiveSubsection(0);
+		}
+		else if (focusedSubsection.FocusedButton != null)
 		{
 			int nextIndex = focusedSubsection.Buttons.IndexOf(focusedSubsection.FocusedButton) - 1;
 			
@@ -434,7 +438,11 @@ public class GamepadNavigation : MonoBehaviour
 
 	protected virtual void SetNextActiveButton()
 	{
-		if (focusedSubsection.FocusedButton != null)
+		if (focusedSubsection == null)
+		{
+			SetActiveSubsection(0);
+		}
+		else if (focusedSubsection.FocusedButton != null)
 		{
 			int nextIndex = focusedSubsection.Buttons.IndexOf(focusedSubsection.FocusedButton) + 1;
 			

@@ -145,7 +145,8 @@ public class GamepadNavigationManager : MonoBehaviour
 	{
 		if (activeSection != null)
 		{
-			if (enabledSections.Count > 1)
+			// A lone enabled section that is not the active one takes over from it.
+			if (enabledSections.Count > 1 || (enabledSections.Count == 1 && !enabledSections.Contains(activeSection)))
 			{
 				CycleThroughSections(forward);
 			}

@@ -42,7 +42,7 @@ public class GamepadNavigation_Garage : GamepadNavigation
     /// </summary>
     protected override void UpdateDpadHorizontal()
     {
-        if (!focusedSubsection.ReplaceWithSpecializedButtons)
+        if (focusedSubsection == null || !focusedSubsection.ReplaceWithSpecializedButtons)
         {
             base.UpdateDpadHorizontal();
         }

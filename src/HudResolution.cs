@@ -21,8 +21,8 @@ public class HudResolution : MonoBehaviour {
 	private void Awake() {
 		bool flag = false;
 		foreach(ResolutionMainView hud in huds) {
-			if(Screen.currentResolution.width == hud.resolution.x) {
-				if(Screen.currentResolution.height == hud.resolution.y) {
+			if(Screen.width == hud.resolution.x) {
+				if(Screen.height == hud.resolution.y) {
 					currentHUD = (MainView)Instantiate(Resources.Load(hud.hudName, typeof(MainView)));
 					if(currentHUD) {
 						currentHUD.hide();	

@@ -106,10 +106,13 @@ public class Joystick : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the current pixel inset of the graphic as the default rect.
+    /// Takes the current pixel inset of the graphic as the default rect, shrunk by the
+    /// sensitivity: at 2 half the drag gives a full turn.
     /// </summary>
     public void adjustDefaultRect() {
         defaultRect = joystickGraphic.pixelInset;
+        defaultRect.width /= sensitivity;
+        defaultRect.height /= sensitivity;
     }
 
     /// <summary>
@@ -276,6 +279,8 @@ public class JoystickPC : Joystick
             // The press point is set only when the click starts inside the touch zone. While the
             // button is held, input is read against that point.
             fingerDown = Input.mousePosition;
+            // The mouse stands in as finger 0, so moveJoystick follows it until the button is up.
+            id = 0;
             showJoystick();
         }
         else if (Input.GetMouseButtonUp(0))

@@ -201,7 +201,9 @@ public class MusicManager : MonoBehaviour {
 			if(soundtrack != null)
 			{
 				soundtrack.volume = MusicVolume * settingsMusicVolumeModifier;
-				soundtrack.Play();				
+				// Started only if it had stopped, so the song goes on from where it was.
+				if (!soundtrack.isPlaying)
+					soundtrack.Play();				
 			}			
 		}
 		else

@@ -164,8 +164,8 @@ public class QuickMenu : MonoBehaviour, IQuickMenu
     //---- Changing Keyboards ------------------------------------------------------------------------------------------------
     public void OnControlSchemaSliderChange(float slider)
     {
-        // Stores a fixed 1 regardless of the slider, while the live ship takes the slider value.
-        MenuModel.Instance.properties.controls[ MenuModel.Instance.properties.ControlsIndex ].Sensitivity = 1f;
+        // Stores the slider value for later races, while the live ship takes it at once.
+        MenuModel.Instance.properties.controls[ MenuModel.Instance.properties.ControlsIndex ].Sensitivity = slider;
 
         if (Race.Instance && Race.Instance.Player
                           && Race.Instance.Player.MoveAttr
@@ -258,8 +258,9 @@ public class QuickMenu : MonoBehaviour, IQuickMenu
             AudioSource source = MusicManager.Instance.getMusicSource();
             source.volume = MusicManager.Instance.MusicVolume * settingsMusicVolumeModifier;
             // The music source keeps playing during the pause so the menu has music while
-            // AudioListener.pause is set.
-            source.Play();  //Set playing to prevent pause
+            // AudioListener.pause is set; it is started only if it had stopped.
+            if (!source.isPlaying)
+                source.Play();  //Set playing to prevent pause
         }
 
         // Disables every attribute on all ships and the player so no component logic runs during

@@ -26,8 +26,8 @@ public class QuickMenuResolution : MonoBehaviour {
         // currentMenu the last one.
         foreach (ResolutionQuickMenu menu in menuses) {
 
-            if (Screen.currentResolution.width == menu.resolution.x) {
-                if (Screen.currentResolution.height == menu.resolution.y) {
+            if (Screen.width == menu.resolution.x) {
+                if (Screen.height == menu.resolution.y) {
 
                     currentMenu = (QuickMenu) Instantiate(Resources.Load(menu.menuName, typeof(QuickMenu)));
                     if (currentMenu) {

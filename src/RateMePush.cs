@@ -58,12 +58,13 @@ public class RateMePush : MonoBehaviour, IExecution {
 
 
 	/// <summary>
-	/// Only confirm stops future prompts; deny just restarts the count.
+	/// Only confirm stops future prompts, for good; deny just restarts the count.
 	/// </summary>
 	public void confirm() {
 		if(!dontShow) {
 			dontShow = true;
 			savedTime = 0;
+			PlayerPrefs.SetInt("RATEMEAPPSTORE", 1);
 		}
 	}
 

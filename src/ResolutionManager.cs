@@ -42,8 +42,9 @@ public class ResolutionManager : MonoBehaviour {
 	}
 	
 	public void createStatsMenu(string prefabName) {
-		// The loaded prefab must be an IMenu; show is skipped when the result is null.
-		statsMenu = (IMenu)GameObject.Instantiate( Resources.Load(prefabName, typeof(IMenu)) );
+		// The prefab is loaded as a GameObject; show is skipped when it holds no IMenu.
+		GameObject menu = (GameObject)GameObject.Instantiate( Resources.Load(prefabName, typeof(GameObject)) );
+		statsMenu = menu.GetComponent(typeof(IMenu)) as IMenu;
         if (statsMenu != null)
         {
             statsMenu.show();

@@ -60,8 +60,7 @@ public class SettingsGarage : MonoBehaviour {
 
 	public void OnControlSchemaSliderChange(float slider)
 	{
-		// The slider value is ignored; sensitivity is always written as 1.
-		MenuModel.Instance.properties.controls[MenuModel.Instance.properties.ControlsIndex].Sensitivity = 1f;
+		MenuModel.Instance.properties.controls[MenuModel.Instance.properties.ControlsIndex].Sensitivity = slider;
 	}
 	
 	public void setMusicProperties()

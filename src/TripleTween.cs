@@ -24,9 +24,8 @@ public class TripleTween : MonoBehaviour
         // Lerps toward the target by deltaTime × frame time, so the motion slows as it gets
         // closer.
         transform.localPosition = Vector3.Lerp(transform.localPosition, to, deltaTime * Time.deltaTime);
-        // Measures with world position against a local target, so the stop test holds only when
-        // the parent adds no offset.
-        if ((transform.position - to).magnitude <= epsilon)
+        // Measures the local position against the local target.
+        if ((transform.localPosition - to).magnitude <= epsilon)
         {
             isTweening = false;
         }

@@ -130,10 +130,10 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip c) { }
 		/// <summary>No sound is mixed: the spectrum is flat at the volume while a clip plays.</summary>
 		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) {
-			for (int i = 0; i < samples.Length; i++) samples[i] = isPlaying && !AudioListener.pause ? volume / (i + 1) : 0;
+			for (int i = 0; i < samples.Length; i++) samples[i] = isPlaying && (!AudioListener.pause || ignoreListenerPause) ? volume / (i + 1) : 0;
 		}
 		internal override void EngineUpdate() {
-			if (isPlaying && clip != null && !AudioListener.pause) {
+			if (isPlaying && clip != null && (!AudioListener.pause || ignoreListenerPause)) {
 				time += Time.deltaTime * pitch;
 				if (time >= clip.length) { if (loop) time -= clip.length; else { isPlaying = false; time = 0; } }
 			}

@@ -49,6 +49,26 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void TheRatePromptOnceConfirmedStaysAwayAfterARestart() {
+		GameRun.Reset();
+		PlayerPrefs.SetInt("HowToPlayPush", 1);
+		PlayerPrefs.SetInt("FacebookPush", 1);
+		PlayerPrefs.SetFloat("RateMePushT", 895);
+		GameRun.ToMenu();
+		GameRun.Until(() => GameRun.Active("Popup"), 5);
+		Assert.Equal("DO YOU LIKE THE GAME? PLEASE RATE IT!", GameRun.Text("Text"));
+		GameRun.Tap("Yes");
+		Engine.Quit();
+
+		// The next start keeps the saved progress.
+		Engine.Reset();
+		Scenes.Register();
+		GameRun.ToMenu();
+		GameRun.Seconds(5);
+		Assert.False(GameRun.Active("Popup"));
+	}
+
+	[Fact]
 	public void AchievementsPopupAndCompletionPercent() {
 		GameRun.Reset();
 		GameRun.ToMenu();
