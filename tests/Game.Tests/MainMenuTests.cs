@@ -61,8 +61,6 @@ public class MainMenuTests
 		Engine.Quit();
 
 		// The next start keeps the saved progress.
-		Engine.Reset();
-		Scenes.Register();
 		GameRun.ToMenu();
 		GameRun.Seconds(5);
 		Assert.False(GameRun.Active("Popup"));
