@@ -34,9 +34,8 @@ public abstract class AutoMoveAttribute : IAttribute {
             // under 100).
             if (relWpVec.sqrMagnitude < 10 * 10)
             {
-                // The post-increment passes the old index, and setCurrentWaypoint adds one itself,
-                // so the index ends up one past it.
-                setCurrentWaypoint(currentWaypoint++);
+                // setCurrentWaypoint adds one itself, so the index ends up one past it.
+                setCurrentWaypoint(currentWaypoint);
             }
         }
     }

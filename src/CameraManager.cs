@@ -26,11 +26,10 @@ public class CameraManager : MonoBehaviour {
 
         foreach (ProcessGroup group in ProcessGroups)
         {
-            // Compares enum values as integers, so the order of QualityManager.Details decides
-            // which levels pass.
+            // The order of QualityManager.Details decides which levels pass.
             if (
                 (group.processName == processName) &&
-                ((System.Int32)details >= (System.Int32)group.minimumDetailValue)
+                (details >= group.minimumDetailValue)
             )
             {
                 // processName must be a component type name; it is added to the main camera when

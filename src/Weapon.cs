@@ -52,12 +52,12 @@ public class Weapon : MonoBehaviour {
 		maxAmmoAmount=ammo;
 	}
 	/// <summary>
-	/// The += already writes each field before its setter runs; with max 5, current 3 and bonus 10,
-	/// max becomes 15 and current 13. Max is raised first so the new current is not clipped.
+	/// With max 5, current 3 and bonus 10, max becomes 15 and current 13. Max is raised first so
+	/// the new current is not clipped.
 	/// </summary>
 	public void addBonusAmmo(){
-		setMaxAmmoAmount(maxAmmoAmount+=bonusAmmo);
-		setCurrentAmmoAmount(currentAmmoAmount+=bonusAmmo);
+		setMaxAmmoAmount(maxAmmoAmount+bonusAmmo);
+		setCurrentAmmoAmount(currentAmmoAmount+bonusAmmo);
 	}
 	public virtual void shot(IDestructable aim){
 		if(getCurrentAmmoAmount()>0){
