@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AiPhysic : AutoMoveAttribute, IDiffSwitchable {
 
-    protected WeaponAttribute shot;
+    protected WeaponAttribute weapon;
     protected Transform player;
 
     public float minAiAcceleration = 0.5f;
@@ -29,7 +29,7 @@ public class AiPhysic : AutoMoveAttribute, IDiffSwitchable {
             setWaypointsObjects(GameObject.Find("AI_main_waypoints"));
         }
 
-        shot = GetComponent<WeaponAttribute>();
+        weapon = GetComponent<WeaponAttribute>();
     }
 
     public void setPlayer(Transform player)
@@ -68,15 +68,15 @@ public class AiPhysic : AutoMoveAttribute, IDiffSwitchable {
 
     public void aimEnemy()
     {
-        if( shot != null )
+        if( weapon != null )
         {
-            if ( shot.isAimed() )
+            if ( weapon.isAimed() )
             {
-                shot.start();
+                weapon.start();
             }
             else
             {
-                shot.stop();
+                weapon.stop();
             }
         } 
     }

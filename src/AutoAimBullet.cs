@@ -91,13 +91,13 @@ public class AutoAimBullet : Bullet
 	{
 		if(hitEffectSmall != null)
 		{
-			GameObject e = (GameObject)Instantiate(hitEffectSmall, point, transform.rotation);
-			if(e != null) 
+			GameObject effect = (GameObject)Instantiate(hitEffectSmall, point, transform.rotation);
+			if(effect != null) 
 			{
-				if(e.audio && MusicManager.Instance) 
-					MusicManager.Instance.registerAudioSource(e.audio);
+				if(effect.audio && MusicManager.Instance) 
+					MusicManager.Instance.registerAudioSource(effect.audio);
 				if (LodManager.Instance.DisableDamageParticles && owner.name != "Player")
-					e.renderer.enabled = false;
+					effect.renderer.enabled = false;
 			}
 		}
 	}

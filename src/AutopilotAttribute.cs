@@ -43,7 +43,7 @@ public class AutopilotAttribute : AutoMoveAttribute, IStartable
        
         // Keeps following the waypoints even while idle, so currentWaypoint stays near the ship
         // when the autopilot engages.
-        StartCoroutine(checkingWaiypoints());
+        StartCoroutine(checkingWaypoints());
     }
 
     public void setEnabled(bool enable)
@@ -63,7 +63,7 @@ public class AutopilotAttribute : AutoMoveAttribute, IStartable
         }
     }
 
-    IEnumerator checkingWaiypoints()  
+    IEnumerator checkingWaypoints()  
     {
         while (true)
         {  

@@ -73,16 +73,16 @@ public class Bullet : MonoBehaviour
 	{
 		if(hitEffect != null)
 		{
-			GameObject e = (GameObject)Instantiate(hitEffect, point, transform.rotation);
-			if(e != null) 
+			GameObject effect = (GameObject)Instantiate(hitEffect, point, transform.rotation);
+			if(effect != null) 
             {
                 // Parenting to the aim makes the effect follow it.
-                if (aim != null) e.transform.parent = aim.getTransform();
-                if (e.audio && MusicManager.Instance)
-                    MusicManager.Instance.registerAudioSource(e.audio);
+                if (aim != null) effect.transform.parent = aim.getTransform();
+                if (effect.audio && MusicManager.Instance)
+                    MusicManager.Instance.registerAudioSource(effect.audio);
                 // With damage particles disabled, only the player's hits stay visible.
                 if (LodManager.Instance.DisableDamageParticles && owner.name != "Player")
-                    e.renderer.enabled = false;
+                    effect.renderer.enabled = false;
             }
 		}
 	}

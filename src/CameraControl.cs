@@ -67,14 +67,14 @@ public class CameraControl : MonoBehaviour {
 		updateCamera();
 	}
 	
-	Camera createCamera(string camera_name, Rect camera_rect){
+	Camera createCamera(string cameraName, Rect cameraRect){
 		// The new camera copies this camera's lens settings. It is returned disabled, and the
 		// caller enables it.
 		Camera tmpCamera = (Camera)UnityEngine.Object.Instantiate(cameraPrefab);
-		tmpCamera.name = camera_name;
+		tmpCamera.name = cameraName;
 		tmpCamera.transform.parent = transform;
 		tmpCamera.enabled = true;
-		tmpCamera.rect = camera_rect;
+		tmpCamera.rect = cameraRect;
 		tmpCamera.fieldOfView = camera.fieldOfView;
 		tmpCamera.farClipPlane = camera.farClipPlane;
 		tmpCamera.nearClipPlane = camera.nearClipPlane;

@@ -54,8 +54,8 @@ public class CareerRace : RaceType
 				if(currentProfile.profileName == MenuModel.Instance.profiles.player.profileName && lapAttr.getPlace() == 1)
 				{
 				// ACHIEVEMENT
-					TrackModel tcurrentRace = MenuModel.Instance.races.getRaceByName(cup.currentRace().trackLevelName);    
-					AchievementsManager.Instance.UnlockAchievement(tcurrentRace.achievementID);         
+					TrackModel currentTrack = MenuModel.Instance.races.getRaceByName(cup.currentRace().trackLevelName);    
+					AchievementsManager.Instance.UnlockAchievement(currentTrack.achievementID);         
 				}
 			}
 		}

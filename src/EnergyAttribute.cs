@@ -24,13 +24,13 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
 
     [SerializeField]
     public Transform respawnEffect;
-    protected Transform rEffect;
+    protected Transform respawnEffectInstance;
     public HitFlash flash;
     public Renderer lowHpEffect;
     public float showHpEffectPercent = 0.25f;
     public bool lowHpEnabled = false;
     public Transform explosionEffect;
-    private Transform effect;
+    private Transform explosionEffectInstance;
     private bool aimed = false;
     private bool aimedByPlayer = false;
     public Renderer shieldModel;
@@ -56,16 +56,16 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
         // The ship is moved before the check, so it stays at the respawn point while retrying; its
         // own hit is skipped below.
         myTransform.position = ship.getRespawnPoint();
-        RaycastHit[] coliders = Physics.SphereCastAll(ship.getRespawnPoint(), 10.0f, ship.getTrackDirection(), 1.0f);
-        foreach (RaycastHit rh in coliders) {
+        RaycastHit[] colliders = Physics.SphereCastAll(ship.getRespawnPoint(), 10.0f, ship.getTrackDirection(), 1.0f);
+        foreach (RaycastHit rh in colliders) {
             IShip comp = rh.transform.GetComponent<IShip>();
             if (comp != null && rh.transform != myTransform) return false;
         }
         ship.initShip(true);
         if (respawnEffect != null) {
-            rEffect = Instantiate(respawnEffect, myTransform.position-myTransform.up*1.0f, myTransform.rotation) as Transform;
-			if(rEffect.audio && MusicManager.Instance)
-				MusicManager.Instance.registerAudioSource(rEffect.audio);
+            respawnEffectInstance = Instantiate(respawnEffect, myTransform.position-myTransform.up*1.0f, myTransform.rotation) as Transform;
+			if(respawnEffectInstance.audio && MusicManager.Instance)
+				MusicManager.Instance.registerAudioSource(respawnEffectInstance.audio);
         }
         // A respawn gets the shorter shieldRespawnTime; stop() puts shieldTime back to
         // shieldLengthTime afterwards.
@@ -117,7 +117,7 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
             currentEnergy = energy;
         // Example: 20 of 100 gives 0.2, below the default 0.25, so the low-HP effect shows; at 0
         // it is hidden.
-        float percent = Mathf.Clamp((float)currentEnergy / (float)maxEnergy,0.0f,1.0f);
+        float percent = Mathf.Clamp((float)currentEnergy / maxEnergy,0.0f,1.0f);
         if (percent < showHpEffectPercent && percent > 0.0f) {
             if (lowHpEffect)
                 lowHpEffect.enabled = true;
@@ -149,17 +149,17 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
         // Stops any shield still running so changeEnergy is not blocked during the sequence.
         stop();
         if (explosionEffect != null && respawned) {
-            effect = Instantiate(explosionEffect, myTransform.position, myTransform.rotation) as Transform;
-			if(effect.audio && MusicManager.Instance)
-				MusicManager.Instance.registerAudioSource(effect.audio);
+            explosionEffectInstance = Instantiate(explosionEffect, myTransform.position, myTransform.rotation) as Transform;
+			if(explosionEffectInstance.audio && MusicManager.Instance)
+				MusicManager.Instance.registerAudioSource(explosionEffectInstance.audio);
         }
-        while (effect != null)
+        while (explosionEffectInstance != null)
             yield return null;
 
         while (!respawnShip())
             yield return null;
 
-        while (rEffect != null)
+        while (respawnEffectInstance != null)
             yield return null;
         ship.unlockShip();
         if (healthBar)
@@ -178,8 +178,8 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
     /// becomes -9.
     /// </summary>
     public void changeEnergy(int energy, float vibrationStrength, float vibrationDuration = 0, bool ignoreDifficulty = false) {
-        bool vibAttr = false;
-        if (energy < 0) vibAttr = true;
+        bool damaged = false;
+        if (energy < 0) damaged = true;
         if (!isRunning()) {
             if (energy < 0) {
                 if (!ignoreDifficulty) {
@@ -189,10 +189,10 @@ public class EnergyAttribute : IAttribute, IDestructable, IDiffSwitchable, IStar
                     if (!LodManager.Instance.DisableHitFlash || gameObject.name == "Player") flash.hitEffect();
                 }
             }    
-            if (vibrationStrength > 0 && vibAttr && ship.HUD != null) {
-                float cur = getCurrentEnergy() + energy;
+            if (vibrationStrength > 0 && damaged && ship.HUD != null) {
+                float energyLeft = getCurrentEnergy() + energy;
                 // No vibration for a hit that would destroy the ship.
-                if (cur > 0) {
+                if (energyLeft > 0) {
                     // A duration of zero or less falls back to 0.2 seconds.
                     if (vibrationDuration <= 0)
                         ship.vibrate(vibrationStrength, 0.2f);

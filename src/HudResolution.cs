@@ -19,7 +19,7 @@ public class HudResolution : MonoBehaviour {
 	/// loaded and the last becomes currentHUD.
 	/// </summary>
 	private void Awake() {
-		bool flag = false;
+		bool hudLoaded = false;
 		foreach(ResolutionMainView hud in huds) {
 			if(Screen.width == hud.resolution.x) {
 				if(Screen.height == hud.resolution.y) {
@@ -27,14 +27,14 @@ public class HudResolution : MonoBehaviour {
 					if(currentHUD) {
 						currentHUD.hide();	
 						currentHUD.transform.parent = transform;
-						flag = true;
+						hudLoaded = true;
 					}
 				}
 			}
 		}
 		
 		// Falls back to the first entry, so huds needs at least one entry.
-		if(!flag) {
+		if(!hudLoaded) {
 			currentHUD = (MainView)Instantiate(Resources.Load(huds[0].hudName, typeof(MainView)));
 			if(currentHUD) {
 				currentHUD.hide();	

@@ -146,7 +146,7 @@ public abstract class IShip : MonoBehaviour
     /// It is a bonus point attribute.
     protected BonusPointsAttribute pointsAttr;
     /// Whether the ship is still checked for auto destruction.
-    protected bool checkShipForAutoDestory = true;
+    protected bool checkShipForAutoDestroy = true;
     public abstract void autoCorrectPosition();
     #endregion
 
@@ -465,10 +465,10 @@ public abstract class IShip : MonoBehaviour
 
     #region coroutines
     /// Checks every destroyTimeCheck seconds whether the ship has tipped over or left the respawn area, and empties its energy if so.
-    public IEnumerator destoryCoroutine() {
+    public IEnumerator destroyCoroutine() {
         // The loop runs until one of the checks below clears the flag. After that the ship is
         // never checked again by this coroutine.
-        while (checkShipForAutoDestory) {
+        while (checkShipForAutoDestroy) {
             // Waits destroyTimeCheck seconds between checks.
             yield return new WaitForSeconds(destroyTimeCheck);
             float xAxis = transform.rotation.eulerAngles.x;
@@ -479,13 +479,13 @@ public abstract class IShip : MonoBehaviour
                 // Emptying the energy is the only way this ends the ship. EnergyAttr must be set
                 // before this coroutine starts.
                 EnergyAttr.setCurrentEnergy(0);
-                checkShipForAutoDestory = false;
+                checkShipForAutoDestroy = false;
             }
             // respawnPoint must be set before the first check. Otherwise the distance is measured
             // from its default of zero.
             if (Vector3.Distance(transform.position, respawnPoint) > destroyDistance) {
                 EnergyAttr.setCurrentEnergy(0);
-                checkShipForAutoDestory = false;
+                checkShipForAutoDestroy = false;
             }
         }
     }

@@ -42,10 +42,10 @@ public class MainView : MonoBehaviour, IHUD, IStartable {
     private int place;
     private int racers;
 
-    Rect r = new Rect();
-    Rect r2 = new Rect();
-    Rect sTexRect = new Rect();
-    Rect eTexRect = new Rect();
+    Rect speedBarRect = new Rect();
+    Rect energyBarRect = new Rect();
+    Rect speedTextureRect = new Rect();
+    Rect energyTextureRect = new Rect();
 
     private bool speedBlink = false;
     private bool metaTiming = false;
@@ -71,10 +71,10 @@ public class MainView : MonoBehaviour, IHUD, IStartable {
         }
         // The group rect sets the visible width, while the texture rect keeps the full inset size,
         // so a partial bar clips the texture rather than squashing it.
-        sTexRect.width = speedPixelInset.width;
-        sTexRect.height = speedPixelInset.height;
-        eTexRect.width = energyPixelInset.width;
-        eTexRect.height = energyPixelInset.height;
+        speedTextureRect.width = speedPixelInset.width;
+        speedTextureRect.height = speedPixelInset.height;
+        energyTextureRect.width = energyPixelInset.width;
+        energyTextureRect.height = energyPixelInset.height;
 
         pilotB = getHudElements()["1SLOT_ANIMATION"].Find("AUTOPILOT_BUTTON").GetComponent<Button>();
         pilotB.key = "Autopilot";
@@ -119,41 +119,41 @@ public class MainView : MonoBehaviour, IHUD, IStartable {
         // Runs until the object is deactivated; OnEnable starts it again on every enable.
         while (gameObject.active) {
             // Example: a 1280 wide screen and inset x of -100 put the bar at x 540.
-            r.x = Screen.width / 2 + speedPixelInset.x;
-            r.y = -speedPixelInset.height - speedPixelInset.y;
+            speedBarRect.x = Screen.width / 2 + speedPixelInset.x;
+            speedBarRect.y = -speedPixelInset.height - speedPixelInset.y;
             // Width scales with the already squared speed, so half speed fills a quarter of the
             // bar.
-            r.width = speedPixelInset.width * speedPercent;
-            r.height = speedPixelInset.height;
-            r2.x = Screen.width / 2 + energyPixelInset.x;
-            r2.y = -energyPixelInset.height - energyPixelInset.y;
-            r2.width = energyPixelInset.width * energyPercent;
-            r2.height = energyPixelInset.height;
+            speedBarRect.width = speedPixelInset.width * speedPercent;
+            speedBarRect.height = speedPixelInset.height;
+            energyBarRect.x = Screen.width / 2 + energyPixelInset.x;
+            energyBarRect.y = -energyPixelInset.height - energyPixelInset.y;
+            energyBarRect.width = energyPixelInset.width * energyPercent;
+            energyBarRect.height = energyPixelInset.height;
 
             yield return null;
         }
     }
 
     private IEnumerator timing() {
-        float t = 0;
-        float t2 = 0;
+        float time = 0;
+        float lapTime = 0;
         while (gameObject.active && Race.Instance) {
-            // Seconds since the race start; t2 subtracts the accumulated lap totals to get the
+            // Seconds since the race start; lapTime subtracts the accumulated lap totals to get the
             // current lap time.
-            t = Time.timeSinceLevelLoad - Race.Instance.startTime;
+            time = Time.timeSinceLevelLoad - Race.Instance.startTime;
 
-            t2 = t - raceTotalTime;
+            lapTime = time - raceTotalTime;
 
             if (isTimeMode) {
-                System.TimeSpan span = System.TimeSpan.FromSeconds(t2);
+                System.TimeSpan span = System.TimeSpan.FromSeconds(lapTime);
                 // Shows minutes, seconds and hundredths; TimeSpan minutes wrap at 60, so hours are
                 // dropped.
                 getHudElements()["TIME_ANIMATION"].Find("LAP_TIME_TEXT").guiText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", span.Minutes, span.Seconds, span.Milliseconds / 10);
-                span = System.TimeSpan.FromSeconds(t);
+                span = System.TimeSpan.FromSeconds(time);
                 getHudElements()["TIME_ANIMATION"].Find("RACE_TIME_TEXT").guiText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", span.Minutes, span.Seconds, span.Milliseconds / 10);
             } else {
                 if (showTime) {
-                    System.TimeSpan span = System.TimeSpan.FromSeconds(t2);
+                    System.TimeSpan span = System.TimeSpan.FromSeconds(lapTime);
                     getHudElements()["TIME_ANIMATION"].Find("TIME_TEXT").guiText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", span.Minutes, span.Seconds, span.Milliseconds / 10);
                 }
                 // Runs after the showTime branch, so the last lap time overwrites the running time
@@ -185,16 +185,16 @@ public class MainView : MonoBehaviour, IHUD, IStartable {
             return;
         }
 
-        GUI.BeginGroup(r);
-        GUI.DrawTexture(sTexRect, speedBar);
+        GUI.BeginGroup(speedBarRect);
+        GUI.DrawTexture(speedTextureRect, speedBar);
         if (speedBlink) {
-            GUI.DrawTexture(sTexRect, flashBars[speedBlinkIndex]);
+            GUI.DrawTexture(speedTextureRect, flashBars[speedBlinkIndex]);
         }
         GUI.EndGroup();
-        GUI.BeginGroup(r2);
-        GUI.DrawTexture(eTexRect, energyBar);
+        GUI.BeginGroup(energyBarRect);
+        GUI.DrawTexture(energyTextureRect, energyBar);
         if (hpBlink) {
-            GUI.DrawTexture(eTexRect, flashBars[hpBlinkIndex]);
+            GUI.DrawTexture(energyTextureRect, flashBars[hpBlinkIndex]);
         }
         GUI.EndGroup();
     }

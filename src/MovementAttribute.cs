@@ -44,9 +44,9 @@ public class MovementAttribute : IAttribute {
 
         controls.Add("keyboard", new Keyboard());
         controls.Add("gamepad", new Pad()); 
-        ControllType ct = MenuModel.Instance.properties.controls[MenuModel.Instance.properties.ControlsIndex];
+        ControllType controlType = MenuModel.Instance.properties.controls[MenuModel.Instance.properties.ControlsIndex];
         // Example: sensitivity 0.5 with a minimum of 0.1 and a factor of 2 gives 1.2.
-        setControlType(ct.name, (ct.Sensitivity + MenuModel.Instance.properties.minSensitivityValue) * MenuModel.Instance.properties.controllerSensitivity());
+        setControlType(controlType.name, (controlType.Sensitivity + MenuModel.Instance.properties.minSensitivityValue) * MenuModel.Instance.properties.controllerSensitivity());
     }
 
     void Update() {
@@ -63,12 +63,12 @@ public class MovementAttribute : IAttribute {
                 ship.moveForward(-1.0f);
             }
             else {
-                float accVal = 0.0f;
+                float throttle = 0.0f;
                 // Those same states force full throttle even without the accelerate input.
                 if(current.accelerating() || currentState.Equals(IShip.STATE.SpeedUp) || speedUpPressed || nitroPressed) {
-                    accVal = vertical;
+                    throttle = vertical;
                 }
-                ship.moveForward(accVal);
+                ship.moveForward(throttle);
             }
 
             horizontal = current.turning();

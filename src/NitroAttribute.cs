@@ -16,15 +16,15 @@ public class NitroAttribute : IAttribute, IStartable {
     public float FOV = 120.0f;
     private bool end = false;
 
-    private AudioSource aS;
+    private AudioSource loopSource;
 
     void Start(){
-        aS = gameObject.AddComponent<AudioSource>();
-        aS.loop = true;
-        aS.playOnAwake = false;
+        loopSource = gameObject.AddComponent<AudioSource>();
+        loopSource.loop = true;
+        loopSource.playOnAwake = false;
         // The loop clip waits for startSoundCoroutine; Start expects MusicManager.Instance to
         // exist.
-        aS.clip = MusicManager.Instance.soundPool[loopSoundIndex];
+        loopSource.clip = MusicManager.Instance.soundPool[loopSoundIndex];
     }
 
     public override void setEnabled(bool enable)
@@ -72,14 +72,14 @@ public class NitroAttribute : IAttribute, IStartable {
             MusicManager.Instance.playContinued(MusicManager.Instance.soundPool[startSoundIndex]);
         // The loop starts one second after the start sound.
         yield return new WaitForSeconds(1.0f);
-        aS.volume = MusicManager.Instance.SoundVolume;
-        aS.Play();
+        loopSource.volume = MusicManager.Instance.SoundVolume;
+        loopSource.Play();
     }
 
     IEnumerator stopSoundCoroutine() {
         if (MusicManager.Instance)
             MusicManager.Instance.playContinued(MusicManager.Instance.soundPool[stopSoundIndex]);
         yield return new WaitForSeconds(1.0f);
-        aS.Stop();
+        loopSource.Stop();
     }
 }

@@ -34,7 +34,7 @@ public class Race : MonoBehaviour
     /// <summary>
     /// Index into MusicManager.soundPool of the sound played when the race starts.
     /// </summary>
-    int sIndex = 16;
+    int startSoundIndex = 16;
 
 
     public List<IDiffSwitchable> diffs = new List<IDiffSwitchable>();
@@ -127,13 +127,13 @@ public class Race : MonoBehaviour
     public void setupPlayer(KeyValuePair<string, string> playerShip, int position)
     {
         // The key becomes the object name and the value is the Resources path of the ship prefab.
-        GameObject playerSh = Instantiate(Resources.Load(playerShip.Value), transform.GetChild(position).position, transform.GetChild(position).rotation) as GameObject;
-        if (playerSh)
+        GameObject playerObject = Instantiate(Resources.Load(playerShip.Value), transform.GetChild(position).position, transform.GetChild(position).rotation) as GameObject;
+        if (playerObject)
         {
-            playerSh.transform.parent = shipContainer;
-            playerSh.name = playerShip.Key;
+            playerObject.transform.parent = shipContainer;
+            playerObject.name = playerShip.Key;
 
-            player = playerSh.GetComponent<IShip>();
+            player = playerObject.GetComponent<IShip>();
             player.minBreakSpeed = 0;
            
             player.shipViewer.gameObject.AddComponent<WipeoutCamera>();
@@ -168,19 +168,19 @@ public class Race : MonoBehaviour
     public void setupRival(KeyValuePair<string, string> rivalShip, int position)
     {
         // Rivals lose autopilot, nitro and bonus points; only the player keeps them.
-        GameObject rivalSh = Instantiate(Resources.Load(rivalShip.Value), transform.GetChild(position).position, transform.GetChild(position).rotation) as GameObject;
+        GameObject rivalObject = Instantiate(Resources.Load(rivalShip.Value), transform.GetChild(position).position, transform.GetChild(position).rotation) as GameObject;
 
-        if (rivalSh)
+        if (rivalObject)
         {
-            IShip ship = rivalSh.GetComponent<IShip>();
+            IShip ship = rivalObject.GetComponent<IShip>();
             Destroy(ship.AutoAttr);
             Destroy(ship.NitroAttr);
             Destroy(ship.PointsAttr);
 
-            rivalSh.transform.parent = shipContainer;
-            rivalSh.name = rivalShip.Key;
-            ship.target = rivalSh.GetComponentInChildren<MarkTarget>();
-            Destroy(rivalSh.GetComponentInChildren<AlphaTarget>());
+            rivalObject.transform.parent = shipContainer;
+            rivalObject.name = rivalShip.Key;
+            ship.target = rivalObject.GetComponentInChildren<MarkTarget>();
+            Destroy(rivalObject.GetComponentInChildren<AlphaTarget>());
 
             shipsList.Add(ship);
             diffs.Add(ship.AiAttr);
@@ -194,7 +194,7 @@ public class Race : MonoBehaviour
 
     public void startRace()
     {
-        MusicManager.Instance.playContinued(MusicManager.Instance.soundPool[sIndex]);
+        MusicManager.Instance.playContinued(MusicManager.Instance.soundPool[startSoundIndex]);
         
         if (HUD!=null)
         {

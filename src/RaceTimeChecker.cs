@@ -37,26 +37,26 @@ public class RaceTimeChecker
         }
         else if (x.MetaAchieved && y.MetaAchieved)
         {
-            float t1 = 0;
-            float t2 = 0;
+            float xTotalTime = 0;
+            float yTotalTime = 0;
 
             // Sums all lap times, e.g. laps of 60.5 and 59.0 give 119.5; the lower total ranks
             // ahead.
             foreach(float t in x.LapTimes)
             {
-                t1 += t;
+                xTotalTime += t;
             }
 
             foreach(float t in y.LapTimes)
             {
-                t2 += t;
+                yTotalTime += t;
             }
 
-            if(t1<t2)
+            if(xTotalTime<yTotalTime)
             {
                 return -1;
             }
-            else if(t1>t2)
+            else if(xTotalTime>yTotalTime)
             {
                 return 1;
             }

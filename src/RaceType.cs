@@ -44,31 +44,31 @@ public abstract class RaceType {
 	/// </summary>
 	public void addUpgrades(IShip playerShip) {
 		ShipModel shipModel = MenuModel.Instance.ships.getShipByName(MenuModel.Instance.profiles.player.shipName);
-		foreach(ShipModel.Upgrade upgr in shipModel.upgrades) {
-			if(upgr.Bought && upgr.name == "Ammo") {
+		foreach(ShipModel.Upgrade upgrade in shipModel.upgrades) {
+			if(upgrade.Bought && upgrade.name == "Ammo") {
 				playerShip.WeaponAttr.AddAmmo = true;
 			}
 		}
-		foreach(ShipModel.Upgrade upgr in shipModel.upgrades) {
-			if(upgr.Bought) {
-				if(upgr.name == "Nitro") {
+		foreach(ShipModel.Upgrade upgrade in shipModel.upgrades) {
+			if(upgrade.Bought) {
+				if(upgrade.name == "Nitro") {
 					playerShip.NitroAttr.setEnabled(true);
 				}
-				if(upgr.name == "Autopilot") {
+				if(upgrade.name == "Autopilot") {
 					playerShip.AutoAttr.setEnabled(true);
 				}
-				if(upgr.name == "Rockets") {
+				if(upgrade.name == "Rockets") {
 					// If both Rockets and Gun were bought, only Rockets stays: each weapon fitted
 					// replaces the one before, so Rockets come after Gun in the upgrade list.
 					ProjectileWeapon rocket = 
 						UnityEngine.Object.Instantiate(Resources.Load("RocketLauncher", typeof(ProjectileWeapon))) as ProjectileWeapon;
 					playerShip.WeaponAttr.setWeapon(rocket);
-				} else if(upgr.name == "Gun") {
+				} else if(upgrade.name == "Gun") {
 					Weapon laser = 
 						UnityEngine.Object.Instantiate(Resources.Load("Laser", typeof(Weapon))) as Weapon;
 					playerShip.WeaponAttr.setWeapon(laser);
 				}
-				if(upgr.name == "Armor") {
+				if(upgrade.name == "Armor") {
 					// Multiplies, so running this twice on one ship stacks the armour bonus.
 					playerShip.EnergyAttr.normalMultiplier *= playerShip.EnergyAttr.MK2Multiplier;
 				}

@@ -33,7 +33,7 @@ public class Ship : IShip
 	public float pushOnCollisionEnter = 0.5f;
 	public float pushOnCollisionStay = 0.5f;
 	
-	private bool corectingPosition;
+	private bool correctingPosition;
 	private bool duringSparksCollision;
 	
 	private float fovTime = 2f;
@@ -160,8 +160,8 @@ public class Ship : IShip
 		// starts the next, so there is only one loop at a time per initShip call.
 		StartCoroutine(hovering());
 		
-		checkShipForAutoDestory = true;
-		StartCoroutine(destoryCoroutine());
+		checkShipForAutoDestroy = true;
+		StartCoroutine(destroyCoroutine());
 	}
 	
 	#endregion
@@ -194,7 +194,7 @@ public class Ship : IShip
 	Vector3 forwardForce = Vector3.zero;
 	public override void moveForward(float vertical)
 	{
-		float val = vertical;
+		float targetSpeed = vertical;
 		float accel = destinationAcceleration;
 		
 		// Braking acceleration is used only when reversing above minBreakSpeed and not boosting.
@@ -208,13 +208,13 @@ public class Ship : IShip
 		{
 			if (vertical < 0)
 			{
-				val *= -1;
+				targetSpeed *= -1;
 			}
 		}
 		
 		// currentSpeed stays in 0..1. For example, at 0.5, input 1, accel 2 and dt 0.02 it becomes
 		// 0.52.
-		currentSpeed = Mathf.Clamp( Mathf.Lerp(currentSpeed, val, Time.deltaTime*accel), 0, 1); 
+		currentSpeed = Mathf.Clamp( Mathf.Lerp(currentSpeed, targetSpeed, Time.deltaTime*accel), 0, 1); 
 		
 		// Multiplying by drag makes the terminal speed about getCurrentSpeed() *
 		// destinationMaxSpeed, because an Acceleration force of drag*v balances linear drag at v.
@@ -226,7 +226,7 @@ public class Ship : IShip
 
 	public override void autoCorrectPosition()
 	{
-		if (MenuModel.Instance.properties.AutoCorrectPosition && !shipRigidbody.isKinematic && !debugRace && !corectingPosition)
+		if (MenuModel.Instance.properties.AutoCorrectPosition && !shipRigidbody.isKinematic && !debugRace && !correctingPosition)
 			StartCoroutine( autoCorrectCoroutine() );
 	}
 
@@ -366,7 +366,7 @@ public class Ship : IShip
 	IEnumerator jumpLandHover()
 	{
 		int layerMask = 1 << 10;
-		float prev = 0;
+		float prevDistance = 0;
 		
 		RaycastHit hit;
 		do
@@ -377,7 +377,7 @@ public class Ship : IShip
 				
 				// While the ship is still rising (distance growing) the normal hover multiplier is
 				// used; once it starts falling back, the jump multiplier takes over.
-				if (hit.distance > prev)
+				if (hit.distance > prevDistance)
 				{
 					floatingForce = hit.normal * (1 - hit.distance / heightAboveGround) * shipRigidbody.mass * heightForceMultiplier;
 				}
@@ -386,7 +386,7 @@ public class Ship : IShip
 					floatingForce = hit.normal * (1 - hit.distance / heightAboveGround) * shipRigidbody.mass * jumpForceMultiplier;
 				}
 				
-				prev = hit.distance;
+				prevDistance = hit.distance;
 			}
 			
 			yield return null;
@@ -477,13 +477,13 @@ public class Ship : IShip
 			}
 		}
 
-		Vector3 horisontalTrackDirection = trackDirection;
+		Vector3 horizontalTrackDirection = trackDirection;
 		// Copies the viewer's vertical component so the angle check compares heading only,
 		// ignoring pitch.
-		horisontalTrackDirection.y = shipViewer.forward.y;
+		horizontalTrackDirection.y = shipViewer.forward.y;
 		// If the heading strays allowedTurningAngle or more from the track direction, it snaps
 		// back to the track direction.
-		if (Vector3.Angle(horisontalTrackDirection, shipViewer.forward) >= allowedTurningAngle && !debugRace)
+		if (Vector3.Angle(horizontalTrackDirection, shipViewer.forward) >= allowedTurningAngle && !debugRace)
 		{
 			fixedShipPosition (false, 0.1f);
 		}
@@ -495,8 +495,8 @@ public class Ship : IShip
 	{
 		// Damage is a fixed fraction of maximum energy, truncated to an int. For example, 0.05 *
 		// 100 = 5.
-		int shield = (int)(EnergyAttr.maxEnergy * decreaseEnergyOnCollision);
-		EnergyAttr.changeEnergy(-shield, 0);
+		int damage = (int)(EnergyAttr.maxEnergy * decreaseEnergyOnCollision);
+		EnergyAttr.changeEnergy(-damage, 0);
 		if (EnergyAttr.getCurrentEnergy() <= 0 && EnergyAttr is EnergyAttribute && HUD != null)
 		{
 			HUD.showTake(3);
@@ -548,8 +548,8 @@ public class Ship : IShip
 				// The contact's local x picks the side: positive plays the left-bounce clips, and
 				// the rest play the right-bounce clips. The speed modulo 3 varies which clip is
 				// used.
-				float transformPoint = shipViewer.InverseTransformPoint(collision.contacts[0].point).x;
-				if (transformPoint > 0)
+				float contactSide = shipViewer.InverseTransformPoint(collision.contacts[0].point).x;
+				if (contactSide > 0)
 				{
 					switch (( int) shipRigidbody.velocity.magnitude % 3)
 					{
@@ -591,7 +591,7 @@ public class Ship : IShip
 		{
 			if (collision.transform.tag != "Ground" && !getState().Equals(STATE.Jump))
 			{
-				sparkles_new(collision);
+				sparklesAtClosestPoint(collision);
 				
 				// Vibration starts only after an entry that set duringSparksCollision, and only
 				// while player movement is enabled.
@@ -653,7 +653,7 @@ public class Ship : IShip
 		}
 	}
 
-	void sparkles_new(Collision collision)
+	void sparklesAtClosestPoint(Collision collision)
 	{
 		if (scratchParticlePoints != null && scratchParticlePoints.Length > 0)
 		{
@@ -670,7 +670,7 @@ public class Ship : IShip
 	IEnumerator autoCorrectCoroutine()
 	{
 		// The flag stops overlapping corrections until this one ends, one frame later.
-		corectingPosition = true;
+		correctingPosition = true;
 		yield return null;
 		
 		RaycastHit hit;
@@ -685,7 +685,7 @@ public class Ship : IShip
 			setCurrentRotation(Quaternion.RotateTowards(Quaternion.Euler(currentRotation), Quaternion.LookRotation(reflection), rotateValue).eulerAngles);
 		}
 		
-		corectingPosition = false;
+		correctingPosition = false;
 	}
 
 	#endregion

@@ -109,8 +109,8 @@ public class ShipEx : IShip
 
 	void OnCollisionEnter(Collision other)
 	{
-		NitroAttribute n = GetComponent<NitroAttribute>();
-		if (n == null || (n != null && !n.isRunning()))
+		NitroAttribute nitro = GetComponent<NitroAttribute>();
+		if (nitro == null || (nitro != null && !nitro.isRunning()))
 		{
 			if (getState().Equals(STATE.SpeedUp))
 			{
@@ -178,18 +178,18 @@ public class ShipEx : IShip
 		if (!rigidbody.isKinematic)
 		{
 			RaycastHit hit;
-			float rotateTemp = 0;
-			Vector3 reflectionTemp = transform.forward;
+			float targetRotateValue = 0;
+			Vector3 targetReflection = transform.forward;
 			if (Physics.Raycast(transform.position, transform.forward, out hit) && hit.transform.tag == trackTag && hit.distance < correctionDistance)
 			{
-				reflectionTemp = Vector3.Reflect(transform.forward, hit.normal);
-				rotateTemp = correctionValue * (correctionDistance - hit.distance);
+				targetReflection = Vector3.Reflect(transform.forward, hit.normal);
+				targetRotateValue = correctionValue * (correctionDistance - hit.distance);
 			}
 
 			// Damping by correctionDump (0.1) spreads the wall avoidance over about ten calls
 			// rather than snapping.
-			rotateValue = Mathf.Lerp(rotateValue, rotateTemp, correctionDump);
-			reflection = Vector3.Lerp(reflection, reflectionTemp, correctionDump);
+			rotateValue = Mathf.Lerp(rotateValue, targetRotateValue, correctionDump);
+			reflection = Vector3.Lerp(reflection, targetReflection, correctionDump);
 			
 			
 			// The correction is the engine force until the next call, or until kinematic mode clears

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TestHUD : MonoBehaviour, IHUD {
 
-	#region IStatsDisplay implementation
+	#region IHUD implementation
 	
 	public void setEnergyPercent (float percent)
 	{
@@ -105,7 +105,7 @@ public class TestHUD : MonoBehaviour, IHUD {
 
 	#endregion
 
-	#region IPlayerEventListener implementation
+	#region IHUD item buttons
 
 	public void enableAutopilot (bool enable)
 	{

@@ -41,22 +41,22 @@ public class WeaponAttribute : IAttribute, IStartable {
 		}
     }
 
-    public void setWeapon(Weapon w) {
+    public void setWeapon(Weapon weapon) {
         // Weapons with no ammo are refused and the current one is disabled, but not destroyed.
-        if (w && w.getCurrentAmmoAmount() > 0) {
+        if (weapon && weapon.getCurrentAmmoAmount() > 0) {
             stop();
-            if (currentWeapon && currentWeapon != w) {
+            if (currentWeapon && currentWeapon != weapon) {
                 Destroy(currentWeapon.gameObject);
             }
-            currentWeapon = w;
+            currentWeapon = weapon;
             currentWeapon.transform.position = this.transform.position;
             currentWeapon.transform.parent = this.transform;
 
             currentWeapon.Owner = ship;
             if (addAmmo) {
-                w.addBonusAmmo();
+                weapon.addBonusAmmo();
             } else if (ship.HUD != null) {
-                ship.HUD.ammoCounter(w.getCurrentAmmoAmount());
+                ship.HUD.ammoCounter(weapon.getCurrentAmmoAmount());
             }
             setEnabled(true);
         } else

@@ -12,10 +12,10 @@ public class WipeoutCamera : MonoBehaviour
         public Vector3 relativeLookAt;
         public Vector3 relativePosition;
 
-        public static FOV Lerp(FOV fromF, FOV to, float time){
+        public static FOV Lerp(FOV from, FOV to, float time){
             return new FOV(){
-                relativeLookAt = Vector3.Lerp(fromF.relativeLookAt, to.relativeLookAt, time),
-                relativePosition = Vector3.Lerp(fromF.relativePosition, to.relativePosition, time)
+                relativeLookAt = Vector3.Lerp(from.relativeLookAt, to.relativeLookAt, time),
+                relativePosition = Vector3.Lerp(from.relativePosition, to.relativePosition, time)
             };
         }
     }
@@ -27,7 +27,7 @@ public class WipeoutCamera : MonoBehaviour
     private Vector3 cameraUp = Vector3.zero;
     private Vector3 lookAtCam = Vector3.zero;
     private Vector3 direction;
-    private Vector3 camUp;
+    private Vector3 groundUp;
     private Transform cam;
     public IShip shipScript;
 
@@ -42,18 +42,18 @@ public class WipeoutCamera : MonoBehaviour
         direction = (-transform.forward * normalCam.relativePosition.z + transform.up*normalCam.relativePosition.y);
 		cameraUp = Vector3.up;
         cam = CameraControl.mainCamera.transform;
-        camUp = cam.up;
-		StartCoroutine(upingCam());
+        groundUp = cam.up;
+		StartCoroutine(followingGround());
     }
 
-	private IEnumerator upingCam(){
+	private IEnumerator followingGround(){
 		while (true) {
             // Only layer 10 is hit, so the up vector follows that layer's surface and ignores
             // other colliders.
             int layerMask = 1 << 10;
             RaycastHit hit;
             if (Physics.Raycast(transform.TransformPoint(normalCam.relativeLookAt), Vector3.down, out hit, 50.0f, layerMask)) {
-                camUp = hit.normal;
+                groundUp = hit.normal;
             }
 			yield return null;
 		}
@@ -74,7 +74,7 @@ public class WipeoutCamera : MonoBehaviour
         cameraUp =
             Vector3.Lerp(
                 cameraUp, 
-                camUp, 
+                groundUp, 
                 cameraRotationToGroundTime * Time.deltaTime);
 
         lookAtCam =
