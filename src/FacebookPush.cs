@@ -10,7 +10,7 @@ public class FacebookPush : MonoBehaviour,IExecution {
 	private float savedTime;
 	// Use this for initialization
 	void Start () {
-		dontShow=PlayerPrefs.GetInt("FacebookPush")==1?true:false;
+		dontShow=PlayerPrefs.GetInt("FacebookPush")==1;
 		if(!dontShow)
 			savedTime=PlayerPrefs.GetFloat("FacebookPushT");
 		StartCoroutine(checking());
@@ -69,7 +69,7 @@ public class HowToPlayPush : MonoBehaviour,IExecution {
 	// Use this for initialization
 	void Start () {
 		// Shown once: either answer stores the flag so it never appears again.
-		dontShow=PlayerPrefs.GetInt("HowToPlayPush")==1?true:false;
+		dontShow=PlayerPrefs.GetInt("HowToPlayPush")==1;
 		showPopup();
 	}
 	public void showPopup(){

@@ -20,8 +20,7 @@ public class GalaxySocialDataManager : SocialDataManager
     {
         get
         {
-            bool isGalaxyInitialized = true;
-            return GogGalaxyManager.IsInitialized() == isGalaxyInitialized;
+            return GogGalaxyManager.IsInitialized();
         }
     }
 
@@ -114,13 +113,13 @@ public class GalaxySocialDataManager : SocialDataManager
             {
                 Debug.LogError(er.Message);
             }
-            Debug.Log(string.Format("Finished clearing achievement: {0}", achievementID.ToString()));
+            Debug.Log(string.Format("Finished clearing achievement: {0}", achievementID));
         }
         else
         {
             // Also reached for an ID already queued before stats arrive, not only when Galaxy is
             // down.
-            Debug.LogWarning(string.Format("Failed clearing achievement: {0}! HasUserStatsReceived: {1}, IsGalaxyInitialized:{2}.", achievementID.ToString(), HasUserStatsReceived, IsGalaxyInitialized));
+            Debug.LogWarning(string.Format("Failed clearing achievement: {0}! HasUserStatsReceived: {1}, IsGalaxyInitialized:{2}.", achievementID, HasUserStatsReceived, IsGalaxyInitialized));
         }
     }
 

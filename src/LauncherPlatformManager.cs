@@ -69,7 +69,7 @@ public class LauncherPlatformManager : MonoBehaviour
     {
         T localClone = (T)Instantiate(manager, transform.position, transform.rotation);
         // Reuses the prefab name so the clone lacks the "(Clone)" suffix Unity adds.
-        localClone.name = string.Format("{0}", manager.name);
+        localClone.name = manager.name;
         localClone.transform.localPosition = Vector3.zero;
         localClone.transform.localScale = Vector3.one;
         localClone.transform.localRotation = Quaternion.Euler(0, 0, 0);

@@ -30,21 +30,21 @@ public class MainGarage : MonoBehaviour
 		MusicManager.Instance.setMusicSource(Camera.main.audio);
 		MenuModel.Instance.playlist.selectRandom();
 		MenuModel.Instance.playlist.playCurrent();
-		// MenuMode 0, 1 and 2 reopen the career, single or time panel, and its button's tag moves
+		// The career, single and time modes reopen the career, single or time panel, and its button's tag moves
 		// navigation there; any other value leaves the main menu as it is.
 		switch(MenuModel.Instance.MenuMode)
 		{
-		case 0:
+		case MenuModel.CAREER_MODE:
 			mainTween.Play(true);
 			career.Play(true);
 			career.GetComponent<GamepadNavigationSection>().OnClick();
 			break;
-		case 1:
+		case MenuModel.SINGLE_MODE:
 			mainTween.Play(true);
 			single.Play(true);
 			single.GetComponent<GamepadNavigationSection>().OnClick();
 			break;
-		case 2:
+		case MenuModel.TIME_MODE:
 			mainTween.Play(true);
 			time.Play(true);
 			time.GetComponent<GamepadNavigationSection>().OnClick();

@@ -27,17 +27,17 @@ public class PropertiesModel {
 			}
 		}
 	
-		mode3d = PlayerPrefs.GetInt("3D MODE") == 1 ? true : false;
-		equalizer = PlayerPrefs.GetInt("EQUALIZER") == 1 ? true : false;
-		autoCorrectPosition = PlayerPrefs.GetInt("AUTO_CORRECT_POSITION") == 1 ? true : false;
+		mode3d = PlayerPrefs.GetInt("3D MODE") == 1;
+		equalizer = PlayerPrefs.GetInt("EQUALIZER") == 1;
+		autoCorrectPosition = PlayerPrefs.GetInt("AUTO_CORRECT_POSITION") == 1;
 
-		isSoundOn = PlayerPrefs.GetInt("isSoundOn")==1 ? true : false;
+		isSoundOn = PlayerPrefs.GetInt("isSoundOn")==1;
 		if(MusicManager.Instance)  MusicManager.Instance.MuteSounds = !isSoundOn;
 		
-		isMusicOn = PlayerPrefs.GetInt("isMusicOn")==1 ? true : false;
+		isMusicOn = PlayerPrefs.GetInt("isMusicOn")==1;
 		if(MusicManager.Instance)  MusicManager.Instance.MuteMusic = !isMusicOn;
 
-		vibrations = PlayerPrefs.GetInt("VIBRATIONS")==1 ? true : false;
+		vibrations = PlayerPrefs.GetInt("VIBRATIONS")==1;
 
 		soundVolume = PlayerPrefs.GetFloat("SOUND");
 		if(MusicManager.Instance)  MusicManager.Instance.SoundVolume = soundVolume;

@@ -44,7 +44,7 @@ public class TrackModel : IGamePercent {
 	/// </summary>
 	public void init() {
 		if(!unlocked) {
-			unlocked = PlayerPrefs.GetInt(trackLoadName+"UNLOCKED")==1 ? true : false;
+			unlocked = PlayerPrefs.GetInt(trackLoadName+"UNLOCKED")==1;
 		}
 		register();
 	}
@@ -65,7 +65,7 @@ public class TrackModel : IGamePercent {
 	/// </summary>
 	public void register() {
 		if(!registered) {
-			MenuModel.Instance.Percents.Add((IGamePercent)this);
+			MenuModel.Instance.Percents.Add(this);
 			registered = true;
 		}
 	}

@@ -19,7 +19,7 @@ public class RateMePush : MonoBehaviour, IExecution {
 	/// exits at once.
 	/// </summary>
 	private void Start() {
-		dontShow = PlayerPrefs.GetInt("RATEMEAPPSTORE") == 1 ? true : false;
+		dontShow = PlayerPrefs.GetInt("RATEMEAPPSTORE") == 1;
 		if(!dontShow) {
 			savedTime = PlayerPrefs.GetFloat("RateMePushT");
 		}

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using XInputDotNetPure;
 
 /// <summary>
-/// End-of-race results screen for single races (menu mode 1), shown in slow motion until any button
+/// End-of-race results screen for single races (single mode), shown in slow motion until any button
 /// returns to the menu.
 /// </summary>
 public class SingleRaceStats : MonoBehaviour
@@ -42,7 +42,7 @@ public class SingleRaceStats : MonoBehaviour
 
     void Update()
     {
-        if (MenuModel.Instance.MenuMode == 1)
+        if (MenuModel.Instance.MenuMode == MenuModel.SINGLE_MODE)
         {
             if (Race.Instance.raceTimer.isPlayerEndedRace)
             {

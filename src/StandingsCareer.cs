@@ -24,19 +24,17 @@ public class StandingsCareer : MonoBehaviour
             for (int i = 0; i < list.Count; i++)
             {
                 // Both labels are cleared first, since the text below is appended with +=.
-                UILabel label = labelsPts[i];
                 string text = string.Empty;
                 labels[i].text = text;
-                label.text = text;
+                labelsPts[i].text = text;
 
                 if (list[i].profileName == MenuModel.Instance.profiles.player.profileName)
                 {
-                    UILabel label2 = labelsPts[i];
                     // The player's row starts with a colour tag so the appended text is
                     // highlighted.
                     text = "[f8f069]";
                     labels[i].text = text;
-                    label2.text = text;
+                    labelsPts[i].text = text;
                 }
 
                 labels[i].text += (i + 1).ToString() + ". " + (list[i].profileName);

@@ -12,8 +12,7 @@ public class SteamSocialDataManager : SocialDataManager
 
     public override bool IsAchievementUnlocked(string achievementID)
     {
-        bool isAchievementUnlocked = false;
-        return isAchievementUnlocked;
+        return false;
     }
 
     public override void ClearAchievement(string achievementID)

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Time-trial results screen (menu mode 2), shown in slow motion until any button returns to the
+/// Time-trial results screen (time mode), shown in slow motion until any button returns to the
 /// menu.
 /// </summary>
 public class TimeStats : MonoBehaviour
@@ -39,7 +39,7 @@ public class TimeStats : MonoBehaviour
 
     void Update()
     {
-        if (MenuModel.Instance.MenuMode == 2)
+        if (MenuModel.Instance.MenuMode == MenuModel.TIME_MODE)
         {
             if (Race.Instance.raceTimer.isPlayerEndedRace)
             {
