@@ -45,7 +45,7 @@ public class AchievementsManager : MonoBehaviour
 
 #endregion	
 
-#region MonoBehabiour Methods	
+#region MonoBehaviour Methods	
 
 	void Awake ()
 	{

@@ -62,15 +62,15 @@ public class CareerGarage : MonoBehaviour, IExecution
         {
             UIButtonTween[] buttons = selectBox.GetComponents<UIButtonTween>();
 
-            foreach (UIButtonTween b in buttons)
+            foreach (UIButtonTween tween in buttons)
             {
-                if (b.tweenGroup == 0)
+                if (tween.tweenGroup == 0)
                 {
-                    tweenIn = b;
+                    tweenIn = tween;
                 }
-                if (b.tweenGroup == 1)
+                if (tween.tweenGroup == 1)
                 {
-                    tweenOut = b;
+                    tweenOut = tween;
                 }
             }
         }
@@ -87,7 +87,7 @@ public class CareerGarage : MonoBehaviour, IExecution
 
     }
 
-    private CupView cSubview;
+    private CupView pendingSubview;
 
     public List<CupView> subviews = new List<CupView>();
 
@@ -145,11 +145,11 @@ public class CareerGarage : MonoBehaviour, IExecution
 				if ( MenuModel.Instance.career.CareerStarted && MenuModel.Instance.career.getCurrentCup().name == subview.dataCupName) 
 				{
 					// The current cup starts checked; its tweens play, and its tag moves navigation to
-					// its panel, right away only in menu mode 0.
+					// its panel, right away only in career mode.
 					subview.selectBox.startsChecked = true;
                     UICheckbox.current = subview.selectBox;
 
-                    if (MenuModel.Instance.MenuMode == 0)
+                    if (MenuModel.Instance.MenuMode == MenuModel.CAREER_MODE)
                     {
                         subview.TweenIn.Play(true);
                         subview.TweenOut.Play(true);
@@ -211,7 +211,7 @@ public class CareerGarage : MonoBehaviour, IExecution
         // away.
         if (MenuModel.Instance.career.CareerStarted && MenuModel.Instance.career.getCurrentCup().name != subview.dataCupName)
         {
-            cSubview = subview;
+            pendingSubview = subview;
             popup.text.text = "YOU WILL LOSE YOUR PROGRESS IN A DIFFERENT LEAGUE.\nCONTINUE?";
             showPopup();
         }
@@ -248,9 +248,9 @@ public class CareerGarage : MonoBehaviour, IExecution
     public void confirm()
     {
         // loadCup below loads the cup as well, so the cup is loaded twice.
-        MenuModel.Instance.career.loadCup(cSubview.dataCupName);
+        MenuModel.Instance.career.loadCup(pendingSubview.dataCupName);
 
-        loadCup(cSubview);
+        loadCup(pendingSubview);
     }
 
     /// <summary>

@@ -21,7 +21,7 @@ public class CareerModel{
 	/// first cup. Each cup loads its own state as well.
 	/// </summary>
 	public void init(){		
-		careerStarted=PlayerPrefs.GetInt("CAREERSTARTED")==1?true:false;
+		careerStarted=PlayerPrefs.GetInt("CAREERSTARTED")==1;
 		money=PlayerPrefs.GetInt("CAREERMONEY");
 		moneyFromStore=PlayerPrefs.GetInt("CAREERMONEYSTORE");
 		cupIndex=PlayerPrefs.GetInt("CAREERCUPINDEX");
@@ -65,11 +65,11 @@ public class CareerModel{
 		set {
 			// The store value is a running total, so only the difference reaches Money; from 100
 			// to 150 adds 50.
-			int moneyValue=value-moneyFromStore;
+			int added=value-moneyFromStore;
 			moneyFromStore = value;
 			PlayerPrefs.SetInt("CAREERMONEYSTORE",moneyFromStore);
-			Debug.Log("M "+money+" "+moneyValue);
-			Money=money+moneyValue;
+			Debug.Log("M "+money+" "+added);
+			Money=money+added;
 		}
 	}
 	
@@ -134,16 +134,16 @@ public class CareerModel{
         }
     }
 	public bool unlockNextCup(){
-		bool val=false;
+		bool unlocked=false;
 		// Clamped, so on the last cup the check targets that cup itself.
 		int index = Mathf.Clamp(cupIndex + 1, 0, cups.Count - 1);
 		// The next cup unlocks only if the current one earned at least one star; true only for a
 		// fresh unlock.
 		if (getCurrentCup().Stars>0 && !cups[index].Unlocked){
-			val=true;
+			unlocked=true;
 			cups[index].Unlocked = true;
 		}
-		return val;
+		return unlocked;
 	}
 	public void unlockAll(){
 		foreach (CupModel cup in cups) {

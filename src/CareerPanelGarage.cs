@@ -107,12 +107,12 @@ public class CareerPanelGarage : MonoBehaviour, IExecution
 			{
 				// Outside a finished cup, only the track of the current race keeps a white image;
 				// all others are greyed.
-				foreach(RaceCup r in races)
+				foreach(RaceCup raceCup in races)
 				{
-					if(MenuModel.Instance.career.getCurrentCup().currentRace().trackLevelName != r.levelName)
-						r.image.color = Color.gray;
+					if(MenuModel.Instance.career.getCurrentCup().currentRace().trackLevelName != raceCup.levelName)
+						raceCup.image.color = Color.gray;
 					else
-						r.image.color = Color.white;
+						raceCup.image.color = Color.white;
 				}
 			}
 		}
@@ -127,7 +127,7 @@ public class CareerPanelGarage : MonoBehaviour, IExecution
 	/// Waits in 0.1 second steps until no other popup is open, so the ship and event popups never
 	/// overlap.
 	/// </summary>
-	IEnumerator showing(PopupDialog p, string text)
+	IEnumerator showing(PopupDialog dialog, string text)
 	{
 		bool showed = false;
 		while(!showed)
@@ -135,14 +135,14 @@ public class CareerPanelGarage : MonoBehaviour, IExecution
 			if(!PopupDialog.isPopup)
 			{
 				// Records which popup is showing, because confirm only acts for the event popup.
-				if(p == popup)
+				if(dialog == popup)
 					firstPopup = true;
 				else
 					firstPopup = false;
 				showed = true;
-				p.text.text = text;
-				p.Executive = this;
-				p.gameObject.SetActiveRecursively(true);
+				dialog.text.text = text;
+				dialog.Executive = this;
+				dialog.gameObject.SetActiveRecursively(true);
 			}
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -171,7 +171,7 @@ public class CareerPanelGarage : MonoBehaviour, IExecution
 		if(firstPopup)
 		{
 			MenuModel.Instance.career.loadCup(nextCup.name);
-			MenuModel.Instance.MenuMode = 0;
+			MenuModel.Instance.MenuMode = MenuModel.CAREER_MODE;
 			backTween.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 	}

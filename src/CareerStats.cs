@@ -49,13 +49,13 @@ public class CareerStats : MonoBehaviour {
 		if(MenuModel.Instance.MenuMode == MenuModel.CAREER_MODE && Race.Instance.raceTimer.isPlayerEndedRace) {
 			AudioListener.pause = true;
 			// Any of these buttons advances the screen, so controller and keyboard both work.
-			bool attack = Input.GetButtonDown("Fire") || 
+			bool pressed = Input.GetButtonDown("Fire") || 
 				Input.GetButtonDown("Pause") ||
 				Input.GetButtonDown("Submit") ||
 				Input.GetButtonDown("Cancel") ||
 		 	    Input.GetButtonDown("Autopilot") || 
 				Input.GetButtonDown("Nitro");
-			if(attack) {
+			if(pressed) {
 				// The first press goes to cup standings and sets inMenu; every later press goes on
 				// to the menu.
 				if(!inMenu) {

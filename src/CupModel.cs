@@ -37,9 +37,9 @@ public class CupModel:IGamePercent{
 	/// </summary>
 	public void init(){
 		if(!unlocked)
-			unlocked=PlayerPrefs.GetInt(this.name+"CUPUNLOCKED")==1?true:false;
+			unlocked=PlayerPrefs.GetInt(this.name+"CUPUNLOCKED")==1;
 		if(!passed)
-			this.passed=PlayerPrefs.GetInt(name+"CUPPASSED")==1?true:false;
+			this.passed=PlayerPrefs.GetInt(name+"CUPPASSED")==1;
 		register();
 		stars=PlayerPrefs.GetInt(name+"STARS");
 		raceIndex=PlayerPrefs.GetInt("CUPRACEINDEX");
@@ -96,16 +96,16 @@ public class CupModel:IGamePercent{
 		return races[RaceIndex];
 	}
 	public bool unlockShips(){
-		bool val=false;
+		bool anyUnlocked=false;
 		foreach (string name in unlockShipsList) {
 			foreach (ShipModel model in MenuModel.Instance.ships.ships) {
 				if(model.shipName==name && !model.Unlocked){
-					val=true;
+					anyUnlocked=true;
 					model.Unlocked=true;
 				}
 			}
 		}
-		return val;
+		return anyUnlocked;
 	}
 	/// <summary>
 	/// Adds the cup to the game percent list once only.

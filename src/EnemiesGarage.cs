@@ -21,19 +21,19 @@ public class EnemiesGarage : APanelGarage
 	{
 		MenuModel.Instance.ships.init();
 		MenuGarage.lastPanel = this;
-		foreach(ShipButton v in views)
+		foreach(ShipButton view in views)
 		{
-			ShipModel s = MenuModel.Instance.ships.getShipByName(v.shipName);	
+			ShipModel ship = MenuModel.Instance.ships.getShipByName(view.shipName);	
 			// A name that is not found is shown grey, as Update leaves it.
-			if(s == null || !s.IsUsed || s.shipName == MenuModel.Instance.profiles.player.ShipName)
+			if(ship == null || !ship.IsUsed || ship.shipName == MenuModel.Instance.profiles.player.ShipName)
 			{
-				v.shipButton.GetComponent<UISprite>().color = Color.gray;
-				v.shipButton.GetComponent<UIButton>().defaultColor = Color.gray;
+				view.shipButton.GetComponent<UISprite>().color = Color.gray;
+				view.shipButton.GetComponent<UIButton>().defaultColor = Color.gray;
 			}
 			else
 			{
-				v.shipButton.GetComponent<UISprite>().color = Color.white;
-				v.shipButton.GetComponent<UIButton>().defaultColor = Color.white;
+				view.shipButton.GetComponent<UISprite>().color = Color.white;
+				view.shipButton.GetComponent<UIButton>().defaultColor = Color.white;
 			}
 		}
 	}
@@ -42,27 +42,27 @@ public class EnemiesGarage : APanelGarage
 	{
 		backButtonCheck();
 		
-		foreach(ShipButton v in views)
+		foreach(ShipButton view in views)
 		{
 			// The flag is cleared first so a single click is handled only once.
-			if(v.shipButton.Clicked)
+			if(view.shipButton.Clicked)
 			{
-				v.shipButton.Clicked = false;
-				ShipModel s = MenuModel.Instance.ships.getShipByName(v.shipName);
+				view.shipButton.Clicked = false;
+				ShipModel ship = MenuModel.Instance.ships.getShipByName(view.shipName);
 				// The player's own ship, or a name that is not found, cannot be toggled and stays
 				// grey.
-				if(s != null && s.shipName != MenuModel.Instance.profiles.player.ShipName)
+				if(ship != null && ship.shipName != MenuModel.Instance.profiles.player.ShipName)
 				{
 					// The colour is taken from the state before the toggle: a used ship turns grey
 					// as it becomes unused.
-					if(s.IsUsed)
-						v.shipButton.GetComponent<UIButton>().defaultColor = Color.gray;
+					if(ship.IsUsed)
+						view.shipButton.GetComponent<UIButton>().defaultColor = Color.gray;
 					else
-						v.shipButton.GetComponent<UIButton>().defaultColor = Color.white;
-					s.IsUsed = !s.IsUsed;
+						view.shipButton.GetComponent<UIButton>().defaultColor = Color.white;
+					ship.IsUsed = !ship.IsUsed;
 				}
 				else
-					v.shipButton.GetComponent<UIButton>().defaultColor = Color.gray;
+					view.shipButton.GetComponent<UIButton>().defaultColor = Color.gray;
 			}	
 		}
 	}

@@ -33,10 +33,10 @@ public class GarageItem : MonoBehaviour
 	/// <summary>
 	/// The price text set here is later read back into the purchase popup text.
 	/// </summary>
-	public void readyToBuy(int pr)
+	public void readyToBuy(int cost)
 	{
 		owned.gameObject.SetActiveRecursively(false);
-		price.text = pr.ToString();
+		price.text = cost.ToString();
 		price.gameObject.SetActiveRecursively(true);
 		sprite.color = Color.white;
 	}

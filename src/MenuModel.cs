@@ -114,10 +114,10 @@ public class MenuModel : MonoBehaviour, IExecution
 				max += item.MaxWeight;
 			}
 		}
-		return (float)total / (float)max;
+		return (float)total / max;
 	}
 	
-	public string getFormatedCareerPercents()
+	public string getFormattedCareerPercents()
 	{
 		float percentValue = calculateCareerPercents();
 		return string.Format("{0:0.0}%", percentValue*100);
@@ -127,7 +127,7 @@ public class MenuModel : MonoBehaviour, IExecution
 	/// The money bonus is paid only the first time; the page opens on every call.
 	/// </summary>
 	public void likeWeldedexOnFacebook() {
-		bool showed = PlayerPrefs.GetInt("FacebookPush") == 1 ? true : false;
+		bool showed = PlayerPrefs.GetInt("FacebookPush") == 1;
 		if(!showed) {
 			career.Money += facebookMoney;
 			PlayerPrefs.SetInt("FacebookPush", 1);
@@ -136,7 +136,7 @@ public class MenuModel : MonoBehaviour, IExecution
 	}
 
 	public void getSISFromAppStore() {
-		bool showed = PlayerPrefs.GetInt("SISFREE") == 1 ? true : false;
+		bool showed = PlayerPrefs.GetInt("SISFREE") == 1;
 		if(!showed) {
 			PlayerPrefs.SetInt("SISFREE", 1);
 		}

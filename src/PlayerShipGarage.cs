@@ -23,7 +23,7 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 	/// Tracks whether the check tween was last played forward, so shipStatus only reverses it when
 	/// shown.
 	/// </summary>
-	bool prev;
+	bool checkShown;
 	
 	public UISprite buy;
 	public UISprite locked;
@@ -41,10 +41,10 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 		set{popup = value;}
 	}
 	
-	public void tweenShips(string inT, string outT, bool fromRight)
+	public void tweenShips(string inName, string outName, bool fromRight)
 	{
 		// The same name on both sides would play in and out on one group, so nothing happens.
-		if(inT == outT)
+		if(inName == outName)
 		{
 			return;
 		}
@@ -52,7 +52,7 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 		{
 			// Every info panel is hidden first so only the incoming ship's panel stays visible.
 			group.shipInfos.alpha = 0;
-			if(group.shipName == inT)
+			if(group.shipName == inName)
 			{
 				if(fromRight)
 				{
@@ -65,7 +65,7 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 				group.shipInfos.alpha = 1;
 			}
 			
-			if(group.shipName == outT)
+			if(group.shipName == outName)
 			{
 				if(fromRight)
 				{
@@ -83,16 +83,16 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 
 	public void checkLeftButton()
 	{
-		int temp = MenuModel.Instance.ships.ShipIndex;
-		int currentIndex = temp;
+		int newIndex = MenuModel.Instance.ships.ShipIndex;
+		int currentIndex = newIndex;
 		
 		// Wraps to the last ship; with three ships, index 0 goes to 2.
-		temp--;
-		if(temp < 0)
+		newIndex--;
+		if(newIndex < 0)
 		{
-			temp = MenuModel.Instance.ships.ships.Count-1;
+			newIndex = MenuModel.Instance.ships.ships.Count-1;
 		}
-		MenuModel.Instance.ships.ShipIndex = temp;
+		MenuModel.Instance.ships.ShipIndex = newIndex;
 		
 		currentShip = MenuModel.Instance.ships.getCurrentShip();
 		// Arguments are incoming then outgoing; moving left brings the new ship in from the right.
@@ -101,16 +101,16 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 	
 	public void checkRightButton()
 	{
-		int temp = MenuModel.Instance.ships.ShipIndex;
-		int currentIndex = temp;
+		int newIndex = MenuModel.Instance.ships.ShipIndex;
+		int currentIndex = newIndex;
 		
 		// Wraps to the first ship past the end; with three ships, index 2 goes to 0.
-		temp++;
-		if(temp >= MenuModel.Instance.ships.ships.Count)
+		newIndex++;
+		if(newIndex >= MenuModel.Instance.ships.ships.Count)
 		{
-			temp = 0;
+			newIndex = 0;
 		}
-		MenuModel.Instance.ships.ShipIndex = temp;
+		MenuModel.Instance.ships.ShipIndex = newIndex;
 		
 		currentShip = MenuModel.Instance.ships.getCurrentShip();
 		tweenShips(currentShip.shipName, MenuModel.Instance.ships.ships[currentIndex].shipName, false);
@@ -124,7 +124,7 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 	public void selectShip()
 	{
 		MenuModel.Instance.ships.selectShip();
-		prev = true;
+		checkShown = true;
 	}
 	
 	public void shipStatus()
@@ -134,10 +134,10 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 			locked.gameObject.SetActiveRecursively(true);
 			buy.gameObject.SetActiveRecursively(false);
 			selected.SetActiveRecursively(false);
-			if(prev)
+			if(checkShown)
 			{
 				check.Play(false);
-				prev = false;
+				checkShown = false;
 			}
 		}
 		else
@@ -147,10 +147,10 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 			{
 				buy.gameObject.SetActiveRecursively(true);
 				selected.SetActiveRecursively(false);
-				if(prev)
+				if(checkShown)
 				{
 					check.Play(false);
-					prev = false;
+					checkShown = false;
 				}
 			}
 			else
@@ -160,23 +160,23 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 				// Only the ship that is both bought and selected shows the check.
 				if(currentShip == MenuModel.Instance.ships.getSelectedShip())
 				{
-					if(!prev)
+					if(!checkShown)
 					{
 						check.Play(true);
-						prev = true;
+						checkShown = true;
 					}
 					else
 					{
 						check.Play(true);
-						prev = true;
+						checkShown = true;
 					}
 				}
 				else
 				{
-					if(prev)
+					if(checkShown)
 					{
 						check.Play(false);
-						prev = false;
+						checkShown = false;
 					}
 				}
 			}
@@ -225,15 +225,15 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 		{
 			if(currentShip.Unlocked)
 			{
-				// Needs a matching upgrade for every item name, or upg.Bought throws.
-				ShipModel.Upgrade upg = currentShip.getUpgradeByName(item.name);
-				if(upg.Bought)
+				// Needs a matching upgrade for every item name, or upgrade.Bought throws.
+				ShipModel.Upgrade upgrade = currentShip.getUpgradeByName(item.name);
+				if(upgrade.Bought)
 				{
 					item.bought();
 				}
 				else
 				{
-					item.readyToBuy(upg.price);
+					item.readyToBuy(upgrade.price);
 				}
 			}
 			else
@@ -263,14 +263,14 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 	/// Polls every 0.1 s until no popup is open, then shows this one; index tells confirm which
 	/// purchase is pending.
 	/// </summary>
-	IEnumerator showing(PopupDialog p, string text)
+	IEnumerator showing(PopupDialog dialog, string text)
 	{
 		bool showed = false; 
 		while(!showed)
 		{
 			if(!PopupDialog.isPopup)
 			{
-				if(p == popup)
+				if(dialog == popup)
 				{
 					// The pending action is chosen by comparing the exact ship-buy text, so that
 					// string must match showPopup2.
@@ -289,9 +289,9 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 					index = -1;
 				}
 				showed = true;
-				p.text.text = text;
-				p.Executive = this;
-				p.gameObject.SetActiveRecursively(true);
+				dialog.text.text = text;
+				dialog.Executive = this;
+				dialog.gameObject.SetActiveRecursively(true);
 				GamepadNavigationManager.Instance.IsPopupActive = true;
 			}
 			yield return new WaitForSeconds(0.1f); 
@@ -334,8 +334,8 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 		// money.
 		if(index == 0)
 		{
-			bool money = currentShip.buyUpgradeByName(currentUpgrade.name);
-			if(money)
+			bool bought = currentShip.buyUpgradeByName(currentUpgrade.name);
+			if(bought)
 				currentUpgrade.bought();
 			else
 				showPopup4();

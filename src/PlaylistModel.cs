@@ -17,11 +17,7 @@ public class PlaylistModel {
 	/// is not saved.
 	/// </summary>
 	public void selectRandom() {
-		List<int> ints = new List<int>();
-		for(int i=0; i<queue.Count; i++) {
-			ints.Add(i);
-		}
-		playlistIndex = ints[(int)Time.realtimeSinceStartup%ints.Count];
+		playlistIndex = (int)Time.realtimeSinceStartup%queue.Count;
 	}
 
 	public int PlaylistIndex
@@ -73,8 +69,8 @@ public class PlaylistModel {
 		if(MusicManager.Instance) {
 			MusicManager.Instance.getMusicSource().Stop();
 			MusicManager.Instance.getMusicSource().clip = null;
-			AudioClip ac = (AudioClip) Resources.Load("Music/"+getCurrentItem().resourceName, typeof(AudioClip));
-			MusicManager.Instance.getMusicSource().clip = ac;
+			AudioClip clip = (AudioClip) Resources.Load("Music/"+getCurrentItem().resourceName, typeof(AudioClip));
+			MusicManager.Instance.getMusicSource().clip = clip;
 			MusicManager.Instance.getMusicSource().Play();
 		}
 	}

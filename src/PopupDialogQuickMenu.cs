@@ -2,24 +2,24 @@ using UnityEngine;
 
 public class PopupDialogQuickMenu : PopupDialog
 {
-	protected IQuickMenu qMenu;
+	protected IQuickMenu quickMenu;
 	
 	public IQuickMenu QuickMenu
 	{
-		get{return qMenu;}
-		set{qMenu = value;}
+		get{return quickMenu;}
+		set{quickMenu = value;}
 	}
 	
 
 	/// <summary>
-	/// Hides the base Update: yes returns to the menu through qMenu, which must be set before the
+	/// Hides the base Update: yes returns to the menu through quickMenu, which must be set before the
 	/// popup opens.
 	/// </summary>
 	void Update () 
 	{
 		if(yes != null && yes.Clicked)
 		{
-			qMenu.backToMenu();
+			quickMenu.backToMenu();
 			gameObject.SetActiveRecursively(false);
 		}
 		

@@ -195,10 +195,10 @@ public class QuickMenu : MonoBehaviour, IQuickMenu
     {
         MenuModel.Instance.properties.IsMusicOn = isActive;
         if(isActive) {
-            AudioSource sourceA = MusicManager.Instance.getMusicSource();
+            AudioSource source = MusicManager.Instance.getMusicSource();
             // Reapplies the reduced menu volume because the menu is open when this checkbox
             // changes.
-            if(sourceA != null) sourceA.volume = MusicManager.Instance.MusicVolume * settingsMusicVolumeModifier;
+            if(source != null) source.volume = MusicManager.Instance.MusicVolume * settingsMusicVolumeModifier;
         }
     }
 
@@ -298,8 +298,8 @@ public class QuickMenu : MonoBehaviour, IQuickMenu
         pauseGame(false);
         GamePad.SetVibration( playerIndex, 0f, 0f );
 
-        // Menu mode 0 is the career case here; leaving mid-race records the race as forfeited.
-        if (MenuModel.Instance.MenuMode == 0)
+        // In the career, leaving mid-race records the race as forfeited.
+        if (MenuModel.Instance.MenuMode == MenuModel.CAREER_MODE)
         {
             setWalkover();
         }
@@ -319,7 +319,7 @@ public class QuickMenu : MonoBehaviour, IQuickMenu
         MenuModel.Instance.races.getRaceByName(cup.currentRace().trackLevelName).Unlocked = true;
 
         // Fallback place when no queue entry is treated as the player.
-        int playerPoints = 1;
+        int playerPlace = 1;
 
         foreach (LapAttribute attribute in Race.Instance.Queue)
         {
@@ -331,14 +331,14 @@ public class QuickMenu : MonoBehaviour, IQuickMenu
             else
             {
                 // Entries with no profile are treated as the player too, so the last such entry
-                // sets playerPoints.
-                playerPoints = attribute.getPlace();
+                // sets playerPlace.
+                playerPlace = attribute.getPlace();
             }
         }
 
         //add player points
         ProfileModel model = MenuModel.Instance.profiles.player;
-        model.CareerPoints += getPoints(playerPoints);
+        model.CareerPoints += getPoints(playerPlace);
 
         cup.RaceIndex += 1;
 

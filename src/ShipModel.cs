@@ -22,10 +22,10 @@ public class ShipModel : IGamePercent {
 	/// </summary>
 	public void init() {
 		if(!unlocked) {
-			unlocked = PlayerPrefs.GetInt(shipName+"UNLOCKED")==1 ? true : false;
+			unlocked = PlayerPrefs.GetInt(shipName+"UNLOCKED")==1;
 		}
 		if(!bought) {
-			bought = PlayerPrefs.GetInt(shipName+"BOUGHT")==1 ? true : false;
+			bought = PlayerPrefs.GetInt(shipName+"BOUGHT")==1;
 		}
 		register();
 		foreach(Upgrade upgrade in upgrades) {
@@ -55,9 +55,9 @@ public class ShipModel : IGamePercent {
 	}
 
 	public Upgrade getUpgradeByName(string name) {
-		foreach(Upgrade up in upgrades) {
-			if(up.name == name)
-				return up;
+		foreach(Upgrade upgrade in upgrades) {
+			if(upgrade.name == name)
+				return upgrade;
 		}
 		return null;
 	}
@@ -67,11 +67,11 @@ public class ShipModel : IGamePercent {
 	/// taken only on success.
 	/// </summary>
 	public bool buyUpgradeByName(string name) {
-		foreach(Upgrade up in upgrades) {
-			if(up.name == name) {
-				if(MenuModel.Instance.career.Money>= up.price && !up.Bought) {
-					MenuModel.Instance.career.Money -= up.price;
-					up.Bought = true;
+		foreach(Upgrade upgrade in upgrades) {
+			if(upgrade.name == name) {
+				if(MenuModel.Instance.career.Money>= upgrade.price && !upgrade.Bought) {
+					MenuModel.Instance.career.Money -= upgrade.price;
+					upgrade.Bought = true;
 
 					if(CheckIfAllUpgradesAreBought())
 					{
@@ -93,22 +93,20 @@ public class ShipModel : IGamePercent {
 	/// </summary>
 	private bool CheckIfAllUpgradesAreBought()
 	{
-		bool result = true;
-		
-		foreach(ShipModel s in MenuModel.Instance.ships.ships)
+		foreach(ShipModel ship in MenuModel.Instance.ships.ships)
 		{
-			if(!s.Bought)
+			if(!ship.Bought)
 				return false;
 		}
-		foreach(ShipModel s in MenuModel.Instance.ships.ships)
+		foreach(ShipModel ship in MenuModel.Instance.ships.ships)
 		{
-			foreach(ShipModel.Upgrade up in s.upgrades)
+			foreach(ShipModel.Upgrade upgrade in ship.upgrades)
 			{
-				if(!up.Bought)
+				if(!upgrade.Bought)
 					return false;
 			}
 		}		
-		return result;
+		return true;
 	}	
 
 	public bool IsUsed {
@@ -134,7 +132,7 @@ public class ShipModel : IGamePercent {
 
 		public void init() {
 			if(!bought) {
-				bought = PlayerPrefs.GetInt(shipName+name+"BOUGHT")==1 ? true : false;
+				bought = PlayerPrefs.GetInt(shipName+name+"BOUGHT")==1;
 			}
 			register();
 		}
@@ -173,7 +171,7 @@ public class ShipModel : IGamePercent {
 
 		public void register() {
 			if(!registered) {
-				MenuModel.Instance.Percents.Add((IGamePercent)this);
+				MenuModel.Instance.Percents.Add(this);
 				registered = true;
 			}
 		}
@@ -211,7 +209,7 @@ public class ShipModel : IGamePercent {
 
 	public void register() {
 		if(!registered) {
-			MenuModel.Instance.Percents.Add((IGamePercent)this);
+			MenuModel.Instance.Percents.Add(this);
 			registered = true;
 		}
 	}

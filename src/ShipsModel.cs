@@ -8,8 +8,8 @@ public class ShipsModel {
 	public List<ShipModel> ships = new List<ShipModel>();
 
 	public void init() {
-		foreach(ShipModel s in ships) {
-			s.init();
+		foreach(ShipModel ship in ships) {
+			ship.init();
 		}
 	}
 

@@ -53,9 +53,9 @@ public class TimeGarage : MonoBehaviour
 		{
 			if(subview.selectBox.isChecked)
 			{
-				TrackModel tempCurrentRace = MenuModel.Instance.races.getRaceByName(subview.levelName);
+				TrackModel track = MenuModel.Instance.races.getRaceByName(subview.levelName);
 				// Time tracks are looked up by the race's load name, not its level name.
-				this.currentRace = MenuModel.Instance.time.getRaceByName(tempCurrentRace.trackLoadName);
+				this.currentRace = MenuModel.Instance.time.getRaceByName(track.trackLoadName);
 				showCurrentRaceInfo();
 			}
 		}
@@ -68,7 +68,7 @@ public class TimeGarage : MonoBehaviour
 			// A best time of 0 means none is recorded and shows as zero.
 			if(currentRace.BestTime != 0)
 			{
-				TimeSpan span = TimeSpan.FromSeconds((double)currentRace.BestTime);
+				TimeSpan span = TimeSpan.FromSeconds(currentRace.BestTime);
 				// Shows minutes, seconds and hundredths; 83.456 s gives "01:23:45". Hours are
 				// dropped.
 				bestTimeLabel.text =  string.Format("{0:00}:{1:00}:{2:00}", span.Minutes, span.Seconds, span.Milliseconds/10);
@@ -80,7 +80,7 @@ public class TimeGarage : MonoBehaviour
 			
 			if(currentRace.BestLapTime != 0)
 			{
-				TimeSpan span = TimeSpan.FromSeconds((double)currentRace.BestLapTime);
+				TimeSpan span = TimeSpan.FromSeconds(currentRace.BestLapTime);
 				bestLapTimeLabel.text =  string.Format("{0:00}:{1:00}:{2:00}", span.Minutes, span.Seconds, span.Milliseconds/10);
 			}
 			else

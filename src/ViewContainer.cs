@@ -4,8 +4,8 @@ public class ViewContainer<T> {
 	private List<T> list=new List<T>();
 	private int index;
 
-	public ViewContainer(T[] t) {
-		list.AddRange(t);
+	public ViewContainer(T[] items) {
+		list.AddRange(items);
 	}
 
 	public void next() {
@@ -27,8 +27,8 @@ public class ViewContainer<T> {
 	/// Moves by a relative step and wraps to the other end, so one step past the last item returns
 	/// to 0. Steps bigger than one are not wrapped by modulo.
 	/// </summary>
-	public void setIndex(int i) {
-		index+=i;
+	public void setIndex(int step) {
+		index+=step;
 		if(index < 0) {
 			index = list.Count-1;
 		}else if(index >= list.Count) {

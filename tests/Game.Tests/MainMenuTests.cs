@@ -74,7 +74,7 @@ public class MainMenuTests
 		Assert.Equal("ACHIEVEMENTS UNLOCKED", GameRun.Text("Text"));
 		// Cyclone bought (3) and Silesia unlocked (1) of 5 ships x 3, 30 upgrades, 3 tracks and
 		// 2 cups x 10: 4 / 68.
-		Assert.Equal("5.9%", MenuModel.Instance.getFormatedCareerPercents());
+		Assert.Equal("5.9%", MenuModel.Instance.getFormattedCareerPercents());
 	}
 
 	static HttpListener Serve(string text, int status, out string url) {
