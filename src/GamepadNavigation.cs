@@ -52,16 +52,16 @@ public class GamepadNavigation : MonoBehaviour
 	
 	protected virtual void InitializeHoverableData() 
 	{
-		foreach (GamepadNavigationSubsection s in subsections)
+		foreach (GamepadNavigationSubsection subsection in subsections)
 		{
-			foreach (GameObject b in s.Buttons)
+			foreach (GameObject button in subsection.Buttons)
 			{
-				NavigationButtonHoverable hov = b.GetComponent<NavigationButtonHoverable>();
-				if (hov != null)
+				NavigationButtonHoverable hoverable = button.GetComponent<NavigationButtonHoverable>();
+				if (hoverable != null)
 				{
-					hov.SectionReference = this;
-					hov.SubsectionReference = s;
-					hov.ButtonReference = b;
+					hoverable.SectionReference = this;
+					hoverable.SubsectionReference = subsection;
+					hoverable.ButtonReference = button;
 				}
 			}
 		}
@@ -108,43 +108,43 @@ public class GamepadNavigation : MonoBehaviour
 		if (focusedSubsection != null)
 		{
 			// A forced button, when given, takes the place of the focused one.
-			GameObject fB = forcedButton == null ? focusedSubsection.FocusedButton : forcedButton;
+			GameObject clickedButton = forcedButton == null ? focusedSubsection.FocusedButton : forcedButton;
 				
-			if (fB != null)
+			if (clickedButton != null)
 			{
 				//Groja garso efektus
-				PlaySounds(fB);
+				PlaySounds(clickedButton);
 			
 				//Mygtuko animacijos is UIButtonTween.cs
-				UIButtonTween[] buttonTweens = GetButtonTweens(fB);
-				foreach(UIButtonTween bt in buttonTweens)
+				UIButtonTween[] buttonTweens = GetButtonTweens(clickedButton);
+				foreach(UIButtonTween buttonTween in buttonTweens)
 				{
-					if (bt.enabled)
+					if (buttonTween.enabled)
 					{
-						bt.OnClickPublic();
+						buttonTween.OnClickPublic();
 					}
 				}
 				
-				UICheckbox uiCheckBox = GetUICheckbox(fB);
+				UICheckbox uiCheckBox = GetUICheckbox(clickedButton);
 				if (uiCheckBox != null)
 				{
-					GamepadNavigationParams gnp = uiCheckBox.GetComponent<GamepadNavigationParams>();
+					GamepadNavigationParams navigationParams = uiCheckBox.GetComponent<GamepadNavigationParams>();
 					// The checkbox is toggled only when it has no params, or when its child object
 					// is inactive and it is not a garage back button.
-					if (gnp == null || (gnp.ChildReferenceObject != null && !gnp.ChildReferenceObject.activeInHierarchy && gnp.GarageBackType == GamepadNavigationParams.GarageBackButton.NONE)) 
+					if (navigationParams == null || (navigationParams.ChildReferenceObject != null && !navigationParams.ChildReferenceObject.activeInHierarchy && navigationParams.GarageBackType == GamepadNavigationParams.GarageBackButton.NONE)) 
 						uiCheckBox.OnClickPublic();
 				}
 				
-				UIButtonMessage[] buttonMessages = GetButtonMessages(fB);			
-				foreach(UIButtonMessage bm in buttonMessages)
+				UIButtonMessage[] buttonMessages = GetButtonMessages(clickedButton);			
+				foreach(UIButtonMessage buttonMessage in buttonMessages)
 				{
-					if (bm.enabled)
+					if (buttonMessage.enabled)
 					{
-						bm.OnClickPublic();
+						buttonMessage.OnClickPublic();
 					}
 				}
 
-				OpenSection(fB);
+				OpenSection(clickedButton);
 			}
 		}
 	}
@@ -159,18 +159,18 @@ public class GamepadNavigation : MonoBehaviour
 			{
 				PlaySounds(back, true);
 
-				foreach(UIButtonSound bs in GetButtonSounds(back))
+				foreach(UIButtonSound buttonSound in GetButtonSounds(back))
 				{
-					if (bs.enabled)
+					if (buttonSound.enabled)
 					{
-						bs.OnClickPublic();
+						buttonSound.OnClickPublic();
 					}
 				}
 				
 				// Unlike the select path, back tweens fire even when disabled.
-				foreach(UIButtonTween bt in GetButtonTweens(back))
+				foreach(UIButtonTween buttonTween in GetButtonTweens(back))
 				{
-					bt.OnClickPublic();
+					buttonTween.OnClickPublic();
 				}
 
 				OpenSection(back);
@@ -201,27 +201,27 @@ public class GamepadNavigation : MonoBehaviour
 	protected void PlaySounds(GameObject focusedButton, bool withoutOnClick = false, bool playAcceptPress = true)
 	{
 		UIButtonSound[] sounds = GetButtonSounds(focusedButton);
-		foreach(UIButtonSound b in sounds)
+		foreach(UIButtonSound sound in sounds)
 		{
-			if (b.enabled)
+			if (sound.enabled)
 			{
-				switch (b.trigger)
+				switch (sound.trigger)
 				{
 					case UIButtonSound.Trigger.OnPress:
 					{
 						if (playAcceptPress)
-							b.OnPressPublic(true);
+							sound.OnPressPublic(true);
 						break;
 					}
 					case UIButtonSound.Trigger.OnRelease:
 					{
-						b.OnPressPublic(false);
+						sound.OnPressPublic(false);
 						break;
 					}
 					case UIButtonSound.Trigger.OnClick:
 					{
 						if (!withoutOnClick)
-							b.OnClickPublic();
+							sound.OnClickPublic();
 						break;
 					}
 				}

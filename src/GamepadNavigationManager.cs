@@ -119,8 +119,7 @@ public class GamepadNavigationManager : MonoBehaviour
 		// ReenableSections.
 		enabledSections = sections.FindAll(delegate(GamepadNavigation s) 
 		{ 
-			bool tmp = true;
-			return s.gameObject.activeInHierarchy == tmp; }
+			return s.gameObject.activeInHierarchy; }
 			);
 		
 		SetNextActiveSection(true);

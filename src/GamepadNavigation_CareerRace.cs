@@ -29,9 +29,9 @@ public class GamepadNavigation_CareerRace : GamepadNavigation
         bool clickable = true;
         if (focusedSubsection != null && focusedSubsection == cupsSubsection && careerGarage != null)
         {
-            GameObject buttonToChange = forcedButton == null ? focusedSubsection.FocusedButton : forcedButton;
+            GameObject button = forcedButton == null ? focusedSubsection.FocusedButton : forcedButton;
 
-            clickable = careerGarage.CheckIfCanBeClicked(buttonToChange);
+            clickable = careerGarage.CheckIfCanBeClicked(button);
         }
 
         if (focusedSubsection != cupsSubsection || (focusedSubsection == cupsSubsection && clickable))
@@ -51,15 +51,15 @@ public class GamepadNavigation_CareerRace : GamepadNavigation
             CupModel model = MenuModel.Instance.career.getCurrentCup();
             if (model != null)
             {
-                foreach (GameObject go in focusedSubsection.Buttons)
+                foreach (GameObject button in focusedSubsection.Buttons)
                 {
-                    CareerGarage.CupView cupView = careerGarage.GetMatchedCupView(go);
+                    CareerGarage.CupView cupView = careerGarage.GetMatchedCupView(button);
 
                     if (cupView != null)
                     {
                         if (cupView.dataCupName == model.name)
                         {
-                            return go;
+                            return button;
                         }
                     }
                 }

@@ -54,10 +54,10 @@ public class GamepadNavigation_Garage : GamepadNavigation
                 if (Input.GetAxis("DPAD_Horizontal") == -1 || Input.GetAxis("LeftStickMenu_Horizontal") <= -0.5f || Input.GetKeyUp(KeyCode.LeftArrow))
                 {
                     PlaySounds(previousShip, playAcceptPress:false);
-                    UIButtonMessage uIButtonMessage = previousShip.GetComponent<UIButtonMessage>();
-                    if (uIButtonMessage != null)
+                    UIButtonMessage buttonMessage = previousShip.GetComponent<UIButtonMessage>();
+                    if (buttonMessage != null)
                     {
-                        uIButtonMessage.OnClickPublic();
+                        buttonMessage.OnClickPublic();
                         // Refreshes the cached ship after the switch, because upgrade lookups and
                         // subsection skipping read it.
                         currentShip = MenuModel.Instance.ships.getCurrentShip();
@@ -70,10 +70,10 @@ public class GamepadNavigation_Garage : GamepadNavigation
                 else if (Input.GetAxis("DPAD_Horizontal") == 1 || Input.GetAxis("LeftStickMenu_Horizontal") >= 0.5f || Input.GetKeyUp(KeyCode.RightArrow))
                 {
                     PlaySounds(nextShip, playAcceptPress: false);
-                    UIButtonMessage uIButtonMessage = nextShip.GetComponent<UIButtonMessage>();
-                    if (uIButtonMessage != null)
+                    UIButtonMessage buttonMessage = nextShip.GetComponent<UIButtonMessage>();
+                    if (buttonMessage != null)
                     {
-                        uIButtonMessage.OnClickPublic();
+                        buttonMessage.OnClickPublic();
                         currentShip = MenuModel.Instance.ships.getCurrentShip();
                     }
 
@@ -163,9 +163,9 @@ public class GamepadNavigation_Garage : GamepadNavigation
         {
             if (backButtons != null && backButtons.Count > 0)
             {
-                foreach (GameObject go in backButtons)
+                foreach (GameObject backButton in backButtons)
                 {
-                    GamepadNavigationParams navParams = go.GetComponent<GamepadNavigationParams>();
+                    GamepadNavigationParams navParams = backButton.GetComponent<GamepadNavigationParams>();
 
                     if (navParams != null)
                     {
@@ -174,21 +174,21 @@ public class GamepadNavigation_Garage : GamepadNavigation
                             case Section.CAREER_RACE:
                                 if (navParams.GarageBackType == GamepadNavigationParams.GarageBackButton.CAREER_RACE)
                                 {
-                                    PerformBackButtonClick(go);
+                                    PerformBackButtonClick(backButton);
                                     return;
                                 }
 								break;
 							case Section.SINGLE_RACE:
 								if (navParams.GarageBackType == GamepadNavigationParams.GarageBackButton.SINGLE_RACE)
 								{
-									PerformBackButtonClick(go);
+									PerformBackButtonClick(backButton);
 									return;
 								}
 								break;
 							case Section.TIME_TRIAL:
 								if (navParams.GarageBackType == GamepadNavigationParams.GarageBackButton.TIME_TRIAL)
 								{
-									PerformBackButtonClick(go);
+									PerformBackButtonClick(backButton);
 									return;
 								}
 								break;
@@ -197,7 +197,7 @@ public class GamepadNavigation_Garage : GamepadNavigation
                                 // section type.
                                 if (navParams.GarageBackType == GamepadNavigationManager.Instance.PreviouslyActiveCareerSectionType)
                                 {
-                                    PerformBackButtonClick(go);
+                                    PerformBackButtonClick(backButton);
                                     return;
                                 }
                                 break;
@@ -241,8 +241,8 @@ public class GamepadNavigation_Garage : GamepadNavigation
         int subsectionIndex = subsections.Count - 1;
         if (currentShip.Bought)
         {
-            bool bought = currentShip.upgrades.TrueForAll(u => u.Bought == true);
-            if (bought)
+            bool allUpgradesBought = currentShip.upgrades.TrueForAll(u => u.Bought);
+            if (allUpgradesBought)
             {
                 subsectionIndex = subsections.Count - 2;
             }
@@ -263,7 +263,7 @@ public class GamepadNavigation_Garage : GamepadNavigation
     {
         bool skipLastSubsection = false;
         int lastSubsectionIndex = subsections.Count - 1;
-        if (!currentShip.Bought || currentShip.upgrades.TrueForAll(u => u.Bought == true))
+        if (!currentShip.Bought || currentShip.upgrades.TrueForAll(u => u.Bought))
         {
             skipLastSubsection = true;
             lastSubsectionIndex--;
@@ -299,7 +299,7 @@ public class GamepadNavigation_Garage : GamepadNavigation
     protected override void SetNextActiveSubsection()
     {
         bool skipLastSubsection = false;
-        if (!currentShip.Bought || currentShip.upgrades.TrueForAll(u => u.Bought == true))
+        if (!currentShip.Bought || currentShip.upgrades.TrueForAll(u => u.Bought))
         {
             skipLastSubsection = true;
         }

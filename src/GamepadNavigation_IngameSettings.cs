@@ -109,7 +109,7 @@ public class GamepadNavigation_IngameSettings : MonoBehaviour
     {
         // Reads input only while paused and unblocked, so gameplay arrows and sticks never move
         // the menu.
-        if (quickMenu.Paused == true && !ingameSettingsButtonsBlocked)
+        if (quickMenu.Paused && !ingameSettingsButtonsBlocked)
         {
             UpdateDPAD();
             UpdateSelectedButtonClick();
@@ -177,15 +177,15 @@ public class GamepadNavigation_IngameSettings : MonoBehaviour
     {
         if (settingsFocusedSubsection != null)
         {
-            int needle = settingsSubsections.IndexOf(settingsFocusedSubsection) - 1;
+            int nextIndex = settingsSubsections.IndexOf(settingsFocusedSubsection) - 1;
 
-            if (needle >= 0)
+            if (nextIndex >= 0)
             {
-                SetActiveSubsection(needle);
+                SetActiveSubsection(nextIndex);
             }
             else
             {
-                // With 4 rows, pressing up on row 0 gives needle -1, which jumps to row 3.
+                // With 4 rows, pressing up on row 0 gives nextIndex -1, which jumps to row 3.
                 SetActiveSubsection(settingsSubsections.Count - 1);
             }
         }
@@ -202,11 +202,11 @@ public class GamepadNavigation_IngameSettings : MonoBehaviour
     {
         if (settingsFocusedSubsection != null)
         {
-            int needle = settingsSubsections.IndexOf(settingsFocusedSubsection) + 1;
+            int nextIndex = settingsSubsections.IndexOf(settingsFocusedSubsection) + 1;
 
-            if (needle <= settingsSubsections.Count - 1)
+            if (nextIndex <= settingsSubsections.Count - 1)
             {
-                SetActiveSubsection(needle);
+                SetActiveSubsection(nextIndex);
             }
             else
             {
@@ -373,11 +373,11 @@ public class GamepadNavigation_IngameSettings : MonoBehaviour
                 }
 
                 UIButtonMessage[] buttonMessages = GetButtonMessages(focusedButton);
-                foreach (UIButtonMessage mess in buttonMessages)
+                foreach (UIButtonMessage buttonMessage in buttonMessages)
                 {
-                    if (mess.enabled)
+                    if (buttonMessage.enabled)
                     {
-                        mess.OnClickPublic();
+                        buttonMessage.OnClickPublic();
                     }
                 }
             }
@@ -415,26 +415,22 @@ public class GamepadNavigation_IngameSettings : MonoBehaviour
 
     private UIButtonSound[] GetButtonSounds(GameObject go)
     {
-        UIButtonSound[] buttonSounds = go.GetComponents<UIButtonSound>();
-        return buttonSounds;
+        return go.GetComponents<UIButtonSound>();
     }
 
     private UIButtonTween[] GetButtonTweens(GameObject go)
     {
-        UIButtonTween[] buttonTweens = go.GetComponents<UIButtonTween>();
-        return buttonTweens;
+        return go.GetComponents<UIButtonTween>();
     }
 
     private UICheckbox GetUICheckbox(GameObject go)
     {
-        UICheckbox checkbox = go.GetComponent<UICheckbox>();
-        return checkbox;
+        return go.GetComponent<UICheckbox>();
     }
 
     private UIButtonMessage[] GetButtonMessages(GameObject go)
     {
-        UIButtonMessage[] buttonMessages = go.GetComponents<UIButtonMessage>();
-        return buttonMessages;
+        return go.GetComponents<UIButtonMessage>();
     }
 
     /// <summary>

@@ -37,25 +37,25 @@ public class GamepadNavigation_Playlist : GamepadNavigation_Popup
     /// </summary>
     protected override void SetPreviousActiveSubsection()
     {
-        int needle = MenuModel.Instance.playlist.PlaylistIndex - 1;
+        int nextIndex = MenuModel.Instance.playlist.PlaylistIndex - 1;
 
-        if (needle >= 0)
+        if (nextIndex >= 0)
         {
-            PerformClickOnSelectedButton(tracks[needle].gameObject);
+            PerformClickOnSelectedButton(tracks[nextIndex].gameObject);
 
-            Recenter(tracks[needle].gameObject);
+            Recenter(tracks[nextIndex].gameObject);
         }
     }
 
     protected override void SetNextActiveSubsection()
     {
-        int needle = MenuModel.Instance.playlist.PlaylistIndex + 1;
+        int nextIndex = MenuModel.Instance.playlist.PlaylistIndex + 1;
 
-        if (needle <= tracks.Count - 1)
+        if (nextIndex <= tracks.Count - 1)
         {
-            PerformClickOnSelectedButton(tracks[needle].gameObject);
+            PerformClickOnSelectedButton(tracks[nextIndex].gameObject);
 
-            Recenter(tracks[needle].gameObject);
+            Recenter(tracks[nextIndex].gameObject);
         }
     }
 
@@ -88,11 +88,11 @@ public class GamepadNavigation_Playlist : GamepadNavigation_Popup
             }
 
             UIButtonMessage[] buttonMessages = GetButtonMessages(focusedButton);
-            foreach (UIButtonMessage mess in buttonMessages)
+            foreach (UIButtonMessage buttonMessage in buttonMessages)
             {
-                if (mess.enabled)
+                if (buttonMessage.enabled)
                 {
-                    mess.OnClickPublic();
+                    buttonMessage.OnClickPublic();
                 }
             }
         }
@@ -116,29 +116,29 @@ public class GamepadNavigation_Playlist : GamepadNavigation_Popup
         // Calculate the panel's center in world coordinates
         Vector4 clip = mDrag.panel.clipRange;
         Transform panelTrans = mDrag.panel.cachedTransform;
-        Vector3 cp = panelTrans.localPosition;
-        cp.x += clip.x;
-        cp.y += clip.y;
-        cp = panelTrans.parent.TransformPoint(cp);
+        Vector3 panelCenter = panelTrans.localPosition;
+        panelCenter.x += clip.x;
+        panelCenter.y += clip.y;
+        panelCenter = panelTrans.parent.TransformPoint(panelCenter);
 
         // Offset this value by the momentum
-        Vector3 co = cp - mDrag.currentMomentum * (mDrag.momentumAmount * 0.1f);
+        Vector3 offsetCenter = panelCenter - mDrag.currentMomentum * (mDrag.momentumAmount * 0.1f);
         mDrag.currentMomentum = Vector3.zero;
 
         // Calculate the offset based on the scroll center
         if (centeredObject != null)
         {
-            Vector3 cw = panelTrans.InverseTransformPoint(centeredObject.transform.position);
-            Vector3 pc = panelTrans.InverseTransformPoint(cp);
-            Vector3 off = cw - pc;
+            Vector3 objectPosition = panelTrans.InverseTransformPoint(centeredObject.transform.position);
+            Vector3 localPanelCenter = panelTrans.InverseTransformPoint(panelCenter);
+            Vector3 offset = objectPosition - localPanelCenter;
 
             // Axes the panel cannot scroll along are not offset.
-            if (mDrag.scale.x == 0f) off.x = 0f;
-            if (mDrag.scale.y == 0f) off.y = 0f;
-            if (mDrag.scale.z == 0f) off.z = 0f;
+            if (mDrag.scale.x == 0f) offset.x = 0f;
+            if (mDrag.scale.y == 0f) offset.y = 0f;
+            if (mDrag.scale.z == 0f) offset.z = 0f;
 
             // Springs the panel to put the track in the centre; 8 is the spring strength.
-            SpringPanel.Begin(mDrag.gameObject, panelTrans.localPosition - off, 8f);
+            SpringPanel.Begin(mDrag.gameObject, panelTrans.localPosition - offset, 8f);
         }
     }
     #endregion

@@ -129,11 +129,11 @@ public class GamepadNavigation_Settings : GamepadNavigation_Popup
     {
         if (settingsFocusedSubsection != null)
         {
-            int needle = settingsSubsections.IndexOf(settingsFocusedSubsection) - 1;
+            int nextIndex = settingsSubsections.IndexOf(settingsFocusedSubsection) - 1;
 
-            if (needle >= 0)
+            if (nextIndex >= 0)
             {
-                SetActiveSubsection(needle);
+                SetActiveSubsection(nextIndex);
             }
         }
         else
@@ -146,11 +146,11 @@ public class GamepadNavigation_Settings : GamepadNavigation_Popup
     {
         if (settingsFocusedSubsection != null)
         {
-            int needle = settingsSubsections.IndexOf(settingsFocusedSubsection) + 1;
+            int nextIndex = settingsSubsections.IndexOf(settingsFocusedSubsection) + 1;
 
-            if (needle <= settingsSubsections.Count - 1)
+            if (nextIndex <= settingsSubsections.Count - 1)
             {
-                SetActiveSubsection(needle);
+                SetActiveSubsection(nextIndex);
             }
         }
         else
