@@ -56,10 +56,10 @@ public class Animation2D : MonoBehaviour {
 			guiTexture.texture = sprites[currentSprite].sprite;
 			yield return new WaitForSeconds(sprites[currentSprite].time*Time.timeScale);
 			if(currentSprite==2){
-				Transform showIcon=transform.Find("ICON");
-				if(showIcon!=null){
-					showIcon.guiTexture.texture=icon;
-					showIcon.GetComponent<Fade>().reset();
+				Transform iconTransform=transform.Find("ICON");
+				if(iconTransform!=null){
+					iconTransform.guiTexture.texture=icon;
+					iconTransform.GetComponent<Fade>().reset();
 				}
 			}
 			currentSprite++;

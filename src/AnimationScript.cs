@@ -88,10 +88,10 @@ public class AnimationScript : MonoBehaviour {
 	//destroy this object or hide it
 	IEnumerator play(){
 		
-		bool play = true;
+		bool playing = true;
 
-		while(play){
-			play = false;
+		while(playing){
+			playing = false;
 			bool audioPlaying = IsAudioPlaying();
 			
 			if(animations != null)
@@ -99,13 +99,13 @@ public class AnimationScript : MonoBehaviour {
 				// This reads as (animation && isPlaying) || audioPlaying, so any playing audio
 				// keeps the loop alive.
 				if(animation && animation.isPlaying || audioPlaying)
-					play = true;
+					playing = true;
 			}
 			
 			if(particles != null)
 			foreach(ParticleSystem particle in particles){
 				if(particle && particle.isPlaying || audioPlaying)
-					play = true;
+					playing = true;
 			}
 			
 			yield return null;

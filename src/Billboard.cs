@@ -46,8 +46,8 @@ public class Billboard : MonoBehaviour
             if (onlyY)
             {
                 // Y-only mode keeps the object upright by looking at the camera at its own height.
-                Vector3 temp = new Vector3(cameraToLookAt.transform.position.x, transform.position.y, cameraToLookAt.transform.position.z);
-                transform.LookAt(temp);
+                Vector3 target = new Vector3(cameraToLookAt.transform.position.x, transform.position.y, cameraToLookAt.transform.position.z);
+                transform.LookAt(target);
             }
             else
             {

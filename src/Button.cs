@@ -65,12 +65,12 @@ public class Button : MonoBehaviour {
 			return;
 		}
 		if(Input.GetAxis(key)==1){
-			if(observer!=null && firstUse==true){
+			if(observer!=null && firstUse){
 				firstUse=false;
 				observer.start();
 			}
 		}else{
-			if(firstUse==false){
+			if(!firstUse){
 				observer.stop();
 				firstUse=true;
 			}

@@ -104,10 +104,8 @@ public class Console : MonoBehaviour
                 camScript.cameraRotationTime = createBox("Rotate To Ship Speed: ", camScript.cameraRotationTime, 0, 10, 0.1f);
                 // normalCam is a struct field, so changing relativePosition through camScript
                 // writes into the camera's own copy.
-                float temp = createBox("Camera Distance: ", camScript.normalCam.relativePosition.z, 0, 25, 1);
-                    camScript.normalCam.relativePosition.z = temp;
-                temp = createBox("Camera Height: ", camScript.normalCam.relativePosition.y, 0, 25, 1);
-                    camScript.normalCam.relativePosition.y = temp;
+                camScript.normalCam.relativePosition.z = createBox("Camera Distance: ", camScript.normalCam.relativePosition.z, 0, 25, 1);
+                camScript.normalCam.relativePosition.y = createBox("Camera Height: ", camScript.normalCam.relativePosition.y, 0, 25, 1);
 
                 player.NitroAttr.FOV = createBox("Nitro FOV: ", player.NitroAttr.FOV, 1, 179, 1);
                 ((Ship)player).FovTime = createBox("FOV Speed: ", ((Ship)player).FovTime, 0, 10, 0.25f);
@@ -127,16 +125,16 @@ public class Console : MonoBehaviour
             {
                 GUILayout.BeginVertical();
 
-                DifficultLevel d = MenuModel.Instance.difficultModel.getCurrentDifficultLevel();
-                    d.damageMultiplier = createBox("Player Damage Multiplier: ", d.damageMultiplier, 0.1f, 2, 0.1f);
-                    d.decreaseSpeedMultipier = createBox("AI Decrease Speed Multiplier: ", d.decreaseSpeedMultipier, 0.005f, 0.1f, 0.005f);
-                    d.increaseSpeedMultipier = createBox("AI Increase Speed Multiplier: ", d.increaseSpeedMultipier, 0.005f, 0.1f, 0.005f);
+                DifficultLevel level = MenuModel.Instance.difficultModel.getCurrentDifficultLevel();
+                    level.damageMultiplier = createBox("Player Damage Multiplier: ", level.damageMultiplier, 0.1f, 2, 0.1f);
+                    level.decreaseSpeedMultipier = createBox("AI Decrease Speed Multiplier: ", level.decreaseSpeedMultipier, 0.005f, 0.1f, 0.005f);
+                    level.increaseSpeedMultipier = createBox("AI Increase Speed Multiplier: ", level.increaseSpeedMultipier, 0.005f, 0.1f, 0.005f);
 
                 // Edits change the shared current difficulty object, which is then pushed to every
                 // registered target every GUI pass while this menu is open; each target sets it.
-                foreach (IDiffSwitchable i in Race.Instance.diffs)
+                foreach (IDiffSwitchable diff in Race.Instance.diffs)
                 {
-                    i.setDifficultLevel(d);
+                    diff.setDifficultLevel(level);
                 }
 
                 GUILayout.EndVertical();

@@ -36,14 +36,14 @@ public abstract class IEqualizer : MonoBehaviour
 
     protected bool useEqualizer = false;
 
-    public abstract float calculateIntensivity();
+    public abstract float calculateIntensity();
     public abstract float calculateFrequency();
 
     public void Start()
     {
         // Event subscription and list entry are undone in OnDestroy. Without this the static list
         // keeps destroyed objects.
-        QuickMenu.OnEqualizerEvent += eq;
+        QuickMenu.OnEqualizerEvent += onEqualizerChange;
         equalizers.Add(this);
         findEmmisiveShaders();
         StopCoroutine("startEqualizer");
@@ -52,11 +52,11 @@ public abstract class IEqualizer : MonoBehaviour
 
     void OnDestroy()
     {
-        QuickMenu.OnEqualizerEvent -= eq;
+        QuickMenu.OnEqualizerEvent -= onEqualizerChange;
         equalizers.Remove(this);
     }
 
-	private void eq(bool isOn)
+	private void onEqualizerChange(bool isOn)
 	{
         UseEqualizer = isOn;
         // Coroutines stop when an object is inactive. Each toggle and OnEnable starts the loop
@@ -83,7 +83,7 @@ public abstract class IEqualizer : MonoBehaviour
             if (useEqualizer && audioTrack && audioTrack.clip)
             {
                 audioTrack.GetSpectrumData(samples, 0, FFTWindow.BlackmanHarris);
-                setEmmisiveShaderValues(calculateIntensivity() + minIntensivity, calculateColor());
+                setEmmisiveShaderValues(calculateIntensity() + minIntensivity, calculateColor());
             }
 
             yield return new WaitForSeconds(delay);
@@ -147,11 +147,11 @@ public abstract class IEqualizer : MonoBehaviour
                             materials.Add(m);
     }
 
-    protected void setEmmisiveShaderValues(float intensivity, Color32 color)
+    protected void setEmmisiveShaderValues(float intensity, Color32 color)
     {
         foreach (Material m in materials)
         {
-            m.SetFloat("_intensivity", intensivity);
+            m.SetFloat("_intensivity", intensity);
             m.color = color;
         }
     }
@@ -173,7 +173,7 @@ public class RmsEqualizer : IEqualizer
 {
     public float intensity = 0.25f;
 
-    public override float calculateIntensivity()
+    public override float calculateIntensity()
     {
         float result = 0;
 
@@ -210,7 +210,7 @@ public class TunesEqualizer : IEqualizer
         frequencyMax = MenuModel.Instance.playlist.getCurrentItem().frequencyMax;
     }
 
-    public override float calculateIntensivity()
+    public override float calculateIntensity()
     {
         float result = 0;
 
@@ -226,7 +226,7 @@ public class TunesEqualizer : IEqualizer
     {
         float result = 0;
         // Starts at 1, so an empty band returns 0 rather than dividing by zero.
-        int cnt = 1;
+        int count = 1;
 
         for (int i = 0; i < samples.Length; i++)
         {
@@ -239,16 +239,16 @@ public class TunesEqualizer : IEqualizer
                                     frequencyMin / audioTrack.clip.frequency,
                                     frequencyMax / audioTrack.clip.frequency,
                                     0, 255);
-                cnt++;
+                count++;
             }
         }
-        result /= cnt;
+        result /= count;
 
         return result;
     }
 
-    private float scaleRange(float val, float oldMin, float oldMax, float newMin, float newMax)
+    private float scaleRange(float value, float oldMin, float oldMax, float newMin, float newMax)
     {
-        return (val / ((oldMax - oldMin) / (newMax - newMin))) + newMin;
+        return (value / ((oldMax - oldMin) / (newMax - newMin))) + newMin;
     }
 }

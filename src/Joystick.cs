@@ -143,32 +143,32 @@ public class Joystick : MonoBehaviour
     {
         if (id != -1) // joystick active
         {
-            Rect p = joystickGraphic.pixelInset;
-            Vector2 _touch = touch;
+            Rect inset = joystickGraphic.pixelInset;
+            Vector2 position = touch;
 
             if (useXAxis)
             {
                 // Keeps the knob within half the default width of the press point. With width 100
                 // and a press at x 200, the knob stays between 150 and 250.
-                _touch.x = Mathf.Clamp(_touch.x, fingerDown.x - defaultRect.width / 2, fingerDown.x + defaultRect.width / 2);
+                position.x = Mathf.Clamp(position.x, fingerDown.x - defaultRect.width / 2, fingerDown.x + defaultRect.width / 2);
             }
             else
             {
                 // A locked axis stays at the press point.
-                _touch.x = fingerDown.x;
+                position.x = fingerDown.x;
             }
             if (useYAxis)
             {
-                _touch.y = Mathf.Clamp(_touch.y, fingerDown.y - defaultRect.height / 2, fingerDown.y + defaultRect.height / 2);
+                position.y = Mathf.Clamp(position.y, fingerDown.y - defaultRect.height / 2, fingerDown.y + defaultRect.height / 2);
             }
             else
             {
-                _touch.y = fingerDown.y;
+                position.y = fingerDown.y;
             }
 
             // Only the centre moves. The size of the inset is kept.
-            p.center = _touch; //Save the center of the new pixelInset
-            joystickGraphic.pixelInset = p;
+            inset.center = position; //Save the center of the new pixelInset
+            joystickGraphic.pixelInset = inset;
         }
 
     }

@@ -11,14 +11,14 @@ public class Keyboard : IControl
 
     public float turning()
     {
-        float koef = 1;
-        float temp = Input.GetAxis("HorizontalPad") + Input.GetAxis("Horizontal");
+        float multiplier = 1;
+        float steer = Input.GetAxis("HorizontalPad") + Input.GetAxis("Horizontal");
 
 		// Holding the airbrake toward the turn raises the turn multiplier and the output cap to
 		// 1.3.
-		if ((temp < 0 && Input.GetAxis("AirbrakeHorizontal") == -1) || (temp > 0 && Input.GetAxis("AirbrakeHorizontal") == 1))
-            koef = boostedTurningMultiplier;
-		return Mathf.Clamp(temp * sensitivity * koef, -koef, koef);
+		if ((steer < 0 && Input.GetAxis("AirbrakeHorizontal") == -1) || (steer > 0 && Input.GetAxis("AirbrakeHorizontal") == 1))
+            multiplier = boostedTurningMultiplier;
+		return Mathf.Clamp(steer * sensitivity * multiplier, -multiplier, multiplier);
     }
 
     public float Sensitivity

@@ -27,12 +27,12 @@ public class LodManager : MonoBehaviour {
     private int currentParticlesDistance;
     private int currentTargetDistance;
     private bool currentDisableExhaust;
-    private bool currentWeaponEffect;
+    private bool currentDisableWeaponEffect;
     private bool currentReduce3rdExhaust;
-    private bool currentNitroStart;
-    private bool currentTrails;
-    private bool currentDamageParticles;
-    private bool currentHitFlash;
+    private bool currentDisableNitroStart;
+    private bool currentDisableTrails;
+    private bool currentDisableDamageParticles;
+    private bool currentDisableHitFlash;
 
     public static LodManager Instance
     {
@@ -61,23 +61,23 @@ public class LodManager : MonoBehaviour {
     }
     public bool DisableHitFlash
     {
-        get { return currentHitFlash; }
+        get { return currentDisableHitFlash; }
     }
     public bool DisableDamageParticles
     {
-        get { return currentDamageParticles; }
+        get { return currentDisableDamageParticles; }
     }
     public bool DisableNitroStart
     {
-        get { return currentNitroStart; }
+        get { return currentDisableNitroStart; }
     }
-    public bool DisableWeaponEfffect
+    public bool DisableWeaponEffect
     {
-        get { return currentWeaponEffect; }
+        get { return currentDisableWeaponEffect; }
     }
     public bool DisableTrails
     {
-        get { return currentTrails; }
+        get { return currentDisableTrails; }
     }
     public bool Reduce3rdExhaust
     {
@@ -106,24 +106,24 @@ public class LodManager : MonoBehaviour {
             currentTargetDistance = targetDistanceLow;
             currentParticlesDistance = particlesDistanceLow;
             currentDisableExhaust = lowDisableExhaust;
-            currentWeaponEffect = lowDisableWeaponEffect;
+            currentDisableWeaponEffect = lowDisableWeaponEffect;
             currentReduce3rdExhaust = lowReduce3rdExhaust;
-            currentNitroStart = lowDisableNitroStart;
-            currentTrails = lowDisableTrails;
-            currentDamageParticles = lowDisableDamageParticles;
-            currentHitFlash = lowDisableHitFlash;
+            currentDisableNitroStart = lowDisableNitroStart;
+            currentDisableTrails = lowDisableTrails;
+            currentDisableDamageParticles = lowDisableDamageParticles;
+            currentDisableHitFlash = lowDisableHitFlash;
 		}else{
 			currentShipDistance = shipDistanceHigh;
             currentTargetDistance = targetDistanceHigh;
             currentParticlesDistance = particlesDistanceHigh;
             // Non-Low levels ignore the low flags and keep every effect.
             currentDisableExhaust = false;
-            currentWeaponEffect = false;
+            currentDisableWeaponEffect = false;
             currentReduce3rdExhaust = false;
-            currentNitroStart = false;
-            currentTrails = false;
-            currentDamageParticles = false;
-            currentHitFlash = false;
+            currentDisableNitroStart = false;
+            currentDisableTrails = false;
+            currentDisableDamageParticles = false;
+            currentDisableHitFlash = false;
 		}
     }
 }

@@ -11,15 +11,15 @@ public class Pad : IControl
 
     public float turning()
     {
-        float koef = 1;
-        float temp = Input.GetAxis("HorizontalPad") + Input.GetAxis("Horizontal");
+        float multiplier = 1;
+        float steer = Input.GetAxis("HorizontalPad") + Input.GetAxis("Horizontal");
 
 
         // An airbrake in the same direction as the steer allows up to 1.3 turn.
-        if ((temp < 0 && Input.GetAxis("AirbrakeHorizontal") == -1) || (temp > 0 && Input.GetAxis("AirbrakeHorizontal") == 1))
-            koef = boostedTurningMultiplier;
+        if ((steer < 0 && Input.GetAxis("AirbrakeHorizontal") == -1) || (steer > 0 && Input.GetAxis("AirbrakeHorizontal") == 1))
+            multiplier = boostedTurningMultiplier;
 
-        return Mathf.Clamp(temp * sensitivity * koef, -koef, koef);
+        return Mathf.Clamp(steer * sensitivity * multiplier, -multiplier, multiplier);
     }
 
     public float Sensitivity

@@ -24,8 +24,8 @@ public class Preloader : MonoBehaviour {
 
 		yield return null;
 
-		// Without a model the scene set in the inspector is loaded. Mode 0 is career, 1 single, 2
-		// and anything else time trial.
+		// Without a model the scene set in the inspector is loaded. The career, single and time modes pick
+		// their track; any other mode is time trial.
 		if(MenuModel.Instance) {
 			if(MenuModel.Instance.LoadMenu)
 			{
@@ -33,13 +33,13 @@ public class Preloader : MonoBehaviour {
 				Application.LoadLevel(IntroMovie.levelLoad);
 			}else {
 				switch(MenuModel.Instance.MenuMode) {
-				case 0:
+				case MenuModel.CAREER_MODE:
 					sceneName = MenuModel.Instance.career.getCurrentCup().currentRace().trackLevelName;
 					break;
-				case 1:
+				case MenuModel.SINGLE_MODE:
 					sceneName = MenuModel.Instance.single.CurrentRaceName;
 					break;
-				case 2:
+				case MenuModel.TIME_MODE:
 					sceneName = MenuModel.Instance.time.CurrentRaceName;
 					break;
 				default:

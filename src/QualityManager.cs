@@ -100,10 +100,10 @@ public class QualityManager : MonoBehaviour {
 	private bool loading=false;
 	private IEnumerator instanceCoroutine(string obj){
 		loading=true;
-		GameObject inst=(GameObject)Instantiate(Resources.Load(obj, typeof(GameObject)));
-		while(!inst) yield return null;
-		inst.SetActiveRecursively(true);
-		sceneDynamicObjects.Add(inst);
+		GameObject loaded=(GameObject)Instantiate(Resources.Load(obj, typeof(GameObject)));
+		while(!loaded) yield return null;
+		loaded.SetActiveRecursively(true);
+		sceneDynamicObjects.Add(loaded);
 		Debug.Log(obj+" added");
 		loading=false;
 	}

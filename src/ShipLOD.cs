@@ -16,7 +16,7 @@ public class ShipLOD : MonoBehaviour
 	private bool modelEnabled = true;
 	private bool particlesEnabled = false;
 	
-	private EnergyAttribute energyAtt;
+	private EnergyAttribute energyAttr;
 	
 	private void Start ()
 	{
@@ -27,7 +27,7 @@ public class ShipLOD : MonoBehaviour
 			return;
 		}
 		
-		energyAtt = gameObject.GetComponent<EnergyAttribute>();
+		energyAttr = gameObject.GetComponent<EnergyAttribute>();
 		
 		FindRenderers();
 		StartCoroutine(lodManagement());
@@ -50,8 +50,7 @@ public class ShipLOD : MonoBehaviour
 		
 		while (true)
 		{
-			// Vector3.Distance is never negative, so the Abs has no effect.
-			distance = Mathf.Abs(Vector3.Distance(this.gameObject.transform.position, CameraControl.mainCamera.transform.position));
+			distance = Vector3.Distance(this.gameObject.transform.position, CameraControl.mainCamera.transform.position);
 			
 			if (modelEnabled)
 			{
@@ -102,7 +101,7 @@ public class ShipLOD : MonoBehaviour
 			}
 			
 			// Damage particles need both closeness and low health, and are forced off otherwise.
-			if (distance < LodManager.Instance.ParticlesDistance && energyAtt.lowHpEnabled)
+			if (distance < LodManager.Instance.ParticlesDistance && energyAttr.lowHpEnabled)
 			{
 				damageParticles.enabled = true;
 			} 

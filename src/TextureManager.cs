@@ -67,7 +67,7 @@ public class TextureManager : MonoBehaviour {
 		}
 	}
 	
-	//Main Texture=0, BumbMap=1, CubeMap=2
+	//Main Texture=0, BumpMap=1, CubeMap=2
 	private void setTextures(Renderer rend,int textureType,int quality){
 		foreach(Material m in rend.sharedMaterials){
 			if(m!=null){

@@ -19,8 +19,8 @@ public class Watermark : MonoBehaviour
 
     private void Start()
     {
-        // This object's camera is turned on and the main camera off for the intro. Line 88 swaps
-        // them back in the opposite order.
+        // This object's camera is turned on and the main camera off for the intro. playLastAnimation
+        // swaps them back in the opposite order.
         camera.GetComponent<CameraControl>().setupCamera(true);
         CameraControl.mainCamera.GetComponent<CameraControl>().setupCamera(false);
         playAnimation();

@@ -65,7 +65,7 @@ public class Weapon : MonoBehaviour {
 			if(owner!=null){
 				// Weapon effects can be disabled for performance, but never on the object named
 				// "Player".
-				if(!LodManager.Instance.DisableWeaponEfffect || owner.gameObject.name=="Player"){
+				if(!LodManager.Instance.DisableWeaponEffect || owner.gameObject.name=="Player"){
 					owner.getShotEffect().shot(true);
 				}
 			}

@@ -29,20 +29,20 @@ public class sterowanie : MonoBehaviour {
 
         
         // Rebuilt every OnGUI call, so the label always mirrors the current message lists.
-        string messages = "Server Messages:\n";
+        string serverMessages = "Server Messages:\n";
         foreach (string msg in GetComponent<ServerTest>().messages)
         {
-            messages += msg + "\n";
+            serverMessages += msg + "\n";
         }
-        GUI.Label(new Rect(10, 100, 500, 500), messages);
+        GUI.Label(new Rect(10, 100, 500, 500), serverMessages);
 
 
-        string messages2 = "Client Messages:\n";
+        string clientMessages = "Client Messages:\n";
         foreach (string msg in GetComponent<ClientTest>().messages)
         {
-            messages2 += msg + "\n";
+            clientMessages += msg + "\n";
         }
-        GUI.Label(new Rect(520, 100, 500, 500), messages2);
+        GUI.Label(new Rect(520, 100, 500, 500), clientMessages);
     }
 
 }
