@@ -59,7 +59,7 @@ public class MarkTarget : MonoBehaviour,ITargetView {
 		IShip player=Race.Instance.Player;
 		while (!disabled) {
 			if(CameraControl.mainCamera!=null)
-				dist=Mathf.Abs(Vector3.Distance(transform.position,CameraControl.mainCamera.transform.position));
+				dist=Vector3.Distance(transform.position,CameraControl.mainCamera.transform.position);
 			if(dist<distance || dist>longDistance){
 				mark.enabled=false;
 				healthBar.enabled=false;

@@ -40,7 +40,7 @@ public class TargetShip : MonoBehaviour {
 				emmision-=decrease*Time.deltaTime;
 			}				
 		}else{
-			if(Mathf.Abs(Vector3.Distance(transform.position,CameraControl.mainCamera.transform.position))<distance){
+			if(Vector3.Distance(transform.position,CameraControl.mainCamera.transform.position)<distance){
 				aiTarget.SetActiveRecursively(false);
 			}else{
 				if(!lockedTarget.active)
