@@ -95,12 +95,12 @@ public class CareerPanelGarage : MonoBehaviour, IExecution
 					{
 						MenuModel.Instance.career.getCurrentCup().Stars = place;
 						if(MenuModel.Instance.career.getCurrentCup().unlockShips())
-							showPopup2();
+							showShipUnlockedPopup();
 					}
 				}
 				// This runs whatever the player's placing was, before the cup is reset.
 				if(MenuModel.Instance.career.unlockNextCup())
-					showPopup();
+					showNextCupPopup();
 				MenuModel.Instance.career.resetCurrentCup();
 			}
 			else
@@ -148,12 +148,12 @@ public class CareerPanelGarage : MonoBehaviour, IExecution
 		}
 	}
 	
-	public void showPopup2()
+	public void showShipUnlockedPopup()
 	{
 		StartCoroutine(showing(popup2, "NEW SHIP UNLOCKED!"));
 	}
 	
-	public void showPopup()
+	public void showNextCupPopup()
 	{	
 		// Reads the cup after the current index, so it must run before resetCurrentCup or loadCup
 		// change CupIndex.

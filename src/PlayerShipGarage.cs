@@ -33,7 +33,7 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 	private ShipModel currentShip;
 	private GarageItem currentUpgrade;
 	
-	private int index;
+	private int pendingPurchase;
 	
 	public PopupDialog Popup
 	{
@@ -118,7 +118,7 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 	
 	public void checkBuy()
 	{
-		showPopup2();
+		showBuyShipPopup();
 	}
 	
 	public void selectShip()
@@ -255,12 +255,12 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 		if((currentShip.Bought)&&(!currentShip.getUpgradeByName(item.name).Bought))
 		{
 			currentUpgrade = item;
-			showPopup();
+			showBuyUpgradePopup();
 		}
 	}
 	
 	/// <summary>
-	/// Polls every 0.1 s until no popup is open, then shows this one; index tells confirm which
+	/// Polls every 0.1 s until no popup is open, then shows this one; pendingPurchase tells confirm which
 	/// purchase is pending.
 	/// </summary>
 	IEnumerator showing(PopupDialog dialog, string text)
@@ -273,20 +273,20 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 				if(dialog == popup)
 				{
 					// The pending action is chosen by comparing the exact ship-buy text, so that
-					// string must match showPopup2.
+					// string must match showBuyShipPopup.
 					if(text == "ARE YOU SURE YOU WANT TO BUY THIS SHIP?")
 					{
-						index = 1;
+						pendingPurchase = 1;
 					}
 					else
 					{
-						index = 0;
+						pendingPurchase = 0;
 					}
 				}
 				else
 				{
-					// Index -1 marks an information popup whose confirm does nothing.
-					index = -1;
+					// A pending purchase of -1 marks an information popup whose confirm does nothing.
+					pendingPurchase = -1;
 				}
 				showed = true;
 				dialog.text.text = text;
@@ -298,13 +298,13 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 		}
 	}
 	
-	public void showPopup2()
+	public void showBuyShipPopup()
 	{
 		string text = "ARE YOU SURE YOU WANT TO BUY THIS SHIP?";
 		StartCoroutine(showing(popup, text));
 	}
 	
-	public void showPopup3()
+	public void showShipAcquiredPopup()
 	{
 		string text = "NEW SHIP ACQUIRED";
 
@@ -315,14 +315,14 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 		shipStatus();
 	}
 	
-	public void showPopup4()
+	public void showNoFundsPopup()
 	{
 		string text = "YOU DON'T HAVE ENOUGH FUNDS.";
 		
 		StartCoroutine(showing(popup2, text));
 	}
 	
-	public void showPopup()
+	public void showBuyUpgradePopup()
 	{
 		string text = "DO YOU WANT TO BUY THE " + currentUpgrade.name + " FOR $" + currentUpgrade.price.text;
 		StartCoroutine(showing(popup, text));
@@ -330,25 +330,25 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 	
 	public void confirm()
 	{
-		// Index 0 buys currentUpgrade, 1 buys the current ship; a false result means too little
+		// A pending purchase of 0 buys currentUpgrade, 1 buys the current ship; a false result means too little
 		// money.
-		if(index == 0)
+		if(pendingPurchase == 0)
 		{
 			bool bought = currentShip.buyUpgradeByName(currentUpgrade.name);
 			if(bought)
 				currentUpgrade.bought();
 			else
-				showPopup4();
+				showNoFundsPopup();
 		}
-		else if(index == 1)
+		else if(pendingPurchase == 1)
 		{
 			if(MenuModel.Instance.ships.buyShip())
 			{
-				showPopup3();
+				showShipAcquiredPopup();
 			}
 			else
 			{
-				showPopup4();
+				showNoFundsPopup();
 			}
 		}
 		else
