@@ -227,12 +227,12 @@ public class CareerGarage : MonoBehaviour, IExecution
     /// </summary>
     private IEnumerator showing()
     {
-        bool showed = false;
-        while (!showed)
+        bool shown = false;
+        while (!shown)
         {
             if (!PopupDialog.isPopup)
             {
-                showed = true;
+                shown = true;
                 this.popup.Executive = this;
                 this.popup.gameObject.SetActiveRecursively(true);
             }

@@ -129,8 +129,8 @@ public class CareerPanelGarage : MonoBehaviour, IExecution
 	/// </summary>
 	IEnumerator showing(PopupDialog dialog, string text)
 	{
-		bool showed = false;
-		while(!showed)
+		bool shown = false;
+		while(!shown)
 		{
 			if(!PopupDialog.isPopup)
 			{
@@ -139,7 +139,7 @@ public class CareerPanelGarage : MonoBehaviour, IExecution
 					firstPopup = true;
 				else
 					firstPopup = false;
-				showed = true;
+				shown = true;
 				dialog.text.text = text;
 				dialog.Executive = this;
 				dialog.gameObject.SetActiveRecursively(true);

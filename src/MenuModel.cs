@@ -127,8 +127,8 @@ public class MenuModel : MonoBehaviour, IExecution
 	/// The money bonus is paid only the first time; the page opens on every call.
 	/// </summary>
 	public void likeWeldedexOnFacebook() {
-		bool showed = PlayerPrefs.GetInt("FacebookPush") == 1;
-		if(!showed) {
+		bool shown = PlayerPrefs.GetInt("FacebookPush") == 1;
+		if(!shown) {
 			career.Money += facebookMoney;
 			PlayerPrefs.SetInt("FacebookPush", 1);
 		}
@@ -136,8 +136,8 @@ public class MenuModel : MonoBehaviour, IExecution
 	}
 
 	public void getSISFromAppStore() {
-		bool showed = PlayerPrefs.GetInt("SISFREE") == 1;
-		if(!showed) {
+		bool shown = PlayerPrefs.GetInt("SISFREE") == 1;
+		if(!shown) {
 			PlayerPrefs.SetInt("SISFREE", 1);
 		}
 		Application.OpenURL("http://store.example/app/sis");
@@ -147,10 +147,10 @@ public class MenuModel : MonoBehaviour, IExecution
 	/// Waits until no other popup is open, then shows the achievement popup once and stops.
 	/// </summary>
 	private IEnumerator checking() {
-		bool showed = false;
-		while (!showed) {
+		bool shown = false;
+		while (!shown) {
 			if(!PopupDialog.isPopup) {
-				showed = true;
+				shown = true;
 				showPopup();
 			}
 			yield return new WaitForSeconds(0.1f);

@@ -265,8 +265,8 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 	/// </summary>
 	IEnumerator showing(PopupDialog dialog, string text)
 	{
-		bool showed = false; 
-		while(!showed)
+		bool shown = false; 
+		while(!shown)
 		{
 			if(!PopupDialog.isPopup)
 			{
@@ -288,7 +288,7 @@ public class PlayerShipGarage : MonoBehaviour, IExecution
 					// A pending purchase of -1 marks an information popup whose confirm does nothing.
 					pendingPurchase = -1;
 				}
-				showed = true;
+				shown = true;
 				dialog.text.text = text;
 				dialog.Executive = this;
 				dialog.gameObject.SetActiveRecursively(true);
